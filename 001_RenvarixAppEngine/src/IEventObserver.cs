@@ -1,0 +1,7 @@
+namespace Renvarix.AppEngine
+{
+	public interface IEventObserver
+	{
+		void notifyEvent (AEEvent evt);
+	}
+}

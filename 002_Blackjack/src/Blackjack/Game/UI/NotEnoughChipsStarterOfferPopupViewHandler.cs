@@ -1,0 +1,6 @@
+namespace Blackjack.Game.UI
+{
+    public class NotEnoughChipsStarterOfferPopupViewHandler : OfferPopupViewHandler
+    {
+    }
+}

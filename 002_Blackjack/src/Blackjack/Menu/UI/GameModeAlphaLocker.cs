@@ -1,0 +1,25 @@
+using Manifesto.GameModes;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Blackjack.Menu.UI
+{
+	public class GameModeAlphaLocker : GameModeLocker 
+	{
+		[SerializeField] private CanvasGroup lockableCanvas;
+
+		protected override void SetLocked ()
+		{
+			lockableCanvas.interactable = true;
+			lockableCanvas.alpha = 1;
+			base.SetLocked ();
+		}
+
+		protected override void SetUnlocked ()
+		{
+			lockableCanvas.interactable = false;
+			lockableCanvas.alpha = 0.7f;
+			base.SetUnlocked ();
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class InputHandler : MonoBehaviour
+{
+    private void Start()
+    {
+        Input.multiTouchEnabled = false;
+    }
+}

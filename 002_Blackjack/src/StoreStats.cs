@@ -1,0 +1,8 @@
+[System.Serializable]
+public class StoreStats
+{
+    public int storeScreenOpened;
+
+    public double lifeTimeValue;
+    public int purchases;
+}
