@@ -29,7 +29,7 @@ public class DailyQuestConfigurationData
     {
         string errorMessage = "Invalid DailyQuest configuration data: ";
 
-        if (QuestRewardByLevel.Length == TotalDailyQuests)
+        if (QuestRewardByLevel.Length != TotalDailyQuests)
         {
             errorMessage += "QuestRewardByLevel size must be the same as TotalDailyQuests field.";
 

@@ -8,7 +8,6 @@
  * tutorial-quit events and is cleared when the screen is destroyed.
  */
 using Blackjack.Configuration;
-using Blackjack.Configuration.Utils;
 using Blackjack.Player;
 using DG.Tweening;
 using Manifesto.GameModes;

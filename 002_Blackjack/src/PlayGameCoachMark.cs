@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using Blackjack.Player;
-using Blackjack.Game.Logic;
 using UnityEngine.SceneManagement;
 using UnityEngine.Events;
 using Manifesto.Audio;

@@ -1,5 +1,4 @@
 using Blackjack.Player;
-using Blackjack.Utils;
 using Blackjack.Configuration;
 using TMPro;
 using UnityEngine;

@@ -51,7 +51,7 @@ public class RouletteScreenEvents : MonoBehaviour
 
     public void OnRouletteButtonClick()
     {
-        if (rouletteAnimation.State == RouletteState.Idle)
+        if (rouletteAnimation.State == RouletteState.ReadyToSpin)
         {
             if (bonusRouletteCoachMark != null)
             {

@@ -1,7 +1,6 @@
 using Blackjack.Configuration;
 using Blackjack.Player;
 using Blackjack.Rewards;
-using Blackjack.Utils;
 using System;
 using System.Security.Cryptography;
 using TMPro;
@@ -57,7 +56,7 @@ public class RouletteStoreItemView : MonoBehaviour
         }
     }
 
-    public void SetCollectButtonClickAction(Action action)
+    public void SetCollectButtonClickAction(Action action = null)
     {
         this.collectButtonClickAction = action;
     }

@@ -108,7 +108,7 @@ public class StoreOfferPopupHandler
 
         offerPopup.SetDiscountPriceText(storeOffer.StoreItem.GetLocalizedPriceString());
 
-        double normalPriceDouble = storeOffer.StoreItem.Price / (1.0d - storeOffer.StoreItem.Payload.Discount);
+        double normalPriceDouble = (double)storeOffer.StoreItem.Price / (1.0d - storeOffer.StoreItem.Payload.Discount);
 
         string packagePrice = CurrecyUtils.GetCurrencyByCode(storeOffer.StoreItem.Currency) + String.Format("{0:f2}", normalPriceDouble);
 

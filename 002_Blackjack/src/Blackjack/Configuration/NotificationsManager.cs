@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Manifesto.UI.Popup;
-using Renvarix.SocialNetwork;
-using Renvarix.Utils.V2;
 using UnityEngine;
 
 namespace Blackjack.Configuration

@@ -1,8 +1,3 @@
-using Blackjack.API;
-using Blackjack.Loaders;
-using Blackjack.System;
-using Blackjack.Utils;
-using com.mansion;
 using Renvarix.AppEngine;
 using System.Collections.Generic;
 using System;
@@ -413,7 +408,7 @@ namespace Blackjack.Configuration {
 		}
 
 		// Login Events
-		public static void SendLoginEvent(string eventName, string screen, string loginType, string userID)
+		public static void SendLoginEvent(string eventName, string screen, string loginType, string userID = null)
 		{
 			Dictionary<string, string> analyticsParameters = new Dictionary<string, string>();
 

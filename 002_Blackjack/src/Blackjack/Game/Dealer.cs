@@ -10,7 +10,6 @@ using Blackjack.Player;
 using Blackjack.Store;
 using Manifesto.Audio;
 using Manifesto.Data;
-using Manifesto.Extensions.Unity.Localization;
 using Manifesto.GameModes;
 using Manifesto.GameModes.Data;
 using Manifesto.UI.Popup;

@@ -1,5 +1,4 @@
 using Blackjack.Player.Ranking;
-using Blackjack.Helper;
 using System;
 using Newtonsoft.Json;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Manifesto.Localization;
 using Newtonsoft.Json;
 using System;
 

@@ -31,7 +31,7 @@ namespace Blackjack.Game.UI
         private bool shouldResume;
         private bool confirmed;
 
-        public virtual void SetData(string title, string description, Action confirmCallback)
+        public virtual void SetData(string title, string description, Action confirmCallback = null)
         {
             this.title.text = title;
             this.description.text = description;

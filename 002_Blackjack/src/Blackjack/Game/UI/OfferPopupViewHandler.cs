@@ -2,7 +2,6 @@ using System;
 using DG.Tweening;
 using Blackjack.Configuration;
 using Blackjack.Store;
-using Blackjack.UI.Effect;
 using Manifesto.UI.Popup;
 using TMPro;
 using UnityEngine;

@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using Blackjack.Configuration;
 using Blackjack.Game.UI;
 using Blackjack.Store;
-using Blackjack.Util;
 using Manifesto.UI.Popup;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,6 +1,5 @@
 using System;
 using Blackjack.Configuration;
-using Blackjack.Localization;
 using Blackjack.Store;
 using TMPro;
 using UnityEngine;
@@ -41,7 +40,7 @@ namespace Blackjack.Menu.UI
             onClickPurchase = purchaseAction;
             onClickRestore = restoreAction;
             LoadStoreItem();
-            if (Store.Instance.IsPendingPurchase(storeItem))
+            if (Store.Store.Instance.IsPendingPurchase(storeItem))
             {
                 LoadRestoreContainer();
             }

@@ -162,18 +162,18 @@ namespace Blackjack.Menu.UI {
 
       if(Store.Store.Instance.Ready) {
         Debug.LogFormat("[StorePopup] PurchaseStoreItem - Purchasing: Store is ready.");
-        this.loadingView.Enable(showLoadingImage: true);
+        this.loadingView.Enable(shouldBlockUi: true);
         OnInitializationSucess();
       } else {
         Debug.LogFormat("[StorePopup] PurchaseStoreItem - Purchasing: Store is NOT ready.");
-        this.loadingView.Enable(showLoadingImage: true);
+        this.loadingView.Enable(shouldBlockUi: true);
         AddLateStoreInitializationCallbacks(OnInitializationSucess);
         Store.Store.Instance.Initialize();
       }
     }
 
     private void RestorePurchase(StoreItem item) {
-      this.loadingView.Enable(showLoadingImage: true);
+      this.loadingView.Enable(shouldBlockUi: true);
       Store.Store.Instance.ValidatePurchase(item);
     }
 

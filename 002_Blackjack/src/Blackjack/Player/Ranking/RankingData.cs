@@ -1,4 +1,3 @@
-using Blackjack.Helper;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Blackjack.Helper;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

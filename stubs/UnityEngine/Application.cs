@@ -1,0 +1,63 @@
+// Stand-in for UnityEngine.Application (Unity engine): the simulated Android player's facts; OpenURL and Quit are recorded for the host.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine.Internal;
+
+namespace UnityEngine
+{
+    public static class Application
+    {
+        public delegate void AdvertisingIdentifierCallback(string advertisingId, bool trackingEnabled, string errorMsg);
+
+        private static string s_PersistentDataPath = Path.Combine(AppContext.BaseDirectory, "PersistentData");
+
+        public static readonly List<string> openedUrls = new List<string>();
+
+        public static bool hasQuit;
+
+        public static event Action quitting;
+
+        public static bool isPlaying
+        {
+            get { return true; }
+        }
+
+        public static RuntimePlatform platform
+        {
+            get { return RuntimePlatform.Android; }
+        }
+
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+
+        public static string version { get; set; } = "1.0.0";
+
+        public static string persistentDataPath
+        {
+            get { return s_PersistentDataPath; }
+            set { s_PersistentDataPath = value; }
+        }
+
+        public static void OpenURL(string url)
+        {
+            Console.Out.WriteLine("[OpenURL] " + url);
+            openedUrls.Add(url);
+        }
+
+        public static bool RequestAdvertisingIdentifierAsync(AdvertisingIdentifierCallback delegateMethod)
+        {
+            return false;
+        }
+
+        public static void Quit()
+        {
+            Lifecycle.SendQuit();
+            hasQuit = true;
+            Action handlers = quitting;
+            if (handlers != null)
+            {
+                handlers();
+            }
+        }
+    }
+}

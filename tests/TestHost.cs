@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Blackjack.Player;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Blackjack.Tests
+{
+    // Runs the game as the Player joins it, on a fresh data folder and fresh game statics.
+    public static class TestHost
+    {
+        private static Dictionary<FieldInfo, object> initialStatics;
+
+        public static string Fresh()
+        {
+            ResetStatics();
+            string dataPath = Path.Combine(Path.GetTempPath(), "bj-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dataPath);
+            Application.persistentDataPath = dataPath;
+            EngineLoop.Reset();
+            return dataPath;
+        }
+
+        public static void Boot(Action<string> beforeBoot = null)
+        {
+            string dataPath = Fresh();
+            if (beforeBoot != null)
+            {
+                beforeBoot(dataPath);
+            }
+            global::Player.Host.Boot(dataPath);
+        }
+
+        public static void Run(float seconds)
+        {
+            EngineLoop.Run(seconds);
+        }
+
+        public static object Tap(string target)
+        {
+            object result = global::Player.Host.Tap(target);
+            EngineLoop.Run(0.1f);
+            return result;
+        }
+
+        public static T Find<T>() where T : Component
+        {
+            return global::Player.Host.Find<T>();
+        }
+
+        // The game keeps singletons and flags in statics: each test starts from their first values.
+        private static void ResetStatics()
+        {
+            if (initialStatics == null)
+            {
+                initialStatics = new Dictionary<FieldInfo, object>();
+                foreach (Assembly assembly in new[] { typeof(Wallet).Assembly, typeof(Renvarix.AppEngine.AEEvent).Assembly })
+                {
+                    foreach (Type type in assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+                    {
+                        foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        {
+                            if (!field.IsLiteral && !field.IsInitOnly)
+                            {
+                                initialStatics[field] = field.GetValue(null);
+                            }
+                        }
+                    }
+                }
+            }
+            foreach (KeyValuePair<FieldInfo, object> entry in initialStatics)
+            {
+                entry.Key.SetValue(null, entry.Value);
+            }
+        }
+    }
+}
