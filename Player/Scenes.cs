@@ -1,6 +1,7 @@
 // The Player's builds of the game's scenes (Unity scene files are not part of the source): each registers with SceneManager.
 using System;
 using System.Linq;
+using System.Reflection;
 using Blackjack.Configuration;
 using Blackjack.Menu;
 using Blackjack.Menu.UI;
@@ -14,7 +15,7 @@ using UnityEngine.UI;
 
 namespace Player
 {
-    public static class Scenes
+    public static partial class Scenes
     {
         public const string Intro = "Intro";
 
@@ -30,7 +31,14 @@ namespace Player
             SceneKit.PrefabComponents["GameModeSelector.gameModeViewPrefab"] = typeof(GameModeView);
             SceneKit.PrefabComponents["BetPanel.chipPrefab"] = typeof(Blackjack.Game.UI.ChipGraphic);
             SceneManager.RegisterBuilder(Intro, scene => BuildIntro());
-            SceneManager.RegisterBuilder("Menu", scene => BuildMenu());
+            foreach (string name in Enum.GetNames(typeof(NavigationManager.Scenes)))
+            {
+                MethodInfo build = typeof(Scenes).GetMethod("Build" + name, BindingFlags.Static | BindingFlags.NonPublic);
+                if (build != null && !SceneManager.IsRegistered(name))
+                {
+                    SceneManager.RegisterBuilder(name, scene => build.Invoke(null, null));
+                }
+            }
         }
 
         private static void BuildIntro()
@@ -40,31 +48,8 @@ namespace Player
             kit.WireAll();
         }
 
-        private static void BuildMenu()
-        {
-            var kit = new SceneKit();
-            var popups = Popups(kit);
-            var menu = kit.Root<MainMenu>();
-            var scroll = kit.Root<PaginatedScrollRect>("GameModesScroll");
-            var scrollRect = scroll.GetComponent<ScrollRect>() ?? scroll.gameObject.AddComponent<ScrollRect>();
-            var content = new GameObject("Content").AddComponent<GridLayoutGroup>();
-            content.transform.SetParent(scroll.transform, false);
-            scrollRect.content = (RectTransform)content.transform;
-            var selector = kit.Root<GameModeSelector>();
-            SceneKit.Set(selector, "modesParent", content.transform);
-            ((UnityEvent<int>)SceneKit.Get(scroll, "m_OnPageChanged")).AddListener(menu.OnGameModeChanged);
-            ((UnityEvent<int>)SceneKit.Get(scroll, "m_OnPageWillChange")).AddListener(menu.OnGameModeScroll);
-            SceneKit.Set(kit.Root<BalanceLabel>(), "balanceTextFormat", "{0}");
-            kit.Root<VersionLabel>();
-            kit.Root<StoreButton>();
-            kit.Root<RouletteBadge>();
-            kit.Root<OfferBadge>();
-            kit.Root<DailyQuestButton>();
-            kit.WireAll();
-        }
-
         // The scene's popup control, holding a prefab of every popup the game has.
-        private static PopupControlBehaviour Popups(SceneKit kit)
+        internal static PopupControlBehaviour Popups(SceneKit kit)
         {
             var control = kit.Root<PopupControlBehaviour>("Popups");
             var prefabs = typeof(MainMenu).Assembly.GetTypes()

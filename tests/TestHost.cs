@@ -23,6 +23,7 @@ namespace Blackjack.Tests
             Directory.CreateDirectory(dataPath);
             Application.persistentDataPath = dataPath;
             EngineLoop.Reset();
+            ResetStandIns();
             return dataPath;
         }
 
@@ -51,6 +52,17 @@ namespace Blackjack.Tests
         public static T Find<T>() where T : Component
         {
             return global::Player.Host.Find<T>();
+        }
+
+        private static void ResetStandIns()
+        {
+            OneSignal.Tags.Clear();
+            VoxelBusters.NativePlugins.NPBinding.NotificationService.ScheduledNotifications.Clear();
+            InAppBrowser.OpenedPages.Clear();
+            UnbiasedTime.Offset = TimeSpan.Zero;
+            UnityEngine.Purchasing.StandInStore.PaidForTests = false;
+            Application.openedUrls.Clear();
+            Application.hasQuit = false;
         }
 
         // The game keeps singletons and flags in statics: each test starts from their first values.

@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using AndroidStandIns;
+using Renvarix.AppEngine;
+using Renvarix.AppEngine.Internal;
+using UnityEngine;
+using Xunit;
+
+namespace Blackjack.Tests
+{
+    public class AppEngineTests
+    {
+        private class Observer : IEventObserver
+        {
+            public readonly List<AEEvent> Received = new List<AEEvent>();
+
+            public void notifyEvent(AEEvent evt)
+            {
+                Received.Add(evt);
+            }
+        }
+
+        [Fact]
+        public void ObserverReceivesNativeEventOnTheNextFrameAndNotAfterRemoval()
+        {
+            TestHost.Fresh();
+            var observer = new Observer();
+            var removed = new Observer();
+            EventDispatcher.Instance.AddObserver("reward", observer);
+            EventDispatcher.Instance.AddObserver("reward", removed);
+            EventDispatcher.Instance.RemoveObserver("reward", removed);
+
+            NativeEventDispatcher.getInstance().postEvent("reward", null, "{\"chips\":300,\"ok\":true}");
+            Assert.Empty(observer.Received);
+            EngineLoop.Step(EngineLoop.FrameTime);
+
+            AEEvent evt = Assert.Single(observer.Received);
+            Assert.Equal("reward", evt.Type);
+            Assert.Equal(300L, Convert.ToInt64(evt.Attributes["chips"]));
+            Assert.Equal(true, evt.Attributes["ok"]);
+            Assert.Empty(removed.Received);
+        }
+
+        [Fact]
+        public void RemoteAttributesParseTypedValuesAndAnswerNullOtherwise()
+        {
+            string dataPath = TestHost.Fresh();
+            File.WriteAllText(Path.Combine(dataPath, "remote_attributes.json"),
+                "{\"count\":\"12\",\"big\":\"9000000000\",\"ratio\":\"0.5\",\"flag\":\"true\",\"bad\":\"x12\"}");
+            RemoteAttributes attributes = AppEngine.Instance.RemoteAttributes;
+
+            Assert.Equal(12, attributes.getIntValue("count"));
+            Assert.Equal(9000000000L, attributes.getLongValue("big"));
+            Assert.Equal(0.5f, attributes.getFloatValue("ratio"));
+            Assert.Equal(0.5d, attributes.getDoubleValue("ratio"));
+            Assert.Equal(true, attributes.getBooleanValue("flag"));
+            Assert.Equal("x12", attributes.getStringValue("bad"));
+            Assert.Null(attributes.getIntValue("bad"));
+            Assert.Null(attributes.getIntValue("missing"));
+            Assert.Null(attributes.getStringValue("missing"));
+        }
+
+        [Fact]
+        public void LoggerLogsThroughTheNativeLogger()
+        {
+            TestHost.Fresh();
+            AELogger logger = AELogger.GetLogger("AppEngine/U", "Tests");
+            Assert.IsType<LoggerAndroid>(logger);
+
+            var output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                logger.Warn("value {0}", 7);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.Contains("AppEngine/U", output.ToString());
+            Assert.Contains("value 7", output.ToString());
+            Assert.Equal("Tests", logger.GetLoggingClass());
+        }
+
+        [Fact]
+        public void CheckTriggerMakesRemoteAttributesAvailable()
+        {
+            TestHost.Fresh();
+            var observer = new Observer();
+            EventDispatcher.Instance.AddObserver(AppEngineEvent.RemoteAttributesAvailable, observer);
+
+            AppEngine.Instance.ExecuteTrigger("AppEngineCheckRemoteAttributesAvailable");
+            EngineLoop.Run(0.2f);
+
+            Assert.Single(observer.Received);
+            Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "AppEngineCheckRemoteAttributesAvailable");
+        }
+    }
+}
