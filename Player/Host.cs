@@ -18,6 +18,12 @@ namespace Player
     {
         public const float IntroLength = 1f;
 
+        // The screen of a push notification the game is launched from (a deep link), or null.
+        public static string LaunchScreen;
+
+        // Images whose sprite `show` prints (by GameObject name), set by the scene builders.
+        public static readonly HashSet<string> ShownImages = new HashSet<string>();
+
         // Starts the game like the phone: the Intro scene, then the end of the intro animation.
         public static void Boot(string dataPath)
         {
@@ -26,6 +32,11 @@ namespace Player
             Scenes.Register();
             SceneManager.LoadScene(Scenes.Intro);
             EngineLoop.Step(EngineLoop.FrameTime);
+            if (LaunchScreen != null)
+            {
+                OneSignal.SimulateNotificationOpened("launch", "", "", new Dictionary<string, object> { { "screen", LaunchScreen } });
+                LaunchScreen = null;
+            }
             EngineLoop.Run(IntroLength);
             Tap("GameIntroEvents.OnGameIntroAnimationEnd");
             EngineLoop.Run(0.5f);
@@ -85,12 +96,16 @@ namespace Player
                     continue;
                 }
                 MethodInfo method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (parts.Length > 1 ? 1 : 0));
+                    .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Count(p => !p.IsOptional) <= (parts.Length > 1 ? 1 : 0) && m.GetParameters().Length >= (parts.Length > 1 ? 1 : 0));
                 if (method == null)
                 {
                     continue;
                 }
-                object[] args = parts.Length > 1 ? new[] { Convert(parts[1], method.GetParameters()[0].ParameterType) } : new object[0];
+                object[] args = method.GetParameters().Select(p => p.IsOptional ? Type.Missing : null).ToArray();
+                if (parts.Length > 1)
+                {
+                    args[0] = Convert(parts[1], method.GetParameters()[0].ParameterType);
+                }
                 Console.WriteLine("> " + typeName + "." + methodName);
                 return method.Invoke(component, args);
             }
@@ -134,6 +149,10 @@ namespace Player
             foreach (Component component in ActiveComponents())
             {
                 string label = component is Text ? ((Text)component).text : component is TMP_Text ? ((TMP_Text)component).text : null;
+                if (component is Image && ShownImages.Contains(component.gameObject.name))
+                {
+                    label = "[" + (((Image)component).sprite != null ? ((Image)component).sprite.name : "") + "]";
+                }
                 if (!string.IsNullOrEmpty(label))
                 {
                     text.AppendLine("  " + component.gameObject.name + ": " + label.Replace("\n", " | "));

@@ -57,6 +57,7 @@ namespace Player
                 .Select(t => (GenericPopup)kit.Template(t))
                 .ToList();
             SceneKit.Set(control, "popupPrefabs", prefabs);
+            PopupPrefabs(kit, prefabs);
             return control;
         }
     }

@@ -20,7 +20,7 @@ namespace UnityEngine.Purchasing
         public static bool PaidForTests;
 
         // How an unpaid purchase ends.
-        public static PurchaseFailureReason UnpaidReason = PurchaseFailureReason.UserCancelled;
+        public static PurchaseFailureReason UnpaidReason = PurchaseFailureReason.PaymentDeclined;
 
         // Prices by product id, set by the host or a test; other products cost 0.99 USD ("$0.99").
         public static Dictionary<string, ProductMetadata> Metadata = new Dictionary<string, ProductMetadata>();

@@ -207,11 +207,11 @@ namespace Manifesto.UI
         public void MoveToPage(int page, bool auto = true)
         {
             autoMove = auto;
-            targetPage = Mathf.Clamp(page, 0, pageCount);
+            targetPage = Mathf.Clamp(page, 0, pageCount - 1);
 
             if (pageCounter)
             {
-                pageCounter.CurrentPage = page;
+                pageCounter.CurrentPage = targetPage;
             }
         }
 

@@ -230,7 +230,7 @@ namespace Blackjack.Menu.UI
         public void OnDailyMissionButton()
         {
             NavigationManager.LoadDailyQuests("menu");
-            TrackingManager.SendUserEvent("click_daily_missions", null, GameConfig.Instance.SelectedMode.NameKey);
+            TrackingManager.SendUserEvent("click_daily_missions", null, GameConfig.Instance.SelectedMode?.NameKey);
         }
     }
 }

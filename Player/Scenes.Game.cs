@@ -1,0 +1,157 @@
+// The Player's build of the blackjack table scene (Game), with the tutorial.
+using Blackjack.Game;
+using Blackjack.Game.Table;
+using Blackjack.Game.Tutorial;
+using Blackjack.Game.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public static partial class Scenes
+    {
+        private static void BuildGame()
+        {
+            var kit = new SceneKit();
+            Popups(kit);
+            var controller = kit.Root<GameController>();
+            var dealer = kit.Root<Dealer>();
+            var tutorial = kit.Root<TutorialController>();
+            var animation = kit.Root<DealerAnimation>();
+            var shoe = kit.Root<CardShoeView>();
+            kit.Root<DeckShuffleAnimation>();
+            var background = kit.Root<GameBackground>();
+            foreach (string text in new[] { "insuranceRuleText", "blackjackPayoutLabel" })
+            {
+                var label = Child<TextMeshProUGUI>(background, text);
+                label.gameObject.AddComponent<TMPro.Examples.WarpText>();
+                SceneKit.Set(background, text, label);
+            }
+
+            // One object per card container, each with its hand's name.
+            foreach (string hand in new[] { "dealer", "player", "split", "shuffle" })
+            {
+                var container = kit.Root<CardContainer>(hand + "Cards");
+                SceneKit.Set(dealer, hand + "CardContainer", container);
+                SceneKit.Set(animation, hand == "shuffle" ? "shuffleCardContainer" : hand + "HandContainer", container);
+                Label(container, "hand", hand);
+            }
+            var card = kit.Template<CardGraphic>("Card");
+            SceneKit.Set(card, "typeTexts", new[] { Label(card, "card", "") });
+            SceneKit.ArrayLengths["CardGraphic.sprSuits"] = 4;
+            SceneKit.ArrayLengths["CardGraphic.sprSuitsBig"] = 4;
+            SceneKit.ArrayLengths["CardGraphic.suitIcons"] = 1;
+            SceneKit.ArrayLengths["CardGraphic.blackDrawings"] = 3;
+            SceneKit.ArrayLengths["CardGraphic.redDrawings"] = 3;
+            SceneKit.Set(shoe, "cardGraphicPrefab", card);
+            SceneKit.Set(shoe, "numberOfShowingCards", 10);
+
+            // Scores.
+            var scores = kit.Root<ScorePanel>();
+            foreach (string hand in new[] { "dealer", "player", "split" })
+            {
+                var graphic = kit.Child<ScoreGraphic>(scores, hand + "Score");
+                SceneKit.Set(graphic, "scoreText", kit.Child<TextMeshProUGUI>(graphic, hand + "Score"));
+                SceneKit.Set(scores, hand + "ScoreGraphic", graphic);
+            }
+
+            // Result labels, in EndingReason order.
+            var messages = kit.Root<MessagePanel>();
+            var results = new GameObject[6];
+            for (int i = 0; i < results.Length; i++)
+            {
+                var label = kit.Template<ResultLabel>("Result");
+                SceneKit.Set(label, "mainText", Child<TextMeshProUGUI>(label, "result"));
+                SceneKit.Set(label, "shadowText", Child<TextMeshProUGUI>(label, "shadow"));
+                SceneKit.Set(label, "bgText", Child<Text>(label, "background"));
+                ((Component)SceneKit.Get(label, "shadowText")).gameObject.SetActive(false);
+                ((Component)SceneKit.Get(label, "bgText")).gameObject.SetActive(false);
+                results[i] = label.gameObject;
+            }
+            SceneKit.Set(messages, "resultPrefabs", results);
+
+            // Bet panel: chips, deal and clear, labels each under its own object.
+            var bet = kit.Root<BetPanel>();
+            SceneKit.Set(bet, "balanceTextFormat", "{0}");
+            SceneKit.Set(bet, "betTextFormat", "{0}");
+            SceneKit.Set(bet, "insuranceTextFormat", "{0}");
+            SceneKit.Set(bet, "betConstraintFormat", "{0} {1}");
+            foreach (string text in new[] { "betText", "splitBetText", "insuranceText" })
+            {
+                SceneKit.Set(bet, text, Label(kit.Child<RectTransform>(bet, text + "Label"), text.Replace("Text", ""), ""));
+            }
+            SceneKit.Set(bet, "betConstraintText", Label(bet, "betConstraint", ""));
+            ((Component)SceneKit.Get(bet, "betConstraintText")).gameObject.AddComponent<Animator>();
+            var chips = new BetChipButton[5];
+            for (int i = 0; i < chips.Length; i++)
+            {
+                chips[i] = kit.Child<BetChipButton>(bet, "Chip" + i);
+                SceneKit.Set(chips[i], "color", (ChipColor)i);
+                SceneKit.Set(chips[i], "chipValueText", Label(chips[i], "chip" + i, ""));
+            }
+            SceneKit.Set(bet, "betChips", chips);
+            var chip = kit.Template<ChipGraphic>("BetChip");
+            chip.gameObject.AddComponent<Button>();
+            SceneKit.Set(chip, "chipValueText", Label(chip, "betChip", ""));
+            SceneKit.Set(bet, "chipPrefab", chip.gameObject);
+            var deal = Button(bet, "Deal", null).gameObject.AddComponent<AdvancedDisableableButton>();
+            ((UnityEvent)SceneKit.Get(deal, "eventWhenEnabled")).AddListener(bet.Play);
+            ((UnityEvent)SceneKit.Get(deal, "eventWhenDisabled")).AddListener(bet.TryInvalidBet);
+            SceneKit.Set(bet, "dealButton", deal);
+            SceneKit.Set(bet, "clearButton", Button(bet, "Clear", bet.Clear).gameObject);
+            SceneKit.Set(bet, "purchaseButton", Button(bet, "Purchase", controller.PurchaseChips).gameObject);
+            SceneKit.Set(kit.Child<ChipContainer>(bet), "betPanel", bet);
+
+            // Actions.
+            var actions = kit.Root<RectTransform>("Actions");
+            SceneKit.Set(dealer, "actionPanel", actions.gameObject);
+            SceneKit.Set(tutorial, "actionPanel", actions.gameObject);
+            Action(dealer, tutorial, Button(actions, "Hit", dealer.Hit), "hitButton", "hitButton");
+            Action(dealer, tutorial, Button(actions, "Stand", dealer.StandAction), "standButton", "standButton");
+            Action(dealer, tutorial, Button(actions, "Double", dealer.DoubleDown), "doubleDownButton", "doubleButton");
+            Action(dealer, tutorial, Button(actions, "Surrender", dealer.Surrender), "surrenderButton", "surrenderButton");
+            SceneKit.Set(tutorial, "dealButton", deal.GetComponent<Button>());
+            SceneKit.Set(tutorial, "clearBetButton", ((GameObject)SceneKit.Get(bet, "clearButton")).GetComponent<Button>());
+            var top = kit.Root<RectTransform>("TopPanel");
+            SceneKit.Set(tutorial, "inGameTopPanel", top.gameObject);
+            SceneKit.Set(tutorial, "storeButton", Button(top, "Store", controller.PurchaseChips));
+            SceneKit.Set(tutorial, "menuButton", Button(top, "Menu", controller.OnMenuButton));
+            kit.WireAll();
+        }
+
+        private static Button Button(Component parent, string name, UnityAction action)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            var button = go.AddComponent<Button>();
+            if (action != null)
+            {
+                button.onClick.AddListener(action);
+            }
+            return button;
+        }
+
+        private static void Action(Dealer dealer, TutorialController tutorial, Button button, string dealerField, string tutorialField)
+        {
+            SceneKit.Set(dealer, dealerField, button.gameObject);
+            SceneKit.Set(tutorial, tutorialField, button);
+        }
+
+        private static Text Label(Component parent, string name, string text)
+        {
+            var label = Child<Text>(parent, name);
+            label.text = text;
+            return label;
+        }
+
+        // A child object, in the scene or in the prefab of its parent.
+        private static T Child<T>(Component parent, string name) where T : Component
+        {
+            GameObject go = parent.gameObject.scene.IsValid() ? new GameObject(name) : UnityEngine.Internal.ObjectRegistry.CreateAsset(name);
+            go.transform.SetParent(parent.transform, false);
+            return go.GetComponent<T>() ?? go.AddComponent<T>();
+        }
+    }
+}

@@ -1,0 +1,196 @@
+using System;
+using System.IO;
+using System.Linq;
+using AndroidStandIns;
+using Blackjack.Configuration;
+using Blackjack.Menu;
+using Blackjack.Menu.UI;
+using Blackjack.Player;
+using Manifesto.UI;
+using Manifesto.UI.Popup;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Blackjack.Tests
+{
+    // The lobby jobs, from the Intro scene on, as the Player drives them.
+    public class LobbyTests
+    {
+        private static GenericPopup Top()
+        {
+            return TestHost.Find<PopupControlBehaviour>().TopmostPopup;
+        }
+
+        private static bool Loaded(string scene)
+        {
+            return SceneManager.GetLoadedScenes().Any(s => s.name == scene);
+        }
+
+        // A new start of the game on a copy of the current data folder, the device clock moved by `later`.
+        private static void Restart(TimeSpan later, Action before = null)
+        {
+            string old = Path.Combine(Application.persistentDataPath, "playerprefs.json");
+            TestHost.Boot(path =>
+            {
+                File.Copy(old, Path.Combine(path, "playerprefs.json"));
+                UnbiasedTime.Offset = later;
+                before?.Invoke();
+            });
+        }
+
+        // A player past the first start: welcome taken, tutorial and quests intro seen, today's reward collected.
+        private static void BootReturning(int balance)
+        {
+            TestHost.Boot(path =>
+            {
+                PlayerPrefs.SetString("blackjack.firstimeplay", "true");
+                PlayerPrefs.SetString("blackjack.tutorial.seen", "seen");
+                PlayerPrefs.SetInt("DAILY_QUESTS_INTRO_COACH_MARK", 1);
+                PlayerPrefs.SetInt("balance", balance);
+                new PlayerModel { LastLoginTime = UnbiasedTime.Instance.Now() }.Save();
+            });
+        }
+
+        [Fact]
+        public void BootSendsTriggersAppliesRemoteBetsAndLoadsTheLobby()
+        {
+            TestHost.Boot(path => File.WriteAllText(Path.Combine(path, "remote_attributes.json"), "{\"LasVegas_minbet\": \"20\"}"));
+
+            Assert.True(Loaded("Menu"));
+            Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "AdvertisingEvent_LazyInitialize");
+            Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "AppEngineCheckRemoteAttributesAvailable");
+            Assert.Equal("Min bet 20", TestHost.Find<GameModeParameterLabel>().GetComponent<Text>().text);
+            Assert.Equal("Guest", PlayerModel.Get().Name);
+        }
+
+        [Theory]
+        [InlineData(true, "Store")]
+        [InlineData(false, "Menu")]
+        public void DeepLinkScreenIsHonouredOnceTheTutorialWasSeen(bool seen, string scene)
+        {
+            global::Player.Host.LaunchScreen = "Store";
+            TestHost.Boot(path => PlayerPrefs.SetString("blackjack.tutorial.seen", seen ? "seen" : ""));
+
+            Assert.True(Loaded(scene));
+        }
+
+        [Fact]
+        public void WelcomeRewardIsCreditedOnceAndNotShownAgain()
+        {
+            TestHost.Boot();
+            var welcome = Assert.IsType<WelcomePopup>(Top());
+            Assert.Contains("2000", welcome.GetComponentsInChildren<Text>().Select(t => t.text).FirstOrDefault(t => t.Contains("2000")));
+
+            TestHost.Tap("WelcomePopup.Close");
+            Assert.Equal(2000, Wallet.Instance.Balance);
+            Assert.Equal("true", PlayerPrefs.GetString("blackjack.firstimeplay"));
+
+            Restart(TimeSpan.Zero);
+            Assert.Null(TestHost.Find<WelcomePopup>());
+            Assert.Equal(2000, Wallet.Instance.Balance);
+        }
+
+        [Fact]
+        public void DailyRewardFollowsTheStreakOncePerDay()
+        {
+            BootReturning(0);
+            Assert.Null(TestHost.Find<PeriodicRewardPopup>());
+
+            Restart(TimeSpan.FromDays(1));
+            TestHost.Tap("PeriodicRewardPopup.CollectReward");
+            TestHost.Run(5);
+            Assert.Equal(750, Wallet.Instance.Balance);
+            Assert.Single(VoxelBusters.NativePlugins.NPBinding.NotificationService.ScheduledNotifications);
+
+            Restart(TimeSpan.FromDays(3));
+            TestHost.Tap("PeriodicRewardPopup.CollectReward");
+            TestHost.Run(5);
+            Assert.Equal(1250, Wallet.Instance.Balance);
+        }
+
+        [Fact]
+        public void CarouselChangesCasinoAndStopsAtTheLast()
+        {
+            BootReturning(6000);
+            for (int i = 0; i < 6; i++)
+            {
+                TestHost.Tap("PaginatedScrollRect.NextPage");
+                TestHost.Run(1);
+            }
+
+            Assert.Equal(4, TestHost.Find<PaginatedScrollRect>().Page);
+            Assert.Equal("Monaco_Background", ((Image)SceneKitGet(TestHost.Find<MainMenu>(), "gameModeBG")).sprite.name);
+            var lockers = UnityEngine.Object.FindObjectsOfType<GameModeLocker>();
+            Assert.Equal(new[] { false, false, true, true, true }, lockers.Select(l => l.Locked).ToArray());
+        }
+
+        [Fact]
+        public void PlayLoadsTheTableOrOffersChipsForALockedCasino()
+        {
+            BootReturning(1000);
+            TestHost.Tap("PaginatedScrollRect.MoveToPage 4");
+            TestHost.Run(2);
+            TestHost.Tap("MainMenu.OnPlayButton");
+            Assert.IsType<InsufficientCoinsPopup>(Top());
+
+            TestHost.Tap("PaginatedScrollRect.MoveToPage 2");
+            TestHost.Run(2);
+            TestHost.Tap("MainMenu.OnPlayButton");
+            Assert.Contains("NotEnoughChips", Top().GetType().Name);
+
+            Top().Close();
+            TestHost.Tap("PaginatedScrollRect.MoveToPage 0");
+            TestHost.Run(2);
+            TestHost.Tap("MainMenu.OnPlayButton");
+            TestHost.Run(1);
+            Assert.True(Loaded("Game"));
+        }
+
+        [Fact]
+        public void CoachMarksGuideTheNewPlayerAndPointToAnUnlockedCasino()
+        {
+            TestHost.Boot();
+            TestHost.Tap("WelcomePopup.Close");
+            TestHost.Tap("PeriodicRewardPopup.Close");
+            Assert.NotNull(TestHost.Find<PlayGameCoachMark>());
+
+            TestHost.Boot(path => PlayerPrefs.SetString("blackjack.tutorial.seen", "seen"));
+            TestHost.Tap("WelcomePopup.Close");
+            TestHost.Tap("PeriodicRewardPopup.Close");
+            Assert.NotNull(TestHost.Find<DailyQuestsCoachMark>());
+            Assert.True(PlayerPrefs.HasKey("DAILY_QUESTS_INTRO_COACH_MARK"));
+
+            BootReturning(6000);
+            TestHost.Run(1);
+            TestHost.Tap("CasinoUnlockCoachMark.OnConfirmButtonClick");
+            TestHost.Run(2);
+            Assert.Equal(1, TestHost.Find<PaginatedScrollRect>().Page);
+            Assert.True(PlayerPrefs.HasKey("CASINO_UNLOCK_COACH_MARK_GAME_MODE_1"));
+        }
+
+        [Fact]
+        public void BackKeyClosesTheTopPopupThenQuitsAndButtonsNavigate()
+        {
+            TestHost.Boot();
+            Assert.True(global::Player.Host.Execute("key escape"));
+            Assert.IsType<PeriodicRewardPopup>(Top());
+            Top().Close();
+            TestHost.Run(1);
+            Assert.True(global::Player.Host.Execute("key escape"));
+            Assert.IsType<ConfirmationPopup>(Top());
+            Assert.False(global::Player.Host.Execute("tap ConfirmationPopup.OnConfirmButton"));
+            Assert.True(Application.hasQuit);
+
+            BootReturning(1000);
+            TestHost.Tap("MainMenu.OnStatsButton");
+            Assert.True(Loaded("Profile"));
+        }
+
+        private static object SceneKitGet(object target, string field)
+        {
+            return global::Player.SceneKit.Get(target, field);
+        }
+    }
+}
