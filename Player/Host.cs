@@ -62,6 +62,24 @@ namespace Player
                     string[] toggle = argument.Split(' ');
                     Toggle(toggle[0], toggle.Length > 1 && toggle[1] == "on");
                     break;
+                case "slide":
+                    string[] slide = argument.Split(' ');
+                    ActiveComponents().OfType<Slider>().First(s => s.gameObject.name == slide[0]).value = float.Parse(slide[1], CultureInfo.InvariantCulture);
+                    break;
+                case "notify":
+                    // The user opens a notification: `push SCREEN` (its deep-link screen) or `local TAG`.
+                    string[] notify = argument.Split(' ');
+                    if (notify[0] == "push")
+                    {
+                        OneSignal.SimulateNotificationOpened("push", "", "", new Dictionary<string, object> { { "screen", notify[1] } });
+                    }
+                    else
+                    {
+                        var local = new VoxelBusters.NativePlugins.CrossPlatformNotification();
+                        local.UserInfo = new Dictionary<string, string> { { "tag", notify[1] } };
+                        VoxelBusters.NativePlugins.NotificationService.SimulateLaunchWithLocalNotification(local);
+                    }
+                    break;
                 case "key":
                     Input.PressKey(KeyCode.Escape);
                     EngineLoop.Step(EngineLoop.FrameTime);
@@ -75,7 +93,7 @@ namespace Player
                 case "quit":
                     return false;
                 default:
-                    Console.WriteLine("? commands: tap Type.Method [arg] | click Name | toggle Name on|off | key escape | wait SECONDS | show | quit");
+                    Console.WriteLine("? commands: tap Type.Method [arg] | click Name | toggle Name on|off | slide Name VALUE | notify push SCREEN|local TAG | key escape | wait SECONDS | show | quit");
                     return true;
             }
             EngineLoop.Run(0.1f);
@@ -115,7 +133,7 @@ namespace Player
 
         public static void Click(string name)
         {
-            Button button = ActiveComponents().OfType<Button>().FirstOrDefault(b => b.gameObject.name == name);
+            Button button = ActiveComponents().OfType<Button>().FirstOrDefault(b => b.gameObject.name == name && b.interactable);
             if (button == null)
             {
                 Console.WriteLine("! no active button " + name);

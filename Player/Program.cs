@@ -1,4 +1,4 @@
-// The Player's entry point: `dotnet run --project Player [--data FOLDER] [--fresh] [COMMAND_FILE]`.
+// The Player's entry point: `dotnet run --project Player [--data FOLDER] [--fresh] [--screen SCREEN] [COMMAND_FILE]`.
 using System;
 using System.IO;
 using UnityEngine;
@@ -17,6 +17,10 @@ namespace Player
                 if (args[i] == "--data")
                 {
                     dataPath = Path.GetFullPath(args[++i]);
+                }
+                else if (args[i] == "--screen")
+                {
+                    Host.LaunchScreen = args[++i];
                 }
                 else if (args[i] == "--fresh")
                 {

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 
 namespace Player
 {
@@ -227,6 +228,10 @@ namespace Player
                 return go.transform;
             }
             Component made = go.GetComponent(type) ?? go.AddComponent(type);
+            if (made is Selectable && go.GetComponent<Graphic>() == null)
+            {
+                go.AddComponent<Image>();
+            }
             Wire(made, depth + 1);
             return made;
         }

@@ -1,6 +1,5 @@
 // The Player's build of the daily quests scene (DailyQuests), loaded over the lobby or the table.
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -33,33 +32,20 @@ namespace Player
             ((Component)SceneKit.Get(step, "progressStepImage")).gameObject.SetActive(false);
 
             var row = (QuestListItemEvents)SceneKit.Get(view, "questListItemPrefab");
-            EditorCall.Wire(row.ViewHandler.GetCollectRewardButton(), row, "OnRewardCollectButtonClick");
-            EditorCall.Wire(row.ViewHandler.GetSkipQuestButton(), row, "OnSkipQuestButtonClick");
-            row.ViewHandler.GetCollectRewardButton().gameObject.SetActive(false);
-            row.ViewHandler.GetSkipQuestButton().gameObject.SetActive(false);
+            QuestButton(row.ViewHandler.GetCollectRewardButton(), row, "OnRewardCollectButtonClick");
+            QuestButton(row.ViewHandler.GetSkipQuestButton(), row, "OnSkipQuestButtonClick");
             var images = ScriptableObject.CreateInstance<DailyQuestImagesDatabase>();
             images.DailyQuestImages = QuestIcons.Select(name => new DailyQuestImage { Name = name, Image = Resources.Load<Sprite>(name) }).ToArray();
             SceneKit.Set(row, "dailyQuestImagesDatabase", images);
         }
-    }
 
-    // A button's onClick call set in the editor on a prefab: Instantiate keeps it, aimed at the clone's own component.
-    public class EditorCall : MonoBehaviour
-    {
-        [SerializeField] private Component target;
-        [SerializeField] private string method;
-
-        public static void Wire(Button button, Component target, string method)
+        // The prefab button's onClick, set in the inspector, hidden until its animation shows it.
+        private static void QuestButton(Button button, Component target, string method)
         {
-            EditorCall call = button.gameObject.AddComponent<EditorCall>();
-            call.target = target;
-            call.method = method;
-        }
-
-        private void Awake()
-        {
-            MethodInfo info = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            GetComponent<Button>().onClick.AddListener(() => info.Invoke(target, null));
+            var call = button.gameObject.AddComponent<PersistentCall>();
+            SceneKit.Set(call, "target", target);
+            SceneKit.Set(call, "method", method);
+            button.gameObject.SetActive(false);
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Player
         private static void BuildGame()
         {
             var kit = new SceneKit();
-            Popups(kit);
+            var popupControl = Popups(kit);
             var controller = kit.Root<GameController>();
             var dealer = kit.Root<Dealer>();
             var tutorial = kit.Root<TutorialController>();
@@ -108,9 +108,9 @@ namespace Player
             var actions = kit.Root<RectTransform>("Actions");
             SceneKit.Set(dealer, "actionPanel", actions.gameObject);
             SceneKit.Set(tutorial, "actionPanel", actions.gameObject);
-            Action(dealer, tutorial, Button(actions, "Hit", dealer.Hit), "hitButton", "hitButton");
-            Action(dealer, tutorial, Button(actions, "Stand", dealer.StandAction), "standButton", "standButton");
-            Action(dealer, tutorial, Button(actions, "Double", dealer.DoubleDown), "doubleDownButton", "doubleButton");
+            var hit = Action(dealer, tutorial, Button(actions, "Hit", dealer.Hit), "hitButton", "hitButton");
+            var stand = Action(dealer, tutorial, Button(actions, "Stand", dealer.StandAction), "standButton", "standButton");
+            var twice = Action(dealer, tutorial, Button(actions, "Double", dealer.DoubleDown), "doubleDownButton", "doubleButton");
             Action(dealer, tutorial, Button(actions, "Surrender", dealer.Surrender), "surrenderButton", "surrenderButton");
             SceneKit.Set(tutorial, "dealButton", deal.GetComponent<Button>());
             SceneKit.Set(tutorial, "clearBetButton", ((GameObject)SceneKit.Get(bet, "clearButton")).GetComponent<Button>());
@@ -118,7 +118,25 @@ namespace Player
             SceneKit.Set(tutorial, "inGameTopPanel", top.gameObject);
             SceneKit.Set(tutorial, "storeButton", Button(top, "Store", controller.PurchaseChips));
             SceneKit.Set(tutorial, "menuButton", Button(top, "Menu", controller.OnMenuButton));
+            // Tutorial arrows: one on each button a step points at, one in the split popup.
+            var highlights = new System.Collections.Generic.List<TutorialHighlight>();
+            foreach (Component button in new Component[] { deal, hit, stand, twice })
+            {
+                highlights.Add(Highlight(button, button.name == "Deal" ? "DealButton" : button.name + "Button"));
+            }
+            SceneKit.Set(tutorial, "highlights", highlights);
+            var popups = (System.Collections.Generic.List<Manifesto.UI.Popup.GenericPopup>)SceneKit.Get(popupControl, "popupPrefabs");
+            Highlight(popups.Find(p => p is TitledConfirmationPopup), "SplitConfirmation");
+            SceneKit.Set(dealer, "blackjackResultViewPrefab", BlackjackResultTemplate(kit));
             kit.WireAll();
+        }
+
+        private static TutorialHighlight Highlight(Component parent, string type)
+        {
+            var highlight = Child<TutorialHighlight>(parent, "Highlight");
+            SceneKit.Set(highlight, "type", System.Enum.Parse(typeof(Blackjack.Game.Data.Tutorial.TutorialStep.HighlightType), type));
+            SceneKit.Set(highlight, "highlight", highlight.gameObject.AddComponent<Animator>());
+            return highlight;
         }
 
         private static Button Button(Component parent, string name, UnityAction action)
@@ -133,10 +151,11 @@ namespace Player
             return button;
         }
 
-        private static void Action(Dealer dealer, TutorialController tutorial, Button button, string dealerField, string tutorialField)
+        private static Button Action(Dealer dealer, TutorialController tutorial, Button button, string dealerField, string tutorialField)
         {
             SceneKit.Set(dealer, dealerField, button.gameObject);
             SceneKit.Set(tutorial, tutorialField, button);
+            return button;
         }
 
         private static Text Label(Component parent, string name, string text)

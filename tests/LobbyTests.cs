@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using AndroidStandIns;
-using Blackjack.Configuration;
+using Blackjack.Game.UI;
 using Blackjack.Menu;
 using Blackjack.Menu.UI;
 using Blackjack.Player;
@@ -102,7 +102,8 @@ namespace Blackjack.Tests
             TestHost.Tap("PeriodicRewardPopup.CollectReward");
             TestHost.Run(5);
             Assert.Equal(750, Wallet.Instance.Balance);
-            Assert.Single(VoxelBusters.NativePlugins.NPBinding.NotificationService.ScheduledNotifications);
+            Assert.Contains(VoxelBusters.NativePlugins.NPBinding.NotificationService.ScheduledNotifications,
+                n => n.AlertBody.Contains("free chips"));
 
             Restart(TimeSpan.FromDays(3));
             TestHost.Tap("PeriodicRewardPopup.CollectReward");
@@ -186,6 +187,28 @@ namespace Blackjack.Tests
             BootReturning(1000);
             TestHost.Tap("MainMenu.OnStatsButton");
             Assert.True(Loaded("Profile"));
+        }
+
+        [Fact]
+        public void MatchSummaryShowsTheMatchBackInTheLobby()
+        {
+            BootReturning(1000);
+            TestHost.Tap("MainMenu.OnPlayButton");
+            TestHost.Run(1);
+            // Three rounds at the table, one blackjack, 500 won (the table's own rounds are the Game scene's tests).
+            MatchStats stats = StatisticsManager.Instance.GetMatchStats();
+            stats.rounds = 3;
+            stats.blackjackCount = 1;
+            Wallet.Instance.Add(500);
+            TestHost.Tap("GameController.TryExitGame");
+            TestHost.Tap("ConfirmationPopup.OnConfirmButton");
+            TestHost.Run(1);
+
+            Assert.IsType<MatchStatsPopup>(Top());
+            var preview = TestHost.Find<MatchStatsPreview>();
+            Assert.Equal(new[] { "3", "1" }, new[] { "bets", "blackjacks" }.Select(f => ((Text)SceneKitGet(preview, f)).text).ToArray());
+            Assert.Contains("500", ((Text)SceneKitGet(preview, "chipsBalance")).text);
+            Assert.Contains("1", ((Text)SceneKitGet(preview, "chipsInit")).text);
         }
 
         private static object SceneKitGet(object target, string field)

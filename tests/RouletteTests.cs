@@ -1,4 +1,7 @@
 using System;
+using System.Linq;
+using AndroidStandIns;
+using TMPro;
 using Blackjack.Player;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -9,10 +12,39 @@ namespace Blackjack.Tests
 {
     public class RouletteTests
     {
+        private static bool Loaded(string scene)
+        {
+            return SceneManager.GetLoadedScenes().Any(s => s.name == scene);
+        }
+
         private static void OpenWheel()
         {
             SceneManager.LoadScene("Roulette", LoadSceneMode.Additive);
             TestHost.Run(1.5f);
+        }
+
+        [Fact]
+        public void StoreItemOpensTheWheelWhenDueAndCountsDownOtherwise()
+        {
+            TestHost.Boot();
+            TestHost.Tap("RouletteBadge.OnClickBadge");
+            Assert.True(Loaded("Store"));
+            Assert.NotNull(TestHost.Find<BonusRouletteCoachMark>());
+            global::Player.Host.Click("CollectBonus");
+            TestHost.Run(2f);
+            Assert.True(Loaded("Roulette"));
+
+            TestHost.Boot(path =>
+            {
+                PlayerPrefs.SetString("last_roulette_usage", DateTime.Now.AddHours(-1).ToString());
+                PlayerPrefs.SetString("last_roulette_reset_usage", DateTime.Now.ToString());
+            });
+            Assert.StartsWith("02:59:", TestHost.Find<RouletteBadge>().GetComponentInChildren<UnityEngine.UI.Text>().text);
+            TestHost.Tap("RouletteBadge.OnClickBadge");
+            Assert.StartsWith("02:59:", ((TMP_Text)global::Player.SceneKit.Get(TestHost.Find<RouletteStoreItemView>(), "content")).text);
+            global::Player.Host.Click("CollectBonus");
+            TestHost.Run(2f);
+            Assert.False(Loaded("Roulette"));
         }
 
         [Fact]
@@ -40,7 +72,50 @@ namespace Blackjack.Tests
             global::Player.Host.Click("Collect");
             TestHost.Tap("ChipsEarnedPopupAnimation.OnExitAnimationDone");
             TestHost.Run(3f);
-            Assert.DoesNotContain(SceneManager.GetLoadedScenes(), s => s.name == "Roulette");
+            Assert.False(Loaded("Roulette"));
+        }
+
+        [Fact]
+        public void TimeOutStopsTheWheelAndLaterSpinsDrawByWeight()
+        {
+            TestHost.Boot(path =>
+            {
+                PlayerPrefs.SetInt("roulette_num_times_collected", 1);
+                PlayerPrefs.SetInt("ROULETTE_BONUS_COACH_MARK", 1);
+            });
+            var rewards = Wallet.Instance.Rewards.RouletteRewards.Rewards;
+            for (int i = 0; i < rewards.Length; i++)
+            {
+                rewards[i].Weight = i == 3 ? 1 : 0;
+            }
+            int balance = Wallet.Instance.Balance;
+            OpenWheel();
+            Assert.Null(TestHost.Find<BonusRouletteCoachMark>());
+            TestHost.Tap("RouletteScreenEvents.OnRouletteButtonClick");
+            TestHost.Run(9f);
+            Assert.Equal(balance, Wallet.Instance.Balance);
+            TestHost.Run(6f);
+            Assert.Equal(balance + rewards[3].Value, Wallet.Instance.Balance);
+            Assert.Equal(2, PlayerPrefs.GetInt("roulette_num_times_collected"));
+        }
+
+        [Fact]
+        public void VideoFromTheBadgeMakesASpinDueOncePerResetFrequency()
+        {
+            TestHost.Boot(path => PlayerPrefs.SetString("last_roulette_usage", DateTime.Now.ToString()));
+            var roulette = Wallet.Instance.Rewards.RouletteRewards;
+            Assert.False(roulette.IsRouletteAvailable());
+            TestHost.Tap("RouletteBadge.OnClickBadge");
+            TestHost.Tap("RouletteBadge.OnShowTooltipAnimationDone");
+            TestHost.Tap("RouletteBadge.OnTooltipPlayButtonClick");
+
+            Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "sm_click_roulette_bonus_rv_skip");
+            Assert.True(roulette.IsRouletteAvailable());
+            Assert.False(PlayerPrefs.HasKey("last_roulette_usage"));
+            Assert.Equal(1, PlayerPrefs.GetInt("is_reseted_roulette_spin"));
+            Assert.False(roulette.IsRouletteResetAvailable());
+            UnbiasedTime.Offset = TimeSpan.FromHours(24.1);
+            Assert.True(roulette.IsRouletteResetAvailable());
         }
     }
 }

@@ -42,7 +42,7 @@ public class CardGraphicUI : MonoBehaviour
                     suitIcons[i].sprite = sprSuits[(int)card.Suit];
                 }
 
-                if (card.Type > CardType.Ten)
+                if (card.Type >= CardType.Jack)
                 {
                     var drawing = (card.Suit == Suit.Spades || card.Suit == Suit.Clubs) ? blackDrawings : redDrawings;
 

@@ -27,7 +27,7 @@ public class RewardedVideoHandler : MonoBehaviour, IEventObserver
 
     public void CheckRewardedVideoAvailable()
     {
-        CheckRewardedVideoAvailableEvent(false);
+        AppEngine.Instance.ExecuteTrigger(Blackjack.Configuration.SmartAdsEvents.CHECK_REWARDED_VIDEO_AVAILABLE);
     }
 
     public void ShowRewardedVideo(string triggerName, string currentScreen, Action<String, Boolean> onAdResult, Action<String, Boolean> onAdClose)

@@ -33,9 +33,29 @@ public class OneSignal
             return this;
         }
 
+        // On the next frame the device registers (a push token, subscribed) and a notification the app was launched from is handed over.
         public void EndInit()
         {
             Debug.Log("[OneSignal] init " + appID);
+            EngineLoop.Ticked += Registered;
+        }
+
+        private static void Registered()
+        {
+            EngineLoop.Ticked -= Registered;
+            if (launchNotification != null && notificationOpenedDelegate != null)
+            {
+                OSNotificationOpenedResult result = launchNotification;
+                launchNotification = null;
+                notificationOpenedDelegate(result);
+            }
+            var changes = new OSSubscriptionStateChanges();
+            changes.to = new OSSubscriptionState();
+            changes.to.subscribed = true;
+            changes.to.pushToken = "stand-in-push-token";
+            Debug.Log("[OneSignal] subscribed, push token " + changes.to.pushToken);
+            if (subscriptionObserver != null)
+                subscriptionObserver(changes);
         }
     }
 
@@ -43,6 +63,18 @@ public class OneSignal
     public static Dictionary<string, string> Tags = new Dictionary<string, string>();
 
     private static NotificationOpened notificationOpenedDelegate;
+
+    private static OSNotificationOpenedResult launchNotification;
+
+    // An engine reset is a new app process: the game's handlers are gone.
+    static OneSignal()
+    {
+        EngineLoop.Resetting += () =>
+        {
+            notificationOpenedDelegate = null;
+            subscriptionObserver = null;
+        };
+    }
 
     public static event SubscriptionObservable subscriptionObserver;
 
@@ -77,7 +109,7 @@ public class OneSignal
             inDelegate(false);
     }
 
-    // Host/test hook: the user opens a push notification carrying additionalData (e.g. {"screen": "Store"}).
+    // Host/test hook: the user opens a push notification carrying additionalData (e.g. {"screen": "Store"}); before init, the app is launched from it.
     public static void SimulateNotificationOpened(string notificationID, string title, string body, Dictionary<string, object> additionalData)
     {
         var payload = new OSNotificationPayload();
@@ -93,6 +125,8 @@ public class OneSignal
         Debug.Log("[OneSignal] notification opened " + notificationID);
         if (notificationOpenedDelegate != null)
             notificationOpenedDelegate(result);
+        else
+            launchNotification = result;
     }
 }
 

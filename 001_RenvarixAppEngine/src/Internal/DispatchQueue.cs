@@ -30,10 +30,11 @@ namespace Renvarix.AppEngine.Internal
 		public void RunQueue()
 		{
 			lock(queue) {
-				foreach(Action fn in queue) {
+				Action[] run = queue.ToArray();
+				queue.Clear();
+				foreach(Action fn in run) {
 					fn();
 				}
-				queue.Clear();
 			}
 		}
 	}

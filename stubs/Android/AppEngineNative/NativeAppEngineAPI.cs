@@ -29,6 +29,11 @@ namespace AndroidStandIns
         // Same strings as Renvarix.AppEngine.AppEngineEvent on the C# side.
         public const string InitializationCompleteEvent = "AppEngineEvent_InitializationComplete";
         public const string RemoteAttributesAvailableEvent = "AppEngineEvent_RemoteAttributesAvailable";
+        // The ad network's answers (SmartAdsEvents on the C# side): every check finds a rewarded video, every video is watched to its end.
+        public const string CheckRewardedVideoTrigger = "CheckRewardedVideoAvailable";
+        public const string RewardedVideoCheckEvent = "BannerEvent_RewardedVideoCheckAdAvailable";
+        public const string RewardedVideoResultEvent = "BannerEvent_RewardedVideoAdsResult";
+        public const string RewardedVideoCloseEvent = "BannerEvent_RewardedVideoOnCloseScreen";
 
         // Every trigger executed since the start (or the last EngineLoop.Reset), in order.
         public static readonly List<ExecutedTrigger> ExecutedTriggers = new List<ExecutedTrigger>();
@@ -75,8 +80,19 @@ namespace AndroidStandIns
                     dispatcher.postEvent(InitializationCompleteEvent, this);
                     dispatcher.postEvent(RemoteAttributesAvailableEvent, this);
                     break;
+                case CheckRewardedVideoTrigger:
+                    dispatcher.postEvent(RewardedVideoCheckEvent, this, "{\"hasRewardedVideoAvailable\":true}");
+                    break;
                 default:
                     Console.Out.WriteLine("[AppEngine] trigger " + new ExecutedTrigger(name, jsonParams));
+                    // A trigger with smart-ads parameters asks for a rewarded video.
+                    if (jsonParams != null && jsonParams.Contains("\"smartads\""))
+                    {
+                        string video = "\"triggerName\":\"" + name + "\",\"adPlacement\":\"rewarded_video\"";
+                        Console.Out.WriteLine("[AppEngine] rewarded video " + name + " shown and watched");
+                        dispatcher.postEvent(RewardedVideoResultEvent, this, "{" + video + ",\"isAdReady\":true}");
+                        dispatcher.postEvent(RewardedVideoCloseEvent, this, "{" + video + ",\"hasRewardAvailable\":true}");
+                    }
                     break;
             }
         }

@@ -894,6 +894,10 @@ namespace Blackjack.Game
 
             messagePanel.ShowMessage(endingText, reason);
             yield return new WaitForSeconds(2f);
+            if (reason == EndingReason.Blackjack)
+            {
+                yield return StartCoroutine(ShowBlackjackResult(earnings - bet));
+            }
 
             dailyQuestHandler.OnRoundEnd(roundResultQuestData);
             GameFinished = !splitted || analyzingSplit;

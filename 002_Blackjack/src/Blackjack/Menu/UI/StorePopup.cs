@@ -102,6 +102,20 @@ namespace Blackjack.Menu.UI {
       }
     }
 
+    private void Update() {
+      if(Input.GetKeyDown(KeyCode.Escape) && NavigationManager.IsOnActiveScene(this.gameObject) && !this.popupControlBehaviour.IsShowingPopup) {
+        this.Close();
+      }
+    }
+
+    public override void Close() {
+      if(Store.Store.Instance.OpenAsOverlay) {
+        NavigationManager.UnloadStore();
+      } else {
+        NavigationManager.LoadLobby();
+      }
+    }
+
     public void OnClickBonusReminder() {
       this.StartCoroutine(this.ScrollToBottom());
     }
