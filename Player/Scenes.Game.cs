@@ -3,6 +3,7 @@ using Blackjack.Game;
 using Blackjack.Game.Table;
 using Blackjack.Game.Tutorial;
 using Blackjack.Game.UI;
+using Blackjack.Game.UI.Skin;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -117,7 +118,16 @@ namespace Player
             var top = kit.Root<RectTransform>("TopPanel");
             SceneKit.Set(tutorial, "inGameTopPanel", top.gameObject);
             SceneKit.Set(tutorial, "storeButton", Button(top, "Store", controller.PurchaseChips));
-            SceneKit.Set(tutorial, "menuButton", Button(top, "Menu", controller.OnMenuButton));
+            var menu = Button(top, "Menu", controller.OnMenuButton);
+            SceneKit.Set(tutorial, "menuButton", menu);
+
+            // Table skins: the two skin assets, and the menu button dressed by the current one.
+            var skins = kit.Root<SkinController>();
+            SceneKit.Set(skins, "uiSkin", Skin("classic", new Vector2(0, 1)));
+            SceneKit.Set(skins, "alternateSkin", Skin("alternate", new Vector2(1, 1)));
+            SceneKit.Set(menu.gameObject.AddComponent<LoadSkinSprite>(), "type", BlackjackUISkin.ElementType.MenuButton);
+            SceneKit.Set(menu.gameObject.AddComponent<LoadSkinPosition>(), "type", BlackjackUISkin.ElementType.MenuButton);
+            Host.ShownImages.Add("Menu");
             // Tutorial arrows: one on each button a step points at, one in the split popup.
             var highlights = new System.Collections.Generic.List<TutorialHighlight>();
             foreach (Component button in new Component[] { deal, hit, stand, twice })
@@ -129,6 +139,26 @@ namespace Player
             Highlight(popups.Find(p => p is TitledConfirmationPopup), "SplitConfirmation");
             SceneKit.Set(dealer, "blackjackResultViewPrefab", BlackjackResultTemplate(kit));
             kit.WireAll();
+        }
+
+        // A skin asset whose menu button has its own sprite and corner.
+        private static BlackjackUISkin Skin(string name, Vector2 corner)
+        {
+            var skin = ScriptableObject.CreateInstance<BlackjackUISkin>();
+            skin.name = name;
+            UnityEngine.Internal.Serializer.FillDefaults(skin);
+            var elements = new UISkinItem[System.Enum.GetValues(typeof(BlackjackUISkin.ElementType)).Length];
+            for (int i = 0; i < elements.Length; i++)
+            {
+                elements[i] = new UISkinItem();
+            }
+            var sprite = (Sprite)System.Activator.CreateInstance(typeof(Sprite), true);
+            sprite.name = name + "_MenuButton";
+            elements[(int)BlackjackUISkin.ElementType.MenuButton].Sprite = sprite;
+            elements[(int)BlackjackUISkin.ElementType.MenuButton].AnchorMin = corner - new Vector2(0.1f, 0.1f);
+            elements[(int)BlackjackUISkin.ElementType.MenuButton].AnchorMax = corner;
+            SceneKit.Set(skin, "elements", elements);
+            return skin;
         }
 
         private static TutorialHighlight Highlight(Component parent, string type)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using AndroidStandIns;
 using Blackjack.Configuration;
 using Blackjack.Game;
 using Blackjack.Game.Tutorial;
@@ -59,7 +60,7 @@ namespace Blackjack.Tests
             handler.QuestCompleteListener = quest => completed.Add(quest.Id);
             var ids = new[] { QuestId.THREE_WINS_IN_A_ROW, QuestId.GET_TWENTY_ONE_TWICE, QuestId.GET_BLACKJACK, QuestId.WIN_DOUBLE_WITH_NINE,
                 QuestId.WIN_MAXIMUM_BET, QuestId.GET_TWO_THOUSAND_CHIPS_CARIBBEAN, QuestId.PLAY_CARIBBEAN_CASINO, QuestId.SPLIT_THREE_TIMES,
-                QuestId.PAY_THREE_INSURANCES, QuestId.COLLECT_THREE_BONUS };
+                QuestId.PAY_THREE_INSURANCES, QuestId.COLLECT_THREE_BONUS, QuestId.WIN_SPLIT };
             handler.ActiveQuests = ids.Select(id => new Quest { Id = (int)id, StepsToComplete = id == QuestId.GET_TWO_THOUSAND_CHIPS_CARIBBEAN ? 2000 : 3 }).ToArray();
             handler.ActiveQuests[2].StepsToComplete = 1;
             handler.ActiveQuests[3].StepsToComplete = 1;
@@ -83,10 +84,15 @@ namespace Blackjack.Tests
             Assert.Equal(new[] { 1, 1, 1 }, new[] { Progress(QuestId.SPLIT_THREE_TIMES), Progress(QuestId.PAY_THREE_INSURANCES), Progress(QuestId.COLLECT_THREE_BONUS) });
             Assert.Equal(new[] { (int)QuestId.PLAY_CARIBBEAN_CASINO, (int)QuestId.GET_BLACKJACK, (int)QuestId.WIN_MAXIMUM_BET, (int)QuestId.WIN_DOUBLE_WITH_NINE }, completed);
 
+            Assert.Equal(0, Progress(QuestId.WIN_SPLIT));
+            handler.OnRoundEnd(new RoundResultQuestData { CasinoId = 1, EndingReason = EndingReason.Win, Score = 20, Bet = 10, ChipsReceived = 20, HandSplitted = true });
+            Assert.Equal(1, Progress(QuestId.WIN_SPLIT));
+
             typeof(TutorialController).GetField("isTutorialRunning", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
-            handler.OnRoundEnd(new RoundResultQuestData { CasinoId = 1, EndingReason = EndingReason.Win, Score = 21, Bet = 10, ChipsReceived = 20 });
+            handler.OnRoundEnd(new RoundResultQuestData { CasinoId = 1, EndingReason = EndingReason.Win, Score = 21, Bet = 10, ChipsReceived = 20, HandSplitted = true });
             handler.OnHandSplit();
-            Assert.Equal(2, Progress(QuestId.THREE_WINS_IN_A_ROW));
+            Assert.Equal(105, Progress(QuestId.GET_TWO_THOUSAND_CHIPS_CARIBBEAN));
+            Assert.Equal(1, Progress(QuestId.WIN_SPLIT));
             Assert.Equal(1, Progress(QuestId.SPLIT_THREE_TIMES));
         }
 
@@ -120,6 +126,7 @@ namespace Blackjack.Tests
 
             global::Player.Host.Click("Close");
             TestHost.Run(0.5f);
+            Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "tutorial_daily_missions_quit" && t.JsonParams.Contains("\"tutorial_step\":\"2\""));
             Assert.DoesNotContain(SceneManager.GetLoadedScenes(), s => s.name == "DailyQuests");
         }
     }

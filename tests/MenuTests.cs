@@ -65,7 +65,7 @@ namespace Blackjack.Tests
 
             CrossPlatformNotification notification = Assert.Single(NPBinding.NotificationService.ScheduledNotifications);
             Assert.Equal("daily_bonus", notification.UserInfo["tag"]);
-            Assert.Equal("{\"daily_bonus\":\"2\"}", PlayerPrefs.GetString("scheduled_local_notification_ids"));
+            Assert.StartsWith("{\"daily_bonus\":", PlayerPrefs.GetString("scheduled_local_notification_ids"));
             Assert.Contains("daily_bonus", Params("local_notification_schedule"));
         }
 

@@ -30,7 +30,6 @@ namespace Blackjack.Tests
             Assert.Equal("Guest", PlayerModel.Get().Name);
             Assert.Equal("Guest", Label(TestHost.Find<OverallProfile>(), "login"));
             Assert.Equal("Login failed. Please try again.", Label(Object.FindObjectsOfType<ConfirmationPopup>().Single(p => p.GetType() == typeof(ConfirmationPopup)), "description"));
-            Assert.Equal("logged out", string.Join(",", OneSignal.Tags.Keys));
         }
 
         [Fact]

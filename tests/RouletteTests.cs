@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
 using AndroidStandIns;
-using TMPro;
 using Blackjack.Player;
+using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using VoxelBusters.NativePlugins;
@@ -62,6 +62,7 @@ namespace Blackjack.Tests
             TestHost.Run(5f);
 
             Assert.Equal(balance + 1000, Wallet.Instance.Balance);
+            Assert.Equal("You won 1000 chips!", ((TMP_Text)global::Player.SceneKit.Get(TestHost.Find<ChipsEarnedPopupAnimation>(), "message")).text);
             Assert.Equal(1, PlayerPrefs.GetInt("roulette_num_times_collected"));
             DateTime spun = DateTime.Parse(PlayerPrefs.GetString("last_roulette_usage"));
             Assert.InRange((DateTime.Now - spun).TotalSeconds, 0, 30);

@@ -211,6 +211,10 @@ namespace Blackjack.Tests
             Enter(new CardType[0], inLobby: () =>
             {
                 Wallet.Instance.Remove(Wallet.Instance.Balance - 5);
+                // The last offer was bought today: no offer until its cooldown ends.
+                PlayerPrefs.SetString("store_offer_type", "StoreOfferStarter");
+                PlayerPrefs.SetString("store_offer_duration", "48");
+                PlayerPrefs.SetString("store_offer_start_date", System.DateTime.Now.ToString());
                 PlayerPrefs.SetString("store_offer_purchase", System.DateTime.Now.ToString());
                 PlayerPrefs.SetInt("store_offer_purchase_cooldown", 5);
             });
@@ -255,7 +259,7 @@ namespace Blackjack.Tests
             Assert.Equal(0, Time.timeScale);
             Key();
             Click("Store");
-            Assert.True(SceneManager.GetSceneByName("Store").isLoaded);
+            Assert.Contains(SceneManager.GetLoadedScenes(), s => s.name == "Store");
             Assert.Equal(0, Time.timeScale);
             NavigationManager.UnloadStore();
             TestHost.Run(0.5f);
@@ -290,6 +294,19 @@ namespace Blackjack.Tests
             Assert.Null(TestHost.Find<DailyQuestCompletePopup>());
             Assert.Equal(start + 1000 + 1000 + 2500, Wallet.Instance.Balance);
             Assert.Equal(1, PlayerPrefs.GetInt("HAS_ALL_QUESTS_COMPLETION_REWARD_COLLECTED"));
+        }
+
+        [Fact]
+        public void SkinAppliesAtStartAndSwapsOnReload()
+        {
+            Enter(new CardType[0]);
+            var menu = (RectTransform)TestHost.Find<Blackjack.Game.UI.Skin.LoadSkinSprite>().transform;
+            Assert.Equal("classic_MenuButton", menu.GetComponent<UnityEngine.UI.Image>().sprite.name);
+            Assert.Equal(new Vector2(0, 1), menu.anchorMax);
+            TestHost.Tap("SkinController.SwapSkin");
+            menu = (RectTransform)TestHost.Find<Blackjack.Game.UI.Skin.LoadSkinSprite>().transform;
+            Assert.Equal("alternate_MenuButton", menu.GetComponent<UnityEngine.UI.Image>().sprite.name);
+            Assert.Equal(new Vector2(1, 1), menu.anchorMax);
         }
     }
 }

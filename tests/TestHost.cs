@@ -18,11 +18,12 @@ namespace Blackjack.Tests
 
         public static string Fresh()
         {
+            // The engine first: destroying the last test's scenes may touch singletons again.
+            EngineLoop.Reset();
             ResetStatics();
             string dataPath = Path.Combine(Path.GetTempPath(), "bj-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dataPath);
             Application.persistentDataPath = dataPath;
-            EngineLoop.Reset();
             ResetStandIns();
             return dataPath;
         }

@@ -237,8 +237,8 @@ public class DailyQuestHandler
                     OnRoundWin(roundResultQuestData);
 
                     
-                    // WIN_SPLIT moves on every win except the first one this instance sees.
-                    if (hasWonFirstHand)
+                    // WIN_SPLIT moves on a win of a split hand.
+                    if (roundResultQuestData.HandSplitted)
                     {
                         OnQuestProgress(QuestId.WIN_SPLIT);
                     }

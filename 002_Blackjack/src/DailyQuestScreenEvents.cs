@@ -117,7 +117,7 @@ public class DailyQuestScreenEvents : MonoBehaviour
         // A quit event is sent only while the coach-mark tutorial is still showing.
         if (coachMark != null && coachMark.isActiveAndEnabled)
         {
-            TrackingManager.SendDailyQuestTutorialEvent("tutorial_daily_missions_quit", lastScreenName, coachMark.GetCurrentTutorialStep());
+            TrackingManager.SendDailyQuestTutorialEvent("tutorial_daily_missions_quit", lastScreenName, tutorialStep: coachMark.GetCurrentTutorialStep());
         }
 
         NavigationManager.UnloadDailyQuests();

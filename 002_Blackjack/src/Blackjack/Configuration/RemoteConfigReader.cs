@@ -61,8 +61,8 @@ namespace Blackjack.Configuration
 						if (!string.IsNullOrEmpty(array[i]))
 							list.Add(int.Parse(array[i]));
 					}
+					setter(list.ToArray());
 				}
-				setter(list.ToArray());
 			}
 			catch(Exception e)
 			{

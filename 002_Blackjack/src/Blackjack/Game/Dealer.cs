@@ -854,8 +854,8 @@ namespace Blackjack.Game
             {
                 CasinoId = GameConfig.Instance.SelectedMode.Id,
                 EndingReason = reason,
-                Score = playerHand.Score,
-                LastCardScore = playerHand.GetLastCard().Value,
+                Score = (analyzingSplit ? splitHand : playerHand).Score,
+                LastCardScore = (analyzingSplit ? splitHand : playerHand).GetLastCard().Value,
                 ChipsReceived = earnings,
                 Bet = bet,
                 BetDoubled = doubledDown,

@@ -60,7 +60,7 @@ namespace Blackjack.Game.UI.Skin
                 if(skinItem.AnchorMin != defaultVector2 || skinItem.AnchorMax != defaultVector2)
                 {
                     trans.anchorMin = skinItem.AnchorMin;
-                    trans.anchorMax = skinItem.AnchorMin;
+                    trans.anchorMax = skinItem.AnchorMax;
                 }
             }
         }

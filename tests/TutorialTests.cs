@@ -1,0 +1,61 @@
+using System.Linq;
+using AndroidStandIns;
+using Blackjack.Configuration;
+using Blackjack.Game.Data;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using static Blackjack.Tests.TableTests;
+
+namespace Blackjack.Tests
+{
+    public class TutorialTests
+    {
+        [Fact]
+        public void FirstGameWalksTheStepsOnTheTutorialDeck()
+        {
+            Enter(new CardType[0], tutorialSeen: false);
+            TestHost.Tap("TutorialDialog.OnConfirm");
+            Assert.Equal(0, AppDataTracker.Instance.LastTutorialStep);
+            TestHost.Tap("TutorialDialog.set_Skip True");
+            Click("Deal");
+            Assert.DoesNotContain(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "resource_sink");
+            Click("Chip1");
+            Assert.Equal(2, AppDataTracker.Instance.LastTutorialStep);
+            Click("Deal");
+            TestHost.Run(3);
+            Assert.Contains("\"player_cards_points\":\"14\"", NativeAppEngineAPI.ExecutedTriggers.Last(t => t.Name == "round_start").JsonParams);
+            Click("Hit");
+            Assert.Equal(3, AppDataTracker.Instance.LastTutorialStep);
+            TestHost.Tap("TutorialDialog.set_Skip True");
+            Click("Hit");
+            Assert.Equal(5, AppDataTracker.Instance.LastTutorialStep);
+            Click("Stand");
+            TestHost.Run(15);
+            Assert.Equal("win", RoundEnd().Split("\"result\":\"")[1].Split('"')[0]);
+            Assert.Equal(7, AppDataTracker.Instance.LastTutorialStep);
+
+            PlayRound();
+            Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "tutorial_end");
+            Assert.Equal("seen", PlayerPrefs.GetString("blackjack.tutorial.seen"));
+        }
+
+        [Theory]
+        [InlineData(false, "click_tutorial_cancel")]
+        [InlineData(true, "tutorial_quit")]
+        public void DecliningOrQuittingMarksTheTutorialSeen(bool confirm, string trigger)
+        {
+            Enter(new CardType[0], tutorialSeen: false);
+            TestHost.Tap(confirm ? "TutorialDialog.OnConfirm" : "TutorialDialog.OnCancel");
+            if (confirm)
+            {
+                Key();
+                TestHost.Tap("ConfirmationPopup.OnConfirmButton");
+                TestHost.Run(1);
+                Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+            }
+            Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == trigger);
+            Assert.Equal("seen", PlayerPrefs.GetString("blackjack.tutorial.seen"));
+        }
+    }
+}
