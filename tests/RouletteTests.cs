@@ -74,6 +74,8 @@ namespace Blackjack.Tests
             TestHost.Tap("ChipsEarnedPopupAnimation.OnExitAnimationDone");
             TestHost.Run(3f);
             Assert.False(Loaded("Roulette"));
+            UnbiasedTime.Offset = TimeSpan.FromHours(4.01);
+            Assert.True(Wallet.Instance.Rewards.RouletteRewards.IsRouletteAvailable());
         }
 
         [Fact]

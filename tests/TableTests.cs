@@ -65,12 +65,13 @@ namespace Blackjack.Tests
         }
 
         [Theory]
-        [InlineData(new[] { Ace, Nine, King, Seven }, "", 75, "blackjack")]
-        [InlineData(new[] { Ten, Ten, Nine, Seven }, "Stand", 50, "win")]
-        [InlineData(new[] { Ten, Ten, Eight, Eight }, "Stand", 0, "draw")]
-        [InlineData(new[] { Ten, Ten, Seven, Nine }, "Stand", -50, "lose")]
-        [InlineData(new[] { Ten, Ten, Six, Seven, King }, "Hit", -50, "busted")]
-        public void RoundPaysByTheRules(CardType[] cards, string action, int delta, string result)
+        [InlineData(new[] { Ace, Nine, King, Seven }, "", 75, "blackjack", "BLACKJACK!")]
+        [InlineData(new[] { Ten, Ten, Nine, Seven }, "Stand", 50, "win", "YOU WIN")]
+        [InlineData(new[] { Ten, Ten, Eight, Eight }, "Stand", 0, "draw", "PUSH")]
+        [InlineData(new[] { Ten, Ten, Seven, Nine }, "Stand", -50, "lose", "YOU LOSE")]
+        [InlineData(new[] { Ten, Ten, Six, Seven, King }, "Hit", -50, "busted", "BUST")]
+        [InlineData(new[] { Ten, Nine, Six, Seven }, "Surrender", -25, "surrender", "SURRENDER")]
+        public void RoundPaysByTheRules(CardType[] cards, string action, int delta, string result, string label)
         {
             Enter(cards);
             int start = Wallet.Instance.Balance;
@@ -78,6 +79,14 @@ namespace Blackjack.Tests
             TestHost.Run(3);
             Assert.Equal(start - 50, Wallet.Instance.Balance);
             Click(action);
+            TestHost.Tap("TitledConfirmationPopup.OnConfirmButton");
+            ResultLabel shown = null;
+            for (int frame = 0; frame < 300 && shown == null; frame++)
+            {
+                TestHost.Run(EngineLoop.FrameTime);
+                shown = TestHost.Find<ResultLabel>();
+            }
+            Assert.Equal(label, shown.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
             TestHost.Run(20);
 
             Assert.Equal(start + delta, Wallet.Instance.Balance);
@@ -156,20 +165,6 @@ namespace Blackjack.Tests
             TestHost.Run(15);
             Assert.Equal(start + 100, Wallet.Instance.Balance);
             Assert.Contains("\"split_count\":\"1\"", RoundEnd());
-        }
-
-        [Fact]
-        public void SurrenderGivesHalfTheBetBack()
-        {
-            Enter(new[] { Ten, Nine, Six, Seven });
-            int start = Wallet.Instance.Balance;
-            Click("Chip2", "Deal");
-            TestHost.Run(3);
-            Click("Surrender");
-            TestHost.Tap("TitledConfirmationPopup.OnConfirmButton");
-            TestHost.Run(10);
-            Assert.Equal(start - 25, Wallet.Instance.Balance);
-            Assert.Contains("\"result\":\"surrender\"", RoundEnd());
         }
 
         [Theory]
