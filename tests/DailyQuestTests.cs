@@ -28,7 +28,7 @@ namespace Blackjack.Tests
             TestHost.Boot();
             UnityEngine.Random.InitState(7);
             int[] yesterday = null;
-            for (int day = 0; day < 6; day++)
+            for (int day = 1; day < 7; day++)
             {
                 UnbiasedTime.Offset = TimeSpan.FromDays(day);
                 Quest[] quests = new DailyQuestHandler(1).ActiveQuests;

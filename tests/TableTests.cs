@@ -16,9 +16,9 @@ namespace Blackjack.Tests
 {
     public class TableTests
     {
-        // Enters Las Vegas from the lobby (tutorial seen), the shoe stacked with the given cards: player, dealer, player, dealer, then draws.
         internal const string LongQuests = "{\"Id\":2,\"IconName\":\"quest_play_hands\",\"StepsToComplete\":50,\"CompletionMode\":\"FREE\",\"Reward\":1000}";
 
+        // Enters Las Vegas from the lobby, the shoe stacked with the given cards: player, dealer, player, dealer, then draws.
         internal static void Enter(CardType[] cards, bool tutorialSeen = true, string quests = LongQuests, System.Action inLobby = null)
         {
             TestHost.Boot(data =>
@@ -51,10 +51,15 @@ namespace Blackjack.Tests
             global::Player.Host.Execute("key escape");
         }
 
-        internal static void PlayRound(string action = "Stand")
+        internal static void Deal()
         {
             Click("Chip2", "Deal");
             TestHost.Run(3);
+        }
+
+        internal static void PlayRound(string action = "Stand")
+        {
+            Deal();
             Click(action);
             TestHost.Run(12);
         }
@@ -75,8 +80,7 @@ namespace Blackjack.Tests
         {
             Enter(cards);
             int start = Wallet.Instance.Balance;
-            Click("Chip2", "Deal");
-            TestHost.Run(3);
+            Deal();
             Assert.Equal(start - 50, Wallet.Instance.Balance);
             Click(action);
             TestHost.Tap("TitledConfirmationPopup.OnConfirmButton");
@@ -98,7 +102,7 @@ namespace Blackjack.Tests
         public void TableOpensOnANewShoeAndBetsWithinTheLimits()
         {
             Enter(new[] { Ten, Nine, Eight, Seven });
-            var config = Blackjack.Configuration.GameConfig.Instance;
+            var config = GameConfig.Instance;
             var bet = TestHost.Find<BetPanel>();
             Assert.Equal(config.DeckCount * 52, DealingShoe.Instance.CardCount);
             Assert.Equal(CardType.Shuffle, DealingShoe.Instance.GetCardFromIndex(DealingShoe.Instance.GetShuffleCardStartIndex()).Type);
@@ -112,10 +116,7 @@ namespace Blackjack.Tests
             Assert.Equal(0, bet.Bet);
             Assert.DoesNotContain(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "resource_sink");
 
-            Click("Chip2", "Deal");
-            TestHost.Run(3);
-            Click("Stand");
-            TestHost.Run(12);
+            PlayRound();
             Assert.Contains("\"gameCount\":1,", PlayerPrefs.GetString("room_stats"));
             Assert.Equal(50, TestHost.Find<BetPanel>().Bet);
         }
@@ -128,10 +129,9 @@ namespace Blackjack.Tests
             Enter(new[] { Five, Ten, Six, Seven, Ten });
             Wallet.Instance.Remove(taken);
             int start = Wallet.Instance.Balance;
-            Click("Chip2", "Deal");
-            TestHost.Run(3);
+            Deal();
             Click("Double");
-            Assert.Equal(popup, TestHost.Find<Manifesto.UI.Popup.GenericPopup>()?.GetType().Name);
+            Assert.Equal(popup, TestHost.Find<GenericPopup>()?.GetType().Name);
             TestHost.Run(12);
             if (popup == null)
             {
@@ -151,9 +151,8 @@ namespace Blackjack.Tests
         {
             Enter(cards);
             int start = Wallet.Instance.Balance;
-            Click("Chip2", "Deal");
-            TestHost.Run(3);
-            Assert.IsType<TitledConfirmationPopup>(TestHost.Find<Manifesto.UI.Popup.GenericPopup>());
+            Deal();
+            Assert.IsType<TitledConfirmationPopup>(TestHost.Find<GenericPopup>());
             TestHost.Tap("TitledConfirmationPopup.OnConfirmButton");
             Assert.Equal(start - 100, Wallet.Instance.Balance);
             TestHost.Run(3);
@@ -174,8 +173,7 @@ namespace Blackjack.Tests
         {
             Enter(new[] { Ten, Ace, Nine, hole });
             int start = Wallet.Instance.Balance;
-            Click("Chip2", "Deal");
-            TestHost.Run(3);
+            Deal();
             TestHost.Tap("InsurancePopup.OnConfirmButton");
             Assert.Equal(start - 75, Wallet.Instance.Balance);
             TestHost.Run(4);
@@ -188,8 +186,7 @@ namespace Blackjack.Tests
         public void CutCardRebuildsTheShoeBeforeTheNextRound()
         {
             Enter(new[] { CardType.Shuffle, Ten, Nine, Eight, Seven });
-            Click("Chip2", "Deal");
-            TestHost.Run(3);
+            Deal();
             Click("Stand");
             TestHost.Run(8);
             Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "shuffling_start");
@@ -260,8 +257,7 @@ namespace Blackjack.Tests
             TestHost.Run(0.5f);
             Assert.Equal(1, Time.timeScale);
 
-            Click("Chip2", "Deal");
-            TestHost.Run(3);
+            Deal();
             Key();
             TestHost.Tap("ConfirmationPopup.OnConfirmButton");
             TestHost.Run(1);
