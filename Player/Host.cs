@@ -80,6 +80,10 @@ namespace Player
                         VoxelBusters.NativePlugins.NotificationService.SimulateLaunchWithLocalNotification(local);
                     }
                     break;
+                case "touch":
+                    string[] point = argument.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                    Input.Tap(point.Length == 2 ? new Vector2(float.Parse(point[0], CultureInfo.InvariantCulture), float.Parse(point[1], CultureInfo.InvariantCulture)) : new Vector2(Screen.width / 2, Screen.height / 2));
+                    break;
                 case "key":
                     Input.PressKey(KeyCode.Escape);
                     EngineLoop.Step(EngineLoop.FrameTime);
@@ -93,7 +97,7 @@ namespace Player
                 case "quit":
                     return false;
                 default:
-                    Console.WriteLine("? commands: tap Type.Method [arg] | click Name | toggle Name on|off | slide Name VALUE | notify push SCREEN|local TAG | key escape | wait SECONDS | show | quit");
+                    Console.WriteLine("? commands: tap Type.Method [arg] | click Name | toggle Name on|off | slide Name VALUE | notify push SCREEN|local TAG | touch [X Y] | key escape | wait SECONDS | show | quit");
                     return true;
             }
             EngineLoop.Run(0.1f);

@@ -27,11 +27,10 @@ namespace Blackjack.Tests
             Assert.True(page == "file:///android_asset/rules/pt.html" || page.Contains("lang=pt"), page);
             Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "rules_screen_opened");
 
-            TestHost.Tap("OverallMenu.Close");
+            global::Player.Host.Execute("touch");
             Assert.NotNull(TestHost.Find<Blackjack.Menu.UI.OverallMenu>());
             TestHost.Run(1f);
             Assert.Null(TestHost.Find<Blackjack.Menu.UI.OverallMenu>());
-            Application.systemLanguage = SystemLanguage.English;
         }
 
         [Fact]

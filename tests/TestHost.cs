@@ -64,6 +64,7 @@ namespace Blackjack.Tests
             UnityEngine.Purchasing.StandInStore.PaidForTests = false;
             Application.openedUrls.Clear();
             Application.hasQuit = false;
+            Application.systemLanguage = SystemLanguage.English;
         }
 
         // The game keeps singletons and flags in statics: each test starts from their first values.

@@ -17,7 +17,7 @@ namespace Blackjack.Tests
             Enter(new CardType[0], tutorialSeen: false);
             TestHost.Tap("TutorialDialog.OnConfirm");
             Assert.Equal(0, AppDataTracker.Instance.LastTutorialStep);
-            TestHost.Tap("TutorialDialog.set_Skip True");
+            global::Player.Host.Execute("touch");
             Click("Deal");
             Assert.DoesNotContain(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "resource_sink");
             Click("Chip1");
@@ -27,7 +27,7 @@ namespace Blackjack.Tests
             Assert.Contains("\"player_cards_points\":\"14\"", NativeAppEngineAPI.ExecutedTriggers.Last(t => t.Name == "round_start").JsonParams);
             Click("Hit");
             Assert.Equal(3, AppDataTracker.Instance.LastTutorialStep);
-            TestHost.Tap("TutorialDialog.set_Skip True");
+            global::Player.Host.Execute("touch");
             Click("Hit");
             Assert.Equal(5, AppDataTracker.Instance.LastTutorialStep);
             Click("Stand");
