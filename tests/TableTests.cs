@@ -96,6 +96,7 @@ namespace Blackjack.Tests
             Assert.Equal(start + delta, Wallet.Instance.Balance);
             Assert.Contains("\"result\":\"" + result + "\"", RoundEnd());
             Assert.Contains("\"delta_chips\":\"" + delta + "\"", RoundEnd());
+            Assert.Equal("1", OneSignal.Tags["rounds_played"]);
         }
 
         [Fact]
