@@ -8,7 +8,9 @@ using System.Text;
 using Blackjack.Player;
 using Manifesto.UI.Popup;
 using TMPro;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -30,6 +32,7 @@ namespace Player
             Application.persistentDataPath = dataPath;
             EngineLoop.Reset();
             Scenes.Register();
+            ListProducts();
             SceneManager.LoadScene(Scenes.Intro);
             EngineLoop.Step(EngineLoop.FrameTime);
             if (LaunchScreen != null)
@@ -40,6 +43,17 @@ namespace Player
             EngineLoop.Run(IntroLength);
             Tap("GameIntroEvents.OnGameIntroAnimationEnd");
             EngineLoop.Run(0.5f);
+        }
+
+        // The billing stand-in's store listing: the game's products at the prices they are defined with.
+        private static void ListProducts()
+        {
+            foreach (JToken item in JArray.Parse(Resources.Load<TextAsset>("products_definition").text))
+            {
+                decimal price = (decimal)item["Price"];
+                StandInStore.Metadata[(string)item["ID"]] = new ProductMetadata("$" + price.ToString("0.00", CultureInfo.InvariantCulture),
+                    (string)item["Name"], "", (string)item["Currency"], price);
+            }
         }
 
         public static bool Execute(string line)

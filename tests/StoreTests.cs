@@ -53,7 +53,7 @@ namespace Blackjack.Tests
             var items = UnityEngine.Object.FindObjectsOfType<StoreItemView>();
             Assert.Equal(new[] { "chips_pack_2", "chips_pack_1", "chips_pack_3", "chips_pack_4", "chips_pack_5", "chips_pack_6" }, items.Select(i => i.StoreItem.ID));
             var first = items[0].GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text).Where(t => t != "").ToArray();
-            Assert.Equal(new[] { "30,000", "US$0.99", "MOST POPULAR" }, first);
+            Assert.Equal(new[] { "30,000", "US$4.99", "MOST POPULAR" }, first);
             Assert.Equal(new[] { false, false, false, false, false, true }, items.Select(i => i.GetComponentsInChildren<TextMeshProUGUI>().Any(t => t.text == "BEST VALUE")));
             Assert.NotNull(TestHost.Find<RouletteStoreItemView>());
             Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "store_screen_opened");
