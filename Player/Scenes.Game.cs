@@ -169,38 +169,11 @@ namespace Player
             return highlight;
         }
 
-        private static Button Button(Component parent, string name, UnityAction action)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            var button = go.AddComponent<Button>();
-            if (action != null)
-            {
-                button.onClick.AddListener(action);
-            }
-            return button;
-        }
-
         private static Button Action(Dealer dealer, TutorialController tutorial, Button button, string dealerField, string tutorialField)
         {
             SceneKit.Set(dealer, dealerField, button.gameObject);
             SceneKit.Set(tutorial, tutorialField, button);
             return button;
-        }
-
-        private static Text Label(Component parent, string name, string text)
-        {
-            var label = Child<Text>(parent, name);
-            label.text = text;
-            return label;
-        }
-
-        // A child object, in the scene or in the prefab of its parent.
-        private static T Child<T>(Component parent, string name) where T : Component
-        {
-            GameObject go = parent.gameObject.scene.IsValid() ? new GameObject(name) : UnityEngine.Internal.ObjectRegistry.CreateAsset(name);
-            go.transform.SetParent(parent.transform, false);
-            return go.GetComponent<T>() ?? go.AddComponent<T>();
         }
     }
 }
