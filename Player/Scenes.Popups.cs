@@ -1,4 +1,4 @@
-// The Player's builds of the popup prefabs whose inside the code relies on: the side menu (holding the settings), the profile slide-out, the confirmation buttons.
+// The Player's builds of the popup prefabs whose inside the code relies on: the side menu (holding the settings), the profile slide-out, the confirmation and offer buttons.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -46,6 +46,13 @@ namespace Player
             ((Slider)SceneKit.Get(config, "animationSpeedSlider")).value = 1f;
 
             prefabs.OfType<OverallProfile>().Single().gameObject.AddComponent<Animator>();
+
+            // The offers: buy and close.
+            foreach (OfferPopupViewHandler offer in prefabs.OfType<OfferPopupViewHandler>())
+            {
+                Child<Button>(offer, "BuyOfferPopup", offer, "OnPurchaseButtonClick");
+                Child<Button>(offer, "CloseOfferPopup", offer, "OnCloseButtonClick");
+            }
         }
 
         // An object under a prefab with a control whose event calls the method, as set in the inspector.
