@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using AndroidStandIns;
+using Blackjack.Game.Data;
 using Blackjack.Game.UI;
 using Blackjack.Menu;
 using Blackjack.Menu.UI;
@@ -192,23 +193,18 @@ namespace Blackjack.Tests
         [Fact]
         public void MatchSummaryShowsTheMatchBackInTheLobby()
         {
-            BootReturning(1000);
-            TestHost.Tap("MainMenu.OnPlayButton");
-            TestHost.Run(1);
-            // Three rounds at the table, one blackjack, 500 won (the table's own rounds are the Game scene's tests).
-            MatchStats stats = StatisticsManager.Instance.GetMatchStats();
-            stats.rounds = 3;
-            stats.blackjackCount = 1;
-            Wallet.Instance.Add(500);
+            TableTests.Enter(new[] { CardType.Ace, CardType.Nine, CardType.King, CardType.Seven });
+            TableTests.Deal();
+            TestHost.Run(25);
             TestHost.Tap("GameController.TryExitGame");
             TestHost.Tap("ConfirmationPopup.OnConfirmButton");
             TestHost.Run(1);
 
             Assert.IsType<MatchStatsPopup>(Top());
             var preview = TestHost.Find<MatchStatsPreview>();
-            Assert.Equal(new[] { "3", "1" }, new[] { "bets", "blackjacks" }.Select(f => ((Text)SceneKitGet(preview, f)).text).ToArray());
-            Assert.Contains("500", ((Text)SceneKitGet(preview, "chipsBalance")).text);
-            Assert.Contains("1", ((Text)SceneKitGet(preview, "chipsInit")).text);
+            Assert.Equal(new[] { "1", "1" }, new[] { "bets", "blackjacks" }.Select(f => ((Text)SceneKitGet(preview, f)).text).ToArray());
+            Assert.Contains("75", ((Text)SceneKitGet(preview, "chipsBalance")).text);
+            Assert.Contains("2", ((Text)SceneKitGet(preview, "chipsInit")).text);
         }
 
         private static object SceneKitGet(object target, string field)

@@ -31,6 +31,7 @@ namespace Blackjack.Tests
             });
             TestHost.Tap("WelcomePopup.Close");
             TestHost.Tap("PeriodicRewardPopup.CollectReward");
+            TestHost.Run(5);
             inLobby?.Invoke();
             TestHost.Tap("MainMenu.OnPlayButton");
             TestHost.Run(8);
@@ -124,7 +125,7 @@ namespace Blackjack.Tests
 
         [Theory]
         [InlineData(0, 100, null)]
-        [InlineData(1920, 0, "NotEnoughChipsStarterOfferPopupViewHandler")]
+        [InlineData(2420, 0, "NotEnoughChipsStarterOfferPopupViewHandler")]
         public void DoubleDownDoublesTheBetOrOffersChips(int taken, int delta, string popup)
         {
             Enter(new[] { Five, Ten, Six, Seven, Ten });
