@@ -15,12 +15,23 @@ namespace Player
     {
         private static void PopupPrefabs(SceneKit kit, List<GenericPopup> prefabs)
         {
-            // The confirmation: its buttons, the OK one with the label SetButtons re-keys.
-            var confirmation = prefabs.OfType<ConfirmationPopup>().Single(p => p.GetType() == typeof(ConfirmationPopup));
-            var ok = Child<Button>(confirmation, "okButton", confirmation, "OnConfirmButton");
-            Child<Text>(ok, "okLabel").gameObject.AddComponent<LocalizeLabel>().Key = "popup.yes";
-            SceneKit.Set(confirmation, "okButton", ok.gameObject);
-            SceneKit.Set(confirmation, "cancelButton", Child<Button>(confirmation, "cancelButton", confirmation, "Close").gameObject);
+            // The confirmations: their buttons, the OK one with the label SetButtons re-keys.
+            foreach (ConfirmationPopup confirmation in prefabs.OfType<ConfirmationPopup>())
+            {
+                var ok = Child<Button>(confirmation, "okButton", confirmation, "OnConfirmButton");
+                Child<Text>(ok, "okLabel").gameObject.AddComponent<LocalizeLabel>().Key = "popup.yes";
+                SceneKit.Set(confirmation, "okButton", ok.gameObject);
+                SceneKit.Set(confirmation, "cancelButton", Child<Button>(confirmation, "cancelButton", confirmation, "Close").gameObject);
+            }
+
+            // The daily bonus: a grid of days before the highlighted last one.
+            var periodic = prefabs.OfType<PeriodicRewardPopup>().Single();
+            var grid = Child<DynamicGridLayoutGroup>(periodic, "RewardsGrid");
+            for (int day = 1; day < 7; day++)
+            {
+                Child<PeriodicRewardItemView>(grid, "Day" + day);
+            }
+            SceneKit.Set(periodic, "regularRewardsGrid", grid);
 
             // The side menu: a slide animation, its buttons, and the settings it holds, shown by one of them.
             var menu = prefabs.OfType<OverallMenu>().Single();

@@ -103,6 +103,7 @@ namespace Blackjack.Tests
             TestHost.Tap("PeriodicRewardPopup.CollectReward");
             TestHost.Run(5);
             Assert.Equal(750, Wallet.Instance.Balance);
+            Assert.Contains("\"bonus_category\":\"day_2\"", NativeAppEngineAPI.ExecutedTriggers.Last(t => t.Name == "daily_bonus_collect").JsonParams);
             Assert.Contains(VoxelBusters.NativePlugins.NPBinding.NotificationService.ScheduledNotifications,
                 n => n.AlertBody.Contains("free chips"));
 
@@ -186,6 +187,15 @@ namespace Blackjack.Tests
             Assert.True(Application.hasQuit);
 
             BootReturning(1000);
+            TestHost.Tap("MainMenu.OnMenuButton");
+            Assert.IsType<OverallMenu>(Top());
+            TestHost.Tap("MainMenu.OnProfileButton");
+            Assert.IsType<OverallProfile>(Top());
+            TestHost.Tap("MainMenu.OnDailyQuestsButtonClick");
+            Assert.True(Loaded("DailyQuests"));
+            TestHost.Tap("MainMenu.OnStoreButton");
+            Assert.True(Loaded("Store") && !Loaded("Menu"));
+            TestHost.Tap("StorePopup.Close");
             TestHost.Tap("MainMenu.OnStatsButton");
             Assert.True(Loaded("Profile"));
         }

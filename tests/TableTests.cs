@@ -290,6 +290,18 @@ namespace Blackjack.Tests
         }
 
         [Fact]
+        public void BackKeyOnAQuestPopupLetsTheTableGoOn()
+        {
+            Enter(new[] { Ten, Ten, Nine, Seven }, quests: LongQuests.Replace("\"Id\":2", "\"Id\":0"), inLobby: () => PlayerPrefs.SetInt("QUEST_PROGRESS_0", 49));
+            PlayRound();
+            Assert.NotNull(TestHost.Find<DailyQuestCompletePopup>());
+            Key();
+            TestHost.Run(12);
+            Assert.Null(TestHost.Find<DailyQuestCompletePopup>());
+            Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "round_end");
+        }
+
+        [Fact]
         public void SkinAppliesAtStartAndSwapsOnReload()
         {
             Enter(new CardType[0]);

@@ -36,6 +36,11 @@ public class DailyQuestCompletePopup : GenericPopup
         Time.timeScale = 0;
     }
 
+    private void OnDestroy()
+    {
+        Time.timeScale = 1;
+    }
+
     public void OnShow()
     {
         AudioSource audio = AudioManager.Instance.Play(AudioManager.Instance.Data.DailyMissionComplete);

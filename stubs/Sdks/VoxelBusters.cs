@@ -25,12 +25,10 @@ namespace VoxelBusters.NativePlugins
         // Notifications scheduled and not cancelled (host/test inspection).
         public List<CrossPlatformNotification> ScheduledNotifications = new List<CrossPlatformNotification>();
 
-        private int lastId;
 
         public string ScheduleLocalNotification(CrossPlatformNotification notification)
         {
-            lastId++;
-            notification.id = lastId.ToString();
+            notification.id = Guid.NewGuid().ToString("N");
             ScheduledNotifications.Add(notification);
             Debug.Log("[LocalNotification] scheduled " + notification.id + " " + notification.FireDate.ToString("yyyy-MM-dd HH:mm:ss") + " " + notification.AlertBody);
             return notification.id;
