@@ -51,8 +51,7 @@ namespace Player
             foreach (JToken item in JArray.Parse(Resources.Load<TextAsset>("products_definition").text))
             {
                 decimal price = (decimal)item["Price"];
-                StandInStore.Metadata[(string)item["ID"]] = new ProductMetadata("$" + price.ToString("0.00", CultureInfo.InvariantCulture),
-                    (string)item["Name"], "", (string)item["Currency"], price);
+                StandInStore.Metadata[(string)item["ID"]] = new ProductMetadata("$" + price.ToString("0.00", CultureInfo.InvariantCulture), (string)item["Currency"], price);
             }
         }
 
@@ -199,7 +198,7 @@ namespace Player
         }
 
         // Components of active objects, topmost scene first, then the objects kept across scenes.
-        public static List<Component> ActiveComponents()
+        private static List<Component> ActiveComponents()
         {
             var found = new List<Component>();
             List<Scene> scenes = SceneManager.GetLoadedScenes();

@@ -34,11 +34,17 @@ namespace Player
             return component;
         }
 
-        public T Child<T>(Component parent, string name = null) where T : Component
+        // A child object, in the scene or in the prefab of its parent.
+        public static T Child<T>(Component parent, string name = null) where T : Component
         {
-            var go = new GameObject(name ?? typeof(T).Name);
+            return (T)Child(parent, typeof(T), name ?? typeof(T).Name);
+        }
+
+        private static Component Child(Component parent, Type type, string name)
+        {
+            GameObject go = parent.gameObject.scene.IsValid() ? new GameObject(name) : UnityEngine.Internal.ObjectRegistry.CreateAsset(name);
             go.transform.SetParent(parent.transform, false);
-            return go.GetComponent<T>() ?? go.AddComponent<T>();
+            return go.GetComponent(type) ?? go.AddComponent(type);
         }
 
         // A prefab: an asset outside every scene, awoken only in its clones.
@@ -217,20 +223,14 @@ namespace Player
                 }
                 return Template(type, name);
             }
-            GameObject go = owner.gameObject.scene.IsValid() ? new GameObject(name) : UnityEngine.Internal.ObjectRegistry.CreateAsset(name);
-            go.transform.SetParent(owner.transform, false);
             if (type == typeof(GameObject))
             {
-                return go;
+                return Child<Transform>(owner, name).gameObject;
             }
-            if (type == typeof(Transform) || type == typeof(RectTransform))
+            Component made = Child(owner, type, name);
+            if (made is Selectable && made.GetComponent<Graphic>() == null)
             {
-                return go.transform;
-            }
-            Component made = go.GetComponent(type) ?? go.AddComponent(type);
-            if (made is Selectable && go.GetComponent<Graphic>() == null)
-            {
-                go.AddComponent<Image>();
+                made.gameObject.AddComponent<Image>();
             }
             Wire(made, depth + 1);
             return made;
@@ -241,7 +241,7 @@ namespace Player
             return type.IsClass && type.IsSerializable && !type.IsArray && type != typeof(string) && !typeof(Delegate).IsAssignableFrom(type) && type.Namespace != "System" && !(type.Namespace ?? "").StartsWith("System.");
         }
 
-        public static IEnumerable<FieldInfo> SerializedFields(Type type)
+        private static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
             {

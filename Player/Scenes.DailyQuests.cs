@@ -1,5 +1,6 @@
 // The Player's build of the daily quests scene (DailyQuests), loaded over the lobby or the table.
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -7,12 +8,6 @@ namespace Player
 {
     public static partial class Scenes
     {
-        private static readonly string[] QuestIcons =
-        {
-            "quest_play_hands", "quest_blackjack", "quest_twenty_one", "quest_wins_in_a_row", "quest_wins", "quest_split",
-            "quest_double", "quest_bonus", "quest_chips", "quest_insurance", "quest_max_bet", "quest_casino"
-        };
-
         private static void BuildDailyQuests()
         {
             var kit = new SceneKit();
@@ -20,7 +15,7 @@ namespace Player
             var view = kit.Root<DailyQuestScreenViewHandler>();
             var bonus = kit.Root<QuestsCompletionBonusViewHandler>("CompletionBonus");
             SceneKit.Set(kit.Root<BalanceAnimation>("Balance"), "animationDuration", 1f);
-            kit.Child<Button>(events, "Close").onClick.AddListener(events.OnCloseButtonClick);
+            SceneKit.Child<Button>(events, "Close").onClick.AddListener(events.OnCloseButtonClick);
             kit.WireAll();
 
             // The prefab's buttons and progress steps start hidden; their animations show them.
@@ -32,20 +27,18 @@ namespace Player
             ((Component)SceneKit.Get(step, "progressStepImage")).gameObject.SetActive(false);
 
             var row = (QuestListItemEvents)SceneKit.Get(view, "questListItemPrefab");
-            QuestButton(row.ViewHandler.GetCollectRewardButton(), row, "OnRewardCollectButtonClick");
-            QuestButton(row.ViewHandler.GetSkipQuestButton(), row, "OnSkipQuestButtonClick");
-            var images = ScriptableObject.CreateInstance<DailyQuestImagesDatabase>();
-            images.DailyQuestImages = QuestIcons.Select(name => new DailyQuestImage { Name = name, Image = Resources.Load<Sprite>(name) }).ToArray();
-            SceneKit.Set(row, "dailyQuestImagesDatabase", images);
-        }
+            // The prefab's buttons, hidden until their animation shows them.
+            foreach (Button button in new[] { Calls(row.ViewHandler.GetCollectRewardButton(), row, "OnRewardCollectButtonClick"), Calls(row.ViewHandler.GetSkipQuestButton(), row, "OnSkipQuestButtonClick") })
+            {
+                button.gameObject.SetActive(false);
+            }
 
-        // The prefab button's onClick, set in the inspector, hidden until its animation shows it.
-        private static void QuestButton(Button button, Component target, string method)
-        {
-            var call = button.gameObject.AddComponent<PersistentCall>();
-            SceneKit.Set(call, "target", target);
-            SceneKit.Set(call, "method", method);
-            button.gameObject.SetActive(false);
+            // An icon for every quest's IconName.
+            var images = ScriptableObject.CreateInstance<DailyQuestImagesDatabase>();
+            images.DailyQuestImages = JObject.Parse(Resources.Load<TextAsset>("daily_quests_config").text)["Quests"]
+                .Select(quest => (string)quest["IconName"]).Distinct()
+                .Select(name => new DailyQuestImage { Name = name, Image = Resources.Load<Sprite>(name) }).ToArray();
+            SceneKit.Set(row, "dailyQuestImagesDatabase", images);
         }
     }
 }

@@ -26,7 +26,7 @@ namespace Player
             var background = kit.Root<GameBackground>();
             foreach (string text in new[] { "insuranceRuleText", "blackjackPayoutLabel" })
             {
-                var label = Child<TextMeshProUGUI>(background, text);
+                var label = SceneKit.Child<TextMeshProUGUI>(background, text);
                 label.gameObject.AddComponent<TMPro.Examples.WarpText>();
                 SceneKit.Set(background, text, label);
             }
@@ -41,11 +41,7 @@ namespace Player
             }
             var card = kit.Template<CardGraphic>("Card");
             SceneKit.Set(card, "typeTexts", new[] { Label(card, "card", "") });
-            SceneKit.ArrayLengths["CardGraphic.sprSuits"] = 4;
-            SceneKit.ArrayLengths["CardGraphic.sprSuitsBig"] = 4;
-            SceneKit.ArrayLengths["CardGraphic.suitIcons"] = 1;
-            SceneKit.ArrayLengths["CardGraphic.blackDrawings"] = 3;
-            SceneKit.ArrayLengths["CardGraphic.redDrawings"] = 3;
+            CardArt("CardGraphic");
             SceneKit.Set(shoe, "cardGraphicPrefab", card);
             SceneKit.Set(shoe, "numberOfShowingCards", 10);
 
@@ -53,8 +49,8 @@ namespace Player
             var scores = kit.Root<ScorePanel>();
             foreach (string hand in new[] { "dealer", "player", "split" })
             {
-                var graphic = kit.Child<ScoreGraphic>(scores, hand + "Score");
-                SceneKit.Set(graphic, "scoreText", kit.Child<TextMeshProUGUI>(graphic, hand + "Score"));
+                var graphic = SceneKit.Child<ScoreGraphic>(scores, hand + "Score");
+                SceneKit.Set(graphic, "scoreText", SceneKit.Child<TextMeshProUGUI>(graphic, hand + "Score"));
                 SceneKit.Set(scores, hand + "ScoreGraphic", graphic);
             }
 
@@ -64,9 +60,9 @@ namespace Player
             for (int i = 0; i < results.Length; i++)
             {
                 var label = kit.Template<ResultLabel>("Result");
-                SceneKit.Set(label, "mainText", Child<TextMeshProUGUI>(label, "result"));
-                SceneKit.Set(label, "shadowText", Child<TextMeshProUGUI>(label, "shadow"));
-                SceneKit.Set(label, "bgText", Child<Text>(label, "background"));
+                SceneKit.Set(label, "mainText", SceneKit.Child<TextMeshProUGUI>(label, "result"));
+                SceneKit.Set(label, "shadowText", SceneKit.Child<TextMeshProUGUI>(label, "shadow"));
+                SceneKit.Set(label, "bgText", SceneKit.Child<Text>(label, "background"));
                 ((Component)SceneKit.Get(label, "shadowText")).gameObject.SetActive(false);
                 ((Component)SceneKit.Get(label, "bgText")).gameObject.SetActive(false);
                 results[i] = label.gameObject;
@@ -81,14 +77,14 @@ namespace Player
             SceneKit.Set(bet, "betConstraintFormat", "{0} {1}");
             foreach (string text in new[] { "betText", "splitBetText", "insuranceText" })
             {
-                SceneKit.Set(bet, text, Label(kit.Child<RectTransform>(bet, text + "Label"), text.Replace("Text", ""), ""));
+                SceneKit.Set(bet, text, Label(SceneKit.Child<RectTransform>(bet, text + "Label"), text.Replace("Text", ""), ""));
             }
             SceneKit.Set(bet, "betConstraintText", Label(bet, "betConstraint", ""));
             ((Component)SceneKit.Get(bet, "betConstraintText")).gameObject.AddComponent<Animator>();
             var chips = new BetChipButton[5];
             for (int i = 0; i < chips.Length; i++)
             {
-                chips[i] = kit.Child<BetChipButton>(bet, "Chip" + i);
+                chips[i] = SceneKit.Child<BetChipButton>(bet, "Chip" + i);
                 SceneKit.Set(chips[i], "color", (ChipColor)i);
                 SceneKit.Set(chips[i], "chipValueText", Label(chips[i], "chip" + i, ""));
             }
@@ -103,7 +99,7 @@ namespace Player
             SceneKit.Set(bet, "dealButton", deal);
             SceneKit.Set(bet, "clearButton", Button(bet, "Clear", bet.Clear).gameObject);
             SceneKit.Set(bet, "purchaseButton", Button(bet, "Purchase", controller.PurchaseChips).gameObject);
-            SceneKit.Set(kit.Child<ChipContainer>(bet), "betPanel", bet);
+            SceneKit.Set(SceneKit.Child<ChipContainer>(bet), "betPanel", bet);
 
             // Actions.
             var actions = kit.Root<RectTransform>("Actions");
@@ -152,18 +148,26 @@ namespace Player
             {
                 elements[i] = new UISkinItem();
             }
-            var sprite = (Sprite)System.Activator.CreateInstance(typeof(Sprite), true);
-            sprite.name = name + "_MenuButton";
-            elements[(int)BlackjackUISkin.ElementType.MenuButton].Sprite = sprite;
+            elements[(int)BlackjackUISkin.ElementType.MenuButton].Sprite = Resources.Load<Sprite>(name + "_MenuButton");
             elements[(int)BlackjackUISkin.ElementType.MenuButton].AnchorMin = corner - new Vector2(0.1f, 0.1f);
             elements[(int)BlackjackUISkin.ElementType.MenuButton].AnchorMax = corner;
             SceneKit.Set(skin, "elements", elements);
             return skin;
         }
 
+        // The art arrays of a card graphic: a sprite per suit, big and small, the suit icon and the three figure drawings per color.
+        internal static void CardArt(string graphic)
+        {
+            SceneKit.ArrayLengths[graphic + ".sprSuits"] = 4;
+            SceneKit.ArrayLengths[graphic + ".sprSuitsBig"] = 4;
+            SceneKit.ArrayLengths[graphic + ".suitIcons"] = 1;
+            SceneKit.ArrayLengths[graphic + ".blackDrawings"] = 3;
+            SceneKit.ArrayLengths[graphic + ".redDrawings"] = 3;
+        }
+
         private static TutorialHighlight Highlight(Component parent, string type)
         {
-            var highlight = Child<TutorialHighlight>(parent, "Highlight");
+            var highlight = SceneKit.Child<TutorialHighlight>(parent, "Highlight");
             SceneKit.Set(highlight, "type", System.Enum.Parse(typeof(Blackjack.Game.Data.Tutorial.TutorialStep.HighlightType), type));
             SceneKit.Set(highlight, "highlight", highlight.gameObject.AddComponent<Animator>());
             return highlight;

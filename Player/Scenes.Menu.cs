@@ -1,5 +1,4 @@
 // The Player's build of the lobby scene (Menu).
-using System.Collections.Generic;
 using Blackjack.Menu;
 using Blackjack.Menu.UI;
 using Blackjack.Store;
@@ -26,7 +25,7 @@ namespace Player
             var selector = kit.Root<GameModeSelector>();
             SceneKit.Set(selector, "modesParent", content.transform);
             SceneKit.Set(selector, "gameModeViewPrefab", GameModeViewTemplate(kit).gameObject);
-            SceneKit.Set(menu, "gameModeBG", kit.Child<Image>(menu, "GameModeBG"));
+            SceneKit.Set(menu, "gameModeBG", SceneKit.Child<Image>(menu, "GameModeBG"));
             Host.ShownImages.Add("GameModeBG");
             ((UnityEvent<int>)SceneKit.Get(scroll, "m_OnPageChanged")).AddListener(menu.OnGameModeChanged);
             ((UnityEvent<int>)SceneKit.Get(scroll, "m_OnPageWillChange")).AddListener(menu.OnGameModeScroll);
@@ -35,12 +34,10 @@ namespace Player
             kit.Root<StoreButton>();
             kit.Root<RouletteBadge>();
             var badge = kit.Root<OfferBadge>();
-            var title = kit.Child<TextMeshProUGUI>(badge, "title");
+            var title = SceneKit.Child<TextMeshProUGUI>(badge, "title");
             title.gameObject.AddComponent<TMPro.Examples.WarpText>();
             SceneKit.Set(badge, "title", title);
-            var icons = ScriptableObject.CreateInstance<StoreItemIconProvider>();
-            SceneKit.Set(icons, "icons", new List<Sprite> { Resources.Load<Sprite>("offer_starter"), Resources.Load<Sprite>("offer_special_1"), Resources.Load<Sprite>("offer_special_2"), Resources.Load<Sprite>("offer_special_3") });
-            SceneKit.Set(badge, "iconProvider", icons);
+            SceneKit.Set(badge, "iconProvider", StoreIcons());
             kit.Root<DailyQuestButton>();
             kit.WireAll();
         }
@@ -49,13 +46,13 @@ namespace Player
         private static GameModeView GameModeViewTemplate(SceneKit kit)
         {
             var view = kit.Template<GameModeView>();
-            SceneKit.Set(view, "titleLabel", kit.Child<Text>(view, "titleLabel"));
-            var locker = kit.Child<GameModeLocker>(view);
-            var lockImage = kit.Child<Image>(locker, "Locked");
+            SceneKit.Set(view, "titleLabel", SceneKit.Child<Text>(view, "titleLabel"));
+            var locker = SceneKit.Child<GameModeLocker>(view);
+            var lockImage = SceneKit.Child<Image>(locker, "Locked");
             lockImage.sprite = Resources.Load<Sprite>("Locked");
             SceneKit.Set(locker, "lockedImage", lockImage);
             Host.ShownImages.Add("Locked");
-            var minBet = kit.Child<GameModeParameterLabel>(view, "minBet");
+            var minBet = SceneKit.Child<GameModeParameterLabel>(view, "minBet");
             SceneKit.Set(minBet, "parameterKey", "minBet");
             SceneKit.Set(minBet, "format", "Min bet {0}");
             return view;

@@ -19,17 +19,17 @@ namespace Player
             foreach (ConfirmationPopup confirmation in prefabs.OfType<ConfirmationPopup>())
             {
                 var ok = Child<Button>(confirmation, "okButton", confirmation, "OnConfirmButton");
-                Child<Text>(ok, "okLabel").gameObject.AddComponent<LocalizeLabel>().Key = "popup.yes";
+                SceneKit.Child<Text>(ok, "okLabel").gameObject.AddComponent<LocalizeLabel>().Key = "popup.yes";
                 SceneKit.Set(confirmation, "okButton", ok.gameObject);
                 SceneKit.Set(confirmation, "cancelButton", Child<Button>(confirmation, "cancelButton", confirmation, "Close").gameObject);
             }
 
             // The daily bonus: a grid of days before the highlighted last one.
             var periodic = prefabs.OfType<PeriodicRewardPopup>().Single();
-            var grid = Child<DynamicGridLayoutGroup>(periodic, "RewardsGrid");
+            var grid = SceneKit.Child<DynamicGridLayoutGroup>(periodic, "RewardsGrid");
             for (int day = 1; day < 7; day++)
             {
-                Child<PeriodicRewardItemView>(grid, "Day" + day);
+                SceneKit.Child<PeriodicRewardItemView>(grid, "Day" + day);
             }
             SceneKit.Set(periodic, "regularRewardsGrid", grid);
 
@@ -44,7 +44,7 @@ namespace Player
             }
             SceneKit.Set(menu, "restorePurchaseButton", buttons["RestorePurchases"]);
             SceneKit.Set(menu, "gameplayOnlyItems", new List<GameObject> { buttons["Exit"] });
-            var config = Child<ConfigPopup>(menu, "Settings");
+            var config = SceneKit.Child<ConfigPopup>(menu, "Settings");
             config.gameObject.SetActive(false);
             Child<Button>(menu, "SettingsButton", config.gameObject, "SetActive");
             SceneKit.Set(config, "sfxChannels", new[] { (int)Channel.SFX });
@@ -69,7 +69,12 @@ namespace Player
         // An object under a prefab with a control whose event calls the method, as set in the inspector.
         private static T Child<T>(Component parent, string name, Object target, string method) where T : Component
         {
-            var control = Child<T>(parent, name);
+            return Calls(SceneKit.Child<T>(parent, name), target, method);
+        }
+
+        // The control's event calls the method, as set in the inspector.
+        private static T Calls<T>(T control, Object target, string method) where T : Component
+        {
             var call = control.gameObject.AddComponent<PersistentCall>();
             SceneKit.Set(call, "target", target);
             SceneKit.Set(call, "method", method);

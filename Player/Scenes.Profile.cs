@@ -14,9 +14,9 @@ namespace Player
             Popups(kit);
             kit.Root<ProfileController>();
             var popup = kit.Root<ProfilePopup>();
-            var panel = Child<ProfileStatsPanel>(Child<ScrollRect>(popup, "Pages"), "GlobalStats");
+            var panel = SceneKit.Child<ProfileStatsPanel>(SceneKit.Child<ScrollRect>(popup, "Pages"), "GlobalStats");
             panel.gameObject.AddComponent<LayoutElement>();
-            Child<ScrollRect>(panel, "Scroll");
+            SceneKit.Child<ScrollRect>(panel, "Scroll");
             SceneKit.Set(popup, "globalStatsPanel", panel);
             SceneKit.ArrayLengths["ProfileStatsPanel.iconPositions"] = 3;
             kit.WireAll();

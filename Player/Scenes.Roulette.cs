@@ -13,7 +13,7 @@ namespace Player
             var kit = new SceneKit();
             var events = kit.Root<RouletteScreenEvents>();
             SceneKit.ArrayLengths["RouletteScreenView.rouletteSections"] = 12;
-            SceneKit.Set(kit.Root<RouletteScreenView>(), "rouletteTitleLocalizeKey", "BONUS ROULETTE");
+            SceneKit.Set(kit.Root<RouletteScreenView>(), "rouletteTitleLocalizeKey", "roulette.title");
 
             // Inspector values of the wheel: two turns a second, two more turns to stop.
             var wheel = kit.Root<RouletteAnimation>("Wheel");
@@ -27,18 +27,18 @@ namespace Player
             SceneKit.Set(wheel, "rayRotationDuration", 4f);
 
             var spin = kit.Root<SpinButttonAnimation>();
-            var spinButton = kit.Child<Image>(spin, "Spin");
+            var spinButton = SceneKit.Child<Image>(spin, "Spin");
             spinButton.gameObject.AddComponent<Button>().onClick.AddListener(events.OnRouletteButtonClick);
             SceneKit.Set(spin, "rouletteButton", spinButton);
-            SceneKit.Set(spin, "spinButtonText", kit.Child<TextMeshProUGUI>(spinButton, "SpinLabel"));
-            SceneKit.Set(spin, "spinLocalizedText", "SPIN");
-            SceneKit.Set(spin, "stopLocalizedText", "STOP");
+            SceneKit.Set(spin, "spinButtonText", SceneKit.Child<TextMeshProUGUI>(spinButton, "SpinLabel"));
+            SceneKit.Set(spin, "spinLocalizedText", "roulette.spin");
+            SceneKit.Set(spin, "stopLocalizedText", "roulette.stop");
             SceneKit.Set(spin, "animationDuration", 0.5f);
 
             var popup = kit.Root<ChipsEarnedPopupAnimation>("ChipsEarned");
-            SceneKit.Set(popup, "titleLocalizeKey", "CONGRATULATIONS");
-            SceneKit.Set(popup, "messageLocalizeKey", "You won {0} chips!");
-            var collect = kit.Child<Button>(popup, "Collect");
+            SceneKit.Set(popup, "titleLocalizeKey", "roulette.chipsearned.title");
+            SceneKit.Set(popup, "messageLocalizeKey", "roulette.chipsearned.message");
+            var collect = SceneKit.Child<Button>(popup, "Collect");
             collect.onClick.AddListener(events.OnCollectButtonClick);
             collect.enabled = false;
             SceneKit.Set(popup, "collectButton", collect);

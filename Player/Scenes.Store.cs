@@ -18,39 +18,45 @@ namespace Player
             var store = kit.Root<StorePopup>("Store");
             Button(store, "Close", store.Close);
 
-            // Every product icon, named as the products' IconID.
-            var icons = ScriptableObject.CreateInstance<StoreItemIconProvider>();
-            SceneKit.Set(icons, "icons", JArray.Parse(Resources.Load<TextAsset>("products_definition").text)
-                .Select(item => Resources.Load<Sprite>((string)item["Payload"]["IconID"])).ToList());
+            var icons = StoreIcons();
 
             var offers = kit.Root<StoreSectionOffers>("Offers");
-            SceneKit.Set(offers, "titleText", Child<TextMeshProUGUI>(Child<RectTransform>(offers, "title"), "offersTitle"));
+            SceneKit.Set(offers, "titleText", SceneKit.Child<TextMeshProUGUI>(SceneKit.Child<RectTransform>(offers, "title"), "offersTitle"));
             SceneKit.Set(offers, "title", ((Component)SceneKit.Get(offers, "titleText")).transform.parent.gameObject);
             var offer = kit.Template<OfferStoreItemView>("OfferItem");
             StoreItem(offer, icons, "BuyOffer", "SALE");
-            SceneKit.Set(offer, "remainingTimeText", Child<TextMeshProUGUI>(offer, "offerTime"));
+            SceneKit.Set(offer, "remainingTimeText", SceneKit.Child<TextMeshProUGUI>(offer, "offerTime"));
             SceneKit.Set(offers, "offerStoreItemViewPrefab", offer);
             offers.gameObject.SetActive(false);
 
             var packages = kit.Root<StoreSectionPackages>("Packages");
-            SceneKit.Set(packages, "title", Child<RectTransform>(packages, "title").gameObject);
-            SceneKit.Set(packages, "grid", Child<GridLayoutGroup>(packages, "grid"));
+            SceneKit.Set(packages, "title", SceneKit.Child<RectTransform>(packages, "title").gameObject);
+            SceneKit.Set(packages, "grid", SceneKit.Child<GridLayoutGroup>(packages, "grid"));
             SceneKit.Set(packages, "highlightStoreItemViewPrefab", StoreItem(kit.Template<StoreItemView>("HighlightItem"), icons, "Buy", "MOST POPULAR"));
             SceneKit.Set(packages, "storeItemViewPrefab", StoreItem(kit.Template<StoreItemView>("Item"), icons, "Buy", "BEST VALUE"));
 
             var rewards = kit.Root<StoreSectionRewards>("Rewards");
-            SceneKit.Set(rewards, "title", Child<RectTransform>(rewards, "title").gameObject);
+            SceneKit.Set(rewards, "title", SceneKit.Child<RectTransform>(rewards, "title").gameObject);
             var roulette = kit.Template<RouletteStoreItemView>("RouletteItem");
             SceneKit.Set(roulette, "collectButton", Child<Button>(roulette, "CollectBonus", roulette, "OnClickCollect"));
-            SceneKit.Set(roulette, "collectButtonText", Child<TextMeshProUGUI>(roulette, "collectBonus"));
+            SceneKit.Set(roulette, "collectButtonText", SceneKit.Child<TextMeshProUGUI>(roulette, "collectBonus"));
             SceneKit.Set(rewards, "rouletteStoreItemViewPrefab", roulette);
 
             // The watch-an-ad item stays in the scene, apart from the sections the store clears.
             var video = kit.Root<RewardedVideoStoreItemView>("VideoItem");
             SceneKit.Set(video, "watchButton", Button(video, "WatchAd", video.ShowRewarded));
-            SceneKit.Set(video, "content", Child<TextMeshProUGUI>(video, "videoReward"));
+            SceneKit.Set(video, "content", SceneKit.Child<TextMeshProUGUI>(video, "videoReward"));
             kit.Root<LoadingView>("Loading").gameObject.SetActive(false);
             kit.WireAll();
+        }
+
+        // Every product icon, named as the products' IconID.
+        private static StoreItemIconProvider StoreIcons()
+        {
+            var icons = ScriptableObject.CreateInstance<StoreItemIconProvider>();
+            SceneKit.Set(icons, "icons", JArray.Parse(Resources.Load<TextAsset>("products_definition").text)
+                .Select(item => Resources.Load<Sprite>((string)item["Payload"]["IconID"])).ToList());
+            return icons;
         }
 
         // The "double your blackjack" view the table holds a prefab of: the blackjack's two cards, their places and the video button.
@@ -60,11 +66,7 @@ namespace Player
             {
                 SceneKit.ArrayLengths["BlackjackResultAnimation." + cards] = 2;
             }
-            SceneKit.ArrayLengths["CardGraphicUI.sprSuits"] = 4;
-            SceneKit.ArrayLengths["CardGraphicUI.sprSuitsBig"] = 4;
-            SceneKit.ArrayLengths["CardGraphicUI.suitIcons"] = 1;
-            SceneKit.ArrayLengths["CardGraphicUI.blackDrawings"] = 3;
-            SceneKit.ArrayLengths["CardGraphicUI.redDrawings"] = 3;
+            CardArt("CardGraphicUI");
             var view = kit.Template<BlackjackResultView>("BlackjackResult");
             SceneKit.Set(view, "rewardedVideoButton", Child<Button>(view, "DoubleBlackjack", view, "OnDuplicateRewardButtonClick"));
             return view;
@@ -74,14 +76,14 @@ namespace Player
         private static T StoreItem<T>(T item, StoreItemIconProvider icons, string buy, string flag) where T : Component
         {
             SceneKit.Set(item, "iconProvider", icons);
-            SceneKit.Set(item, "chipsCount", Child<TextMeshProUGUI>(item, "chips"));
-            SceneKit.Set(item, "purchaseButton", Child<TextMeshProUGUI>(Child<Button>(item, buy, item, "OnClickPurchase"), "price"));
-            SceneKit.Set(item, "ribbonText", Child<TextMeshProUGUI>(Child<RectTransform>(item, "Ribbon"), "discount"));
+            SceneKit.Set(item, "chipsCount", SceneKit.Child<TextMeshProUGUI>(item, "chips"));
+            SceneKit.Set(item, "purchaseButton", SceneKit.Child<TextMeshProUGUI>(Child<Button>(item, buy, item, "OnClickPurchase"), "price"));
+            SceneKit.Set(item, "ribbonText", SceneKit.Child<TextMeshProUGUI>(SceneKit.Child<RectTransform>(item, "Ribbon"), "discount"));
             SceneKit.Set(item, "ribbon", ((Component)SceneKit.Get(item, "ribbonText")).transform.parent.gameObject);
-            var flagObject = Child<RectTransform>(item, "Flag");
-            Child<TextMeshProUGUI>(flagObject, "flag").text = flag;
+            var flagObject = SceneKit.Child<RectTransform>(item, "Flag");
+            SceneKit.Child<TextMeshProUGUI>(flagObject, "flag").text = flag;
             SceneKit.Set(item, "flag", flagObject.gameObject);
-            var restore = Child<RectTransform>(item, "Pending");
+            var restore = SceneKit.Child<RectTransform>(item, "Pending");
             Child<Button>(restore, "Restore", item, "OnClickRestore");
             restore.gameObject.SetActive(false);
             SceneKit.Set(item, "restoreContainer", restore.gameObject);

@@ -34,10 +34,7 @@ namespace Player
             foreach (string name in Enum.GetNames(typeof(NavigationManager.Scenes)))
             {
                 MethodInfo build = typeof(Scenes).GetMethod("Build" + name, BindingFlags.Static | BindingFlags.NonPublic);
-                if (build != null && !SceneManager.IsRegistered(name))
-                {
-                    SceneManager.RegisterBuilder(name, scene => build.Invoke(null, null));
-                }
+                SceneManager.RegisterBuilder(name, scene => build.Invoke(null, null));
             }
         }
 
@@ -64,9 +61,7 @@ namespace Player
         // Editor-made objects the builders share.
         private static Button Button(Component parent, string name, UnityAction action)
         {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            var button = go.AddComponent<Button>();
+            var button = SceneKit.Child<Button>(parent, name);
             if (action != null)
             {
                 button.onClick.AddListener(action);
@@ -76,17 +71,9 @@ namespace Player
 
         private static Text Label(Component parent, string name, string text)
         {
-            var label = Child<Text>(parent, name);
+            var label = SceneKit.Child<Text>(parent, name);
             label.text = text;
             return label;
-        }
-
-        // A child object, in the scene or in the prefab of its parent.
-        private static T Child<T>(Component parent, string name) where T : Component
-        {
-            GameObject go = parent.gameObject.scene.IsValid() ? new GameObject(name) : UnityEngine.Internal.ObjectRegistry.CreateAsset(name);
-            go.transform.SetParent(parent.transform, false);
-            return go.GetComponent<T>() ?? go.AddComponent<T>();
         }
     }
 }

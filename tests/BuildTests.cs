@@ -1,10 +1,8 @@
-using System;
 using Blackjack.Configuration;
 using Blackjack.Game.Data;
 using Blackjack.Player;
 using Blackjack.Store;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
 using Xunit;
 using StoreService = Blackjack.Store.Store;
 

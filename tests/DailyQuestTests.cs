@@ -127,7 +127,7 @@ namespace Blackjack.Tests
             global::Player.Host.Click("Close");
             TestHost.Run(0.5f);
             Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "tutorial_daily_missions_quit" && t.JsonParams.Contains("\"tutorial_step\":\"2\""));
-            Assert.DoesNotContain(SceneManager.GetLoadedScenes(), s => s.name == "DailyQuests");
+            Assert.False(TestHost.Loaded("DailyQuests"));
         }
     }
 }

@@ -19,16 +19,6 @@ namespace Blackjack.Tests
     // The lobby jobs, from the Intro scene on, as the Player drives them.
     public class LobbyTests
     {
-        private static GenericPopup Top()
-        {
-            return TestHost.Find<PopupControlBehaviour>().TopmostPopup;
-        }
-
-        private static bool Loaded(string scene)
-        {
-            return SceneManager.GetLoadedScenes().Any(s => s.name == scene);
-        }
-
         // A new start of the game on a copy of the current data folder, the device clock moved by `later`.
         private static void Restart(TimeSpan later, Action before = null)
         {
@@ -59,7 +49,7 @@ namespace Blackjack.Tests
         {
             TestHost.Boot(path => File.WriteAllText(Path.Combine(path, "remote_attributes.json"), "{\"LasVegas_minbet\": \"20\"}"));
 
-            Assert.True(Loaded("Menu"));
+            Assert.True(TestHost.Loaded("Menu"));
             Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "AdvertisingEvent_LazyInitialize");
             Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "AppEngineCheckRemoteAttributesAvailable");
             Assert.Equal("Min bet 20", TestHost.Find<GameModeParameterLabel>().GetComponent<Text>().text);
@@ -74,14 +64,14 @@ namespace Blackjack.Tests
             global::Player.Host.LaunchScreen = "Store";
             TestHost.Boot(path => PlayerPrefs.SetString("blackjack.tutorial.seen", seen ? "seen" : ""));
 
-            Assert.True(Loaded(scene));
+            Assert.True(TestHost.Loaded(scene));
         }
 
         [Fact]
         public void WelcomeRewardIsCreditedOnceAndNotShownAgain()
         {
             TestHost.Boot();
-            var welcome = Assert.IsType<WelcomePopup>(Top());
+            var welcome = Assert.IsType<WelcomePopup>(TestHost.Top());
             Assert.Contains("2000", welcome.GetComponentsInChildren<Text>().Select(t => t.text).FirstOrDefault(t => t.Contains("2000")));
 
             TestHost.Tap("WelcomePopup.Close");
@@ -103,7 +93,7 @@ namespace Blackjack.Tests
             TestHost.Tap("PeriodicRewardPopup.CollectReward");
             TestHost.Run(5);
             Assert.Equal(750, Wallet.Instance.Balance);
-            Assert.Contains("\"bonus_category\":\"day_2\"", NativeAppEngineAPI.ExecutedTriggers.Last(t => t.Name == "daily_bonus_collect").JsonParams);
+            Assert.Contains("\"bonus_category\":\"day_2\"", TestHost.Params("daily_bonus_collect"));
             Assert.Contains(VoxelBusters.NativePlugins.NPBinding.NotificationService.ScheduledNotifications,
                 n => n.AlertBody.Contains("free chips"));
 
@@ -124,7 +114,7 @@ namespace Blackjack.Tests
             }
 
             Assert.Equal(4, TestHost.Find<PaginatedScrollRect>().Page);
-            Assert.Equal("Monaco_Background", ((Image)SceneKitGet(TestHost.Find<MainMenu>(), "gameModeBG")).sprite.name);
+            Assert.Equal("Monaco_Background", ((Image)global::Player.SceneKit.Get(TestHost.Find<MainMenu>(), "gameModeBG")).sprite.name);
             var lockers = UnityEngine.Object.FindObjectsOfType<GameModeLocker>();
             Assert.Equal(new[] { false, false, true, true, true }, lockers.Select(l => l.Locked).ToArray());
         }
@@ -136,19 +126,19 @@ namespace Blackjack.Tests
             TestHost.Tap("PaginatedScrollRect.MoveToPage 4");
             TestHost.Run(2);
             TestHost.Tap("MainMenu.OnPlayButton");
-            Assert.IsType<InsufficientCoinsPopup>(Top());
+            Assert.IsType<InsufficientCoinsPopup>(TestHost.Top());
 
             TestHost.Tap("PaginatedScrollRect.MoveToPage 2");
             TestHost.Run(2);
             TestHost.Tap("MainMenu.OnPlayButton");
-            Assert.Contains("NotEnoughChips", Top().GetType().Name);
+            Assert.Contains("NotEnoughChips", TestHost.Top().GetType().Name);
 
-            Top().Close();
+            TestHost.Top().Close();
             TestHost.Tap("PaginatedScrollRect.MoveToPage 0");
             TestHost.Run(2);
             TestHost.Tap("MainMenu.OnPlayButton");
             TestHost.Run(1);
-            Assert.True(Loaded("Game"));
+            Assert.True(TestHost.Loaded("Game"));
         }
 
         [Fact]
@@ -178,26 +168,26 @@ namespace Blackjack.Tests
         {
             TestHost.Boot();
             Assert.True(global::Player.Host.Execute("key escape"));
-            Assert.IsType<PeriodicRewardPopup>(Top());
-            Top().Close();
+            Assert.IsType<PeriodicRewardPopup>(TestHost.Top());
+            TestHost.Top().Close();
             TestHost.Run(1);
             Assert.True(global::Player.Host.Execute("key escape"));
-            Assert.IsType<ConfirmationPopup>(Top());
+            Assert.IsType<ConfirmationPopup>(TestHost.Top());
             Assert.False(global::Player.Host.Execute("tap ConfirmationPopup.OnConfirmButton"));
             Assert.True(Application.hasQuit);
 
             BootReturning(1000);
             TestHost.Tap("MainMenu.OnMenuButton");
-            Assert.IsType<OverallMenu>(Top());
+            Assert.IsType<OverallMenu>(TestHost.Top());
             TestHost.Tap("MainMenu.OnProfileButton");
-            Assert.IsType<OverallProfile>(Top());
+            Assert.IsType<OverallProfile>(TestHost.Top());
             TestHost.Tap("MainMenu.OnDailyQuestsButtonClick");
-            Assert.True(Loaded("DailyQuests"));
+            Assert.True(TestHost.Loaded("DailyQuests"));
             TestHost.Tap("MainMenu.OnStoreButton");
-            Assert.True(Loaded("Store") && !Loaded("Menu"));
+            Assert.True(TestHost.Loaded("Store") && !TestHost.Loaded("Menu"));
             TestHost.Tap("StorePopup.Close");
             TestHost.Tap("MainMenu.OnStatsButton");
-            Assert.True(Loaded("Profile"));
+            Assert.True(TestHost.Loaded("Profile"));
         }
 
         [Fact]
@@ -210,16 +200,11 @@ namespace Blackjack.Tests
             TestHost.Tap("ConfirmationPopup.OnConfirmButton");
             TestHost.Run(1);
 
-            Assert.IsType<MatchStatsPopup>(Top());
+            Assert.IsType<MatchStatsPopup>(TestHost.Top());
             var preview = TestHost.Find<MatchStatsPreview>();
-            Assert.Equal(new[] { "1", "1" }, new[] { "bets", "blackjacks" }.Select(f => ((Text)SceneKitGet(preview, f)).text).ToArray());
-            Assert.Contains("75", ((Text)SceneKitGet(preview, "chipsBalance")).text);
-            Assert.Contains("2", ((Text)SceneKitGet(preview, "chipsInit")).text);
-        }
-
-        private static object SceneKitGet(object target, string field)
-        {
-            return global::Player.SceneKit.Get(target, field);
+            Assert.Equal(new[] { "1", "1" }, new[] { "bets", "blackjacks" }.Select(f => ((Text)global::Player.SceneKit.Get(preview, f)).text).ToArray());
+            Assert.Contains("75", ((Text)global::Player.SceneKit.Get(preview, "chipsBalance")).text);
+            Assert.Contains("2", ((Text)global::Player.SceneKit.Get(preview, "chipsInit")).text);
         }
     }
 }

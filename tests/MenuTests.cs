@@ -12,11 +12,6 @@ namespace Blackjack.Tests
 {
     public class MenuTests
     {
-        private static string Params(string trigger)
-        {
-            return NativeAppEngineAPI.ExecutedTriggers.Last(t => t.Name == trigger).JsonParams;
-        }
-
         [Fact]
         public void SideMenuOpensTheRulesInTheLanguageAndClosesWhenItsHideStateEnds()
         {
@@ -56,7 +51,7 @@ namespace Blackjack.Tests
         public void DailyBonusSchedulesItsNotificationReplacingThePreviousOne()
         {
             TestHost.Boot();
-            Assert.Contains("stand-in-push-token", Params("device_push_token"));
+            Assert.Contains("stand-in-push-token", TestHost.Params("device_push_token"));
             TestHost.Tap("WelcomePopup.OnConfirmButton");
             TestHost.Tap("PeriodicRewardPopup.CollectReward");
             TestHost.Run(6f);
@@ -65,7 +60,7 @@ namespace Blackjack.Tests
             CrossPlatformNotification notification = Assert.Single(NPBinding.NotificationService.ScheduledNotifications);
             Assert.Equal("daily_bonus", notification.UserInfo["tag"]);
             Assert.StartsWith("{\"daily_bonus\":", PlayerPrefs.GetString("scheduled_local_notification_ids"));
-            Assert.Contains("daily_bonus", Params("local_notification_schedule"));
+            Assert.Contains("daily_bonus", TestHost.Params("local_notification_schedule"));
         }
 
         [Fact]
@@ -78,9 +73,9 @@ namespace Blackjack.Tests
             });
             TestHost.Run(0.5f);
 
-            Assert.Contains(SceneManager.GetLoadedScenes(), s => s.name == "Store");
-            Assert.Contains("\"screen\":\"Store\"", Params("push_notification_open"));
-            Assert.Contains("PushNotification", Params("deep_linking_open"));
+            Assert.True(TestHost.Loaded("Store"));
+            Assert.Contains("\"screen\":\"Store\"", TestHost.Params("push_notification_open"));
+            Assert.Contains("PushNotification", TestHost.Params("deep_linking_open"));
         }
 
         [Fact]
@@ -89,7 +84,7 @@ namespace Blackjack.Tests
             TestHost.Boot();
             TestHost.Tap("WelcomePopup.OnConfirmButton");
 
-            Assert.Equal("{\"analyticsbroker\":{\"screen\":\"popup_first_time_reward\",\"item_type\":\"chips\",\"item_quantity\":\"2000\"}}", Params("first_time_reward"));
+            Assert.Equal("{\"analyticsbroker\":{\"screen\":\"popup_first_time_reward\",\"item_type\":\"chips\",\"item_quantity\":\"2000\"}}", TestHost.Params("first_time_reward"));
             Assert.Equal("2000", OneSignal.Tags["player_chips"]);
             Assert.Equal("unlocked", OneSignal.Tags["room_lasvegas_status"]);
             Assert.Equal("locked", OneSignal.Tags["room_monaco_status"]);

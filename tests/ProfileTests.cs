@@ -64,7 +64,7 @@ namespace Blackjack.Tests
             Assert.Equal(new[] { "#1", "Guest", "2,000" }, new[] { "rankingLabel", "nameLabel", "chipsLabel" }.Select(n => Label(row, n)));
             Assert.True(((Image)SceneKit.Get(row, "bgImage")).gameObject.activeSelf);
 
-            UnityEngine.Input.PressKey(KeyCode.Escape);
+            TestHost.Key();
             TestHost.Run(0.2f);
             Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         }

@@ -12,11 +12,6 @@ namespace Blackjack.Tests
 {
     public class RouletteTests
     {
-        private static bool Loaded(string scene)
-        {
-            return SceneManager.GetLoadedScenes().Any(s => s.name == scene);
-        }
-
         private static void OpenWheel()
         {
             SceneManager.LoadScene("Roulette", LoadSceneMode.Additive);
@@ -28,11 +23,11 @@ namespace Blackjack.Tests
         {
             TestHost.Boot();
             TestHost.Tap("RouletteBadge.OnClickBadge");
-            Assert.True(Loaded("Store"));
+            Assert.True(TestHost.Loaded("Store"));
             Assert.NotNull(TestHost.Find<BonusRouletteCoachMark>());
             global::Player.Host.Click("CollectBonus");
             TestHost.Run(2f);
-            Assert.True(Loaded("Roulette"));
+            Assert.True(TestHost.Loaded("Roulette"));
 
             TestHost.Boot(path =>
             {
@@ -44,7 +39,7 @@ namespace Blackjack.Tests
             Assert.StartsWith("02:59:", ((TMP_Text)global::Player.SceneKit.Get(TestHost.Find<RouletteStoreItemView>(), "content")).text);
             global::Player.Host.Click("CollectBonus");
             TestHost.Run(2f);
-            Assert.False(Loaded("Roulette"));
+            Assert.False(TestHost.Loaded("Roulette"));
         }
 
         [Fact]
@@ -73,7 +68,7 @@ namespace Blackjack.Tests
             global::Player.Host.Click("Collect");
             TestHost.Tap("ChipsEarnedPopupAnimation.OnExitAnimationDone");
             TestHost.Run(3f);
-            Assert.False(Loaded("Roulette"));
+            Assert.False(TestHost.Loaded("Roulette"));
             UnbiasedTime.Offset = TimeSpan.FromHours(4.01);
             Assert.True(Wallet.Instance.Rewards.RouletteRewards.IsRouletteAvailable());
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using AndroidStandIns;
-using Blackjack.Game;
 using Blackjack.Game.UI;
 using Blackjack.Menu.UI;
 using Blackjack.Player;
@@ -43,7 +42,7 @@ namespace Blackjack.Tests
 
         private static bool FailurePopupShown()
         {
-            return TestHost.Find<PopupControlBehaviour>().TopmostPopup is ConfirmationPopup && global::Player.Host.Show().Contains("popup.error.purchasefailed".Localize());
+            return TestHost.Top() is ConfirmationPopup && global::Player.Host.Show().Contains("popup.error.purchasefailed".Localize());
         }
 
         [Fact]
@@ -67,7 +66,7 @@ namespace Blackjack.Tests
             TestHost.Tap("GameController.PurchaseChips");
             TestHost.Run(1);
             Assert.Equal(new[] { "Game", "Store" }, Scenes());
-            Input.PressKey(KeyCode.Escape);
+            TestHost.Key();
             TestHost.Run(1);
             Assert.Equal(new[] { "Game" }, Scenes());
 
@@ -87,7 +86,7 @@ namespace Blackjack.Tests
             Assert.True(FailurePopupShown());
             Assert.Equal("{}", PlayerPrefs.GetString("pendingPurchases"));
 
-            TestHost.Find<PopupControlBehaviour>().TopmostPopup.Close();
+            TestHost.Top().Close();
             StandInStore.PaidForTests = true;
             global::Player.Host.Click("Buy");
             TestHost.Run(0.2f);
@@ -145,7 +144,7 @@ namespace Blackjack.Tests
             Assert.Equal(start + 150, Wallet.Instance.Balance);
 
             RunUntil(() => NativeAppEngineAPI.ExecutedTriggers.Any(t => t.Name == "sm_round_end"));
-            Assert.Null(NativeAppEngineAPI.ExecutedTriggers.Last(t => t.Name == "sm_round_end").JsonParams);
+            Assert.Null(TestHost.Params("sm_round_end"));
         }
 
         [Fact]
@@ -158,7 +157,7 @@ namespace Blackjack.Tests
             });
             TestHost.Tap("WelcomePopup.Close");
             TestHost.Tap("PeriodicRewardPopup.Close");
-            Assert.IsType<StarterOfferPopupViewHandler>(TestHost.Find<PopupControlBehaviour>().TopmostPopup);
+            Assert.IsType<StarterOfferPopupViewHandler>(TestHost.Top());
             Assert.Contains("totalChipsText: 25,000", global::Player.Host.Show());
             Assert.Equal("StoreOfferStarter", PlayerPrefs.GetString("store_offer_type"));
             Assert.Equal("48", PlayerPrefs.GetString("store_offer_duration"));
@@ -181,7 +180,7 @@ namespace Blackjack.Tests
             TestHost.Tap("MainMenu.OnPlayButton");
             Assert.Equal("StoreOfferSpecial", PlayerPrefs.GetString("store_offer_type"));
             Assert.Equal("offer_special_1", PlayerPrefs.GetString("store_offer_id"));
-            Assert.IsType<NotEnoughChipsSpecialOfferPopupViewHandler>(TestHost.Find<PopupControlBehaviour>().TopmostPopup);
+            Assert.IsType<NotEnoughChipsSpecialOfferPopupViewHandler>(TestHost.Top());
             Assert.DoesNotContain(NPBinding.NotificationService.ScheduledNotifications, n => n.AndroidProperties.Tag.StartsWith("starter_offer_"));
             Assert.Contains(NPBinding.NotificationService.ScheduledNotifications, n => n.AndroidProperties.Tag.StartsWith("special_offer_"));
         }

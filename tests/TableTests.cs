@@ -47,11 +47,6 @@ namespace Blackjack.Tests
             }
         }
 
-        internal static void Key()
-        {
-            global::Player.Host.Execute("key escape");
-        }
-
         internal static void Deal()
         {
             Click("Chip2", "Deal");
@@ -67,7 +62,7 @@ namespace Blackjack.Tests
 
         internal static string RoundEnd()
         {
-            return NativeAppEngineAPI.ExecutedTriggers.Last(t => t.Name == "round_end").JsonParams;
+            return TestHost.Params("round_end");
         }
 
         [Theory]
@@ -240,7 +235,7 @@ namespace Blackjack.Tests
             TestHost.Run(1);
             Assert.Equal("AtlanticCity", GameConfig.Instance.SelectedMode.Name);
             Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "match_end");
-            Assert.Contains("AtlanticCity", NativeAppEngineAPI.ExecutedTriggers.Last(t => t.Name == "match_start").JsonParams);
+            Assert.Contains("AtlanticCity", TestHost.Params("match_start"));
             Assert.Equal("Game", SceneManager.GetActiveScene().name);
         }
 
@@ -251,16 +246,16 @@ namespace Blackjack.Tests
             Click("Menu");
             Assert.NotNull(TestHost.Find<OverallMenu>());
             Assert.Equal(0, Time.timeScale);
-            Key();
+            TestHost.Key();
             Click("Store");
-            Assert.Contains(SceneManager.GetLoadedScenes(), s => s.name == "Store");
+            Assert.True(TestHost.Loaded("Store"));
             Assert.Equal(0, Time.timeScale);
             NavigationManager.UnloadStore();
             TestHost.Run(0.5f);
             Assert.Equal(1, Time.timeScale);
 
             Deal();
-            Key();
+            TestHost.Key();
             TestHost.Tap("ConfirmationPopup.OnConfirmButton");
             TestHost.Run(1);
             Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "match_quit");
@@ -295,7 +290,7 @@ namespace Blackjack.Tests
             Enter(new[] { Ten, Ten, Nine, Seven }, quests: LongQuests.Replace("\"Id\":2", "\"Id\":0"), inLobby: () => PlayerPrefs.SetInt("QUEST_PROGRESS_0", 49));
             PlayRound();
             Assert.NotNull(TestHost.Find<DailyQuestCompletePopup>());
-            Key();
+            TestHost.Key();
             TestHost.Run(12);
             Assert.Null(TestHost.Find<DailyQuestCompletePopup>());
             Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "round_end");

@@ -43,16 +43,36 @@ namespace Blackjack.Tests
             EngineLoop.Run(seconds);
         }
 
-        public static object Tap(string target)
+        public static void Tap(string target)
         {
-            object result = global::Player.Host.Tap(target);
+            global::Player.Host.Tap(target);
             EngineLoop.Run(0.1f);
-            return result;
         }
 
         public static T Find<T>() where T : Component
         {
             return global::Player.Host.Find<T>();
+        }
+
+        public static Manifesto.UI.Popup.GenericPopup Top()
+        {
+            return Find<Manifesto.UI.Popup.PopupControlBehaviour>().TopmostPopup;
+        }
+
+        public static bool Loaded(string scene)
+        {
+            return UnityEngine.SceneManagement.SceneManager.GetLoadedScenes().Any(s => s.name == scene);
+        }
+
+        // The parameters of the last time the trigger was sent.
+        public static string Params(string trigger)
+        {
+            return AndroidStandIns.NativeAppEngineAPI.ExecutedTriggers.Last(t => t.Name == trigger).JsonParams;
+        }
+
+        public static void Key()
+        {
+            global::Player.Host.Execute("key escape");
         }
 
         private static void ResetStandIns()

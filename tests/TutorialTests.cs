@@ -24,7 +24,7 @@ namespace Blackjack.Tests
             Assert.Equal(2, AppDataTracker.Instance.LastTutorialStep);
             Click("Deal");
             TestHost.Run(3);
-            Assert.Contains("\"player_cards_points\":\"14\"", NativeAppEngineAPI.ExecutedTriggers.Last(t => t.Name == "round_start").JsonParams);
+            Assert.Contains("\"player_cards_points\":\"14\"", TestHost.Params("round_start"));
             Click("Hit");
             Assert.Equal(3, AppDataTracker.Instance.LastTutorialStep);
             global::Player.Host.Execute("touch");
@@ -49,7 +49,7 @@ namespace Blackjack.Tests
             TestHost.Tap(confirm ? "TutorialDialog.OnConfirm" : "TutorialDialog.OnCancel");
             if (confirm)
             {
-                Key();
+                TestHost.Key();
                 TestHost.Tap("ConfirmationPopup.OnConfirmButton");
                 TestHost.Run(1);
                 Assert.Equal("Menu", SceneManager.GetActiveScene().name);

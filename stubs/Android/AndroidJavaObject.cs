@@ -25,12 +25,7 @@ namespace UnityEngine
             {
                 return null;
             }
-            AndroidJavaObject wrapped = javaInstance as AndroidJavaObject;
-            if (wrapped != null)
-            {
-                return wrapped;
-            }
-            wrapped = new AndroidJavaObject();
+            AndroidJavaObject wrapped = new AndroidJavaObject();
             wrapped.javaClass = javaInstance.GetType();
             wrapped.javaInstance = javaInstance;
             return wrapped;

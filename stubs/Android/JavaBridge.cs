@@ -1,6 +1,5 @@
-// Stand-in for the JNI calls behind Unity's Android bridge: finds and invokes stand-in Java members by name and converts values.
+// Stand-in for the JNI calls behind Unity's Android bridge: finds and invokes stand-in Java members by name and passes values through.
 using System;
-using System.Globalization;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using UnityEngine;
@@ -14,12 +13,11 @@ namespace AndroidStandIns
             object[] javaArgs = ToJava(args);
             foreach (ConstructorInfo constructor in javaClass.GetConstructors())
             {
-                object[] converted = Match(constructor.GetParameters(), javaArgs);
-                if (converted != null)
+                if (Fits(constructor.GetParameters(), javaArgs))
                 {
                     try
                     {
-                        return constructor.Invoke(converted);
+                        return constructor.Invoke(javaArgs);
                     }
                     catch (TargetInvocationException e)
                     {
@@ -41,10 +39,9 @@ namespace AndroidStandIns
                 {
                     continue;
                 }
-                object[] converted = Match(method.GetParameters(), javaArgs);
-                if (converted != null)
+                if (Fits(method.GetParameters(), javaArgs))
                 {
-                    return InvokeMethod(method, target, converted);
+                    return InvokeMethod(method, target, javaArgs);
                 }
             }
             throw new MissingMethodException("java.lang.NoSuchMethodError: " + (target == null ? "static " : "") + javaClass.Name + "." + methodName + " for " + args.Length + " arguments");
@@ -56,11 +53,6 @@ namespace AndroidStandIns
             if (field != null)
             {
                 return field.GetValue(null);
-            }
-            PropertyInfo property = javaClass.GetProperty(fieldName, BindingFlags.Public | BindingFlags.Static);
-            if (property != null)
-            {
-                return property.GetValue(null);
             }
             throw new MissingFieldException("java.lang.NoSuchFieldError: " + javaClass.Name + "." + fieldName);
         }
@@ -103,11 +95,7 @@ namespace AndroidStandIns
             {
                 return (T)(object)AndroidJavaObject.Wrap(result);
             }
-            if (result is T)
-            {
-                return (T)result;
-            }
-            return (T)Convert.ChangeType(result, typeof(T), CultureInfo.InvariantCulture);
+            return (T)result;
         }
 
         // What the Java side receives: the stand-in object behind an AndroidJavaObject; proxies, strings and primitives as they are.
@@ -126,36 +114,22 @@ namespace AndroidStandIns
             return javaArgs;
         }
 
-        // The arguments converted to the parameter types, or null when they don't fit.
-        private static object[] Match(ParameterInfo[] parameters, object[] args)
+        // Whether the arguments are of the parameter types (null fitting any reference type).
+        private static bool Fits(ParameterInfo[] parameters, object[] args)
         {
             if (parameters.Length != args.Length)
             {
-                return null;
+                return false;
             }
-            object[] converted = new object[args.Length];
             for (int i = 0; i < args.Length; i++)
             {
                 Type type = parameters[i].ParameterType;
-                object arg = args[i];
-                if (arg == null)
+                if (args[i] == null ? type.IsValueType : !type.IsInstanceOfType(args[i]))
                 {
-                    if (type.IsValueType)
-                    {
-                        return null;
-                    }
+                    return false;
                 }
-                else if (!type.IsInstanceOfType(arg))
-                {
-                    if (!type.IsPrimitive || !arg.GetType().IsPrimitive)
-                    {
-                        return null;
-                    }
-                    arg = Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
-                }
-                converted[i] = arg;
             }
-            return converted;
+            return true;
         }
     }
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace AndroidStandIns
 {
     // A stand-in Java class is a C# class whose public members carry the Java names:
-    // constructors, instance methods, static methods and static fields (or properties).
+    // constructors, instance methods, static methods and static fields.
     public static class JavaClassRegistry
     {
         private static readonly Dictionary<string, Type> classes = new Dictionary<string, Type>
@@ -16,11 +16,6 @@ namespace AndroidStandIns
             { "com.renvarix.appengine.eventdispatcher.EventDispatcher", typeof(NativeEventDispatcher) },
             { "com.renvarix.appengine.log.Logger", typeof(NativeLogger) },
         };
-
-        public static void Register(string javaClassName, Type standIn)
-        {
-            classes[javaClassName] = standIn;
-        }
 
         public static Type Find(string javaClassName)
         {

@@ -8,13 +8,8 @@ namespace DG.Tweening
 {
     public static class DOTween
     {
-        private class DOTweenInit : IDOTweenInit
-        {
-        }
-
         private static readonly List<Tween> tweens = new List<Tween>();
 
-        public static float timeScale = 1f;
         public static bool defaultTimeScaleIndependent;
         public static UpdateType defaultUpdateType = UpdateType.Normal;
 
@@ -24,9 +19,8 @@ namespace DG.Tweening
             EngineLoop.Resetting += () => tweens.Clear();
         }
 
-        public static IDOTweenInit Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null)
+        public static void Init()
         {
-            return new DOTweenInit();
         }
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
@@ -39,25 +33,18 @@ namespace DG.Tweening
             return new Sequence();
         }
 
-        public static int Kill(object targetOrId, bool complete = false)
+        public static void Kill(object targetOrId)
         {
-            int count = 0;
-            if (targetOrId == null)
+            foreach (Tween tween in tweens)
             {
-                return 0;
-            }
-            foreach (Tween tween in tweens.ToArray())
-            {
-                if (!tween.killed && !tween.isSequenced && ReferenceEquals(tween.target, targetOrId))
+                if (targetOrId != null && !tween.isSequenced && ReferenceEquals(tween.target, targetOrId))
                 {
-                    tween.DoKill(complete);
-                    count++;
+                    tween.DoKill();
                 }
             }
-            return count;
         }
 
-        public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false)
+        public static bool IsTweening(object targetOrId)
         {
             foreach (Tween tween in tweens)
             {
@@ -91,7 +78,7 @@ namespace DG.Tweening
                     continue;
                 }
                 float deltaTime = tween.isIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime;
-                tween.elapsed += deltaTime * timeScale * tween.timeScale;
+                tween.elapsed += deltaTime * tween.timeScale;
                 try
                 {
                     tween.Goto(tween.elapsed);

@@ -1,6 +1,5 @@
 // Stand-in for DOTween's extension classes (DG.Tweening: ShortcutExtensions, DOTweenModuleUI, DOTweenModuleSprite, TweenSettingsExtensions, TweenExtensions): the shortcuts tween the stored values of transforms and UI components.
 using System;
-using DG.Tweening.Core;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -62,36 +61,36 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static int DOKill(this Component target, bool complete = false)
+        public static void DOKill(this Component target)
         {
-            return DOTween.Kill(target, complete);
+            DOTween.Kill(target);
         }
 
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            return new ValueTweener<Vector3>(target, () => target.position, v => target.position = Snap(v, snapping), endValue, duration, Lerp.Vec3);
+            return new ValueTweener<Vector3>(target, () => target.position, v => target.position = v, endValue, duration, Lerp.Vec3);
         }
 
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
             return new ValueTweener<float>(target, () => target.position.y, v =>
             {
                 Vector3 p = target.position;
-                target.position = new Vector3(p.x, Snap(v, snapping), p.z);
+                target.position = new Vector3(p.x, v, p.z);
             }, endValue, duration, Lerp.Float);
         }
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            return new ValueTweener<Vector3>(target, () => target.localPosition, v => target.localPosition = Snap(v, snapping), endValue, duration, Lerp.Vec3);
+            return new ValueTweener<Vector3>(target, () => target.localPosition, v => target.localPosition = v, endValue, duration, Lerp.Vec3);
         }
 
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             return new ValueTweener<float>(target, () => target.localPosition.x, v =>
             {
                 Vector3 p = target.localPosition;
-                target.localPosition = new Vector3(Snap(v, snapping), p.y, p.z);
+                target.localPosition = new Vector3(v, p.y, p.z);
             }, endValue, duration, Lerp.Float);
         }
 
@@ -148,11 +147,6 @@ namespace DG.Tweening
         {
             return snapping ? new Vector2(Snap(value.x, true), Snap(value.y, true)) : value;
         }
-
-        internal static Vector3 Snap(Vector3 value, bool snapping)
-        {
-            return snapping ? new Vector3(Snap(value.x, true), Snap(value.y, true), Snap(value.z, true)) : value;
-        }
     }
 
     public static class DOTweenModuleUI
@@ -167,11 +161,10 @@ namespace DG.Tweening
             return new ValueTweener<Vector2>(target, () => target.sizeDelta, v => target.sizeDelta = ShortcutExtensions.Snap(v, snapping), endValue, duration, Lerp.Vec2);
         }
 
-        public static Tweener DOMinSize(this LayoutElement target, Vector2 endValue, float duration, bool snapping = false)
+        public static Tweener DOMinSize(this LayoutElement target, Vector2 endValue, float duration)
         {
             return new ValueTweener<Vector2>(target, () => new Vector2(target.minWidth, target.minHeight), v =>
             {
-                v = ShortcutExtensions.Snap(v, snapping);
                 target.minWidth = v.x;
                 target.minHeight = v.y;
             }, endValue, duration, Lerp.Vec2);
@@ -258,37 +251,13 @@ namespace DG.Tweening
             t.onUpdate = action;
             return t;
         }
-
-        public static Sequence Append(this Sequence s, Tween t)
-        {
-            s.DoAppend(t);
-            return s;
-        }
-
-        public static Sequence Join(this Sequence s, Tween t)
-        {
-            s.DoJoin(t);
-            return s;
-        }
-
-        public static Sequence AppendCallback(this Sequence s, TweenCallback callback)
-        {
-            s.DoAppendCallback(callback);
-            return s;
-        }
-
-        public static Sequence PrependInterval(this Sequence s, float interval)
-        {
-            s.DoPrependInterval(interval);
-            return s;
-        }
     }
 
     public static class TweenExtensions
     {
-        public static void Kill(this Tween t, bool complete = false)
+        public static void Kill(this Tween t)
         {
-            t.DoKill(complete);
+            t.DoKill();
         }
 
         public static T Play<T>(this T t) where T : Tween

@@ -4,16 +4,9 @@ using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening.Core;
 
-namespace DG.Tweening.Core
-{
-    public abstract class ABSSequentiable
-    {
-    }
-}
-
 namespace DG.Tweening
 {
-    public abstract class Tween : ABSSequentiable
+    public abstract class Tween
     {
         public float timeScale = 1f;
 
@@ -101,15 +94,6 @@ namespace DG.Tweening
 
         protected abstract void Apply(float t);
 
-        internal void DoKill(bool complete)
-        {
-            if (complete && loops >= 0)
-            {
-                Goto(FullDuration);
-            }
-            DoKill();
-        }
-
         internal virtual void DoKill()
         {
             killed = true;
@@ -175,30 +159,32 @@ namespace DG.Tweening
             DOTween.Add(this);
         }
 
-        internal void Insert(float start, Tween tween)
+        public Sequence Append(Tween tween)
+        {
+            return Insert(duration, tween);
+        }
+
+        public Sequence Join(Tween tween)
+        {
+            return Insert(lastStart, tween);
+        }
+
+        private Sequence Insert(float start, Tween tween)
         {
             tween.isSequenced = true;
             items.Add(new Item { start = start, tween = tween });
             lastStart = start;
             duration = Math.Max(duration, start + tween.FullDuration);
+            return this;
         }
 
-        internal void DoAppend(Tween tween)
-        {
-            Insert(duration, tween);
-        }
-
-        internal void DoJoin(Tween tween)
-        {
-            Insert(lastStart, tween);
-        }
-
-        internal void DoAppendCallback(TweenCallback callback)
+        public Sequence AppendCallback(TweenCallback callback)
         {
             items.Add(new Item { start = duration, callback = callback });
+            return this;
         }
 
-        internal void DoPrependInterval(float interval)
+        public Sequence PrependInterval(float interval)
         {
             foreach (Item item in items)
             {
@@ -206,6 +192,7 @@ namespace DG.Tweening
             }
             lastStart += interval;
             duration += interval;
+            return this;
         }
 
         protected override void Apply(float t)

@@ -1,4 +1,4 @@
-// Stand-in for the DOTween enums, delegates and init interface (DG.Tweening, DG.Tweening.Core).
+// Stand-in for the DOTween enums and delegates (DG.Tweening, DG.Tweening.Core).
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
@@ -32,14 +32,6 @@ namespace DG.Tweening
     public enum UpdateType
     {
         Normal
-    }
-
-    public enum LogBehaviour
-    {
-    }
-
-    public interface IDOTweenInit
-    {
     }
 }
 

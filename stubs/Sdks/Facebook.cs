@@ -35,56 +35,24 @@ namespace Facebook.Unity
     {
     }
 
-    internal class ResultBase : IResult
+    // There is no Facebook service here: a result is either cancelled or an error, with nothing in it.
+    internal class Result : ILoginResult, IGraphResult, IAppRequestResult
     {
-        public bool Cancelled { get; private set; }
-        public string Error { get; private set; }
-        public string RawResult { get; private set; }
-        public IDictionary<string, object> ResultDictionary { get; private set; }
-
-        // There is no Facebook service here: a result is either cancelled or an error.
-        public ResultBase(bool cancelled, string error)
+        public Result(bool cancelled, string error)
         {
             Cancelled = cancelled;
             Error = error;
-            ResultDictionary = new Dictionary<string, object>();
-            if (cancelled)
-            {
-                ResultDictionary["cancelled"] = true;
-                RawResult = "{\"cancelled\":true}";
-            }
-            else
-            {
-                ResultDictionary["error"] = error;
-                RawResult = "{\"error\":\"" + error + "\"}";
-            }
         }
-    }
 
-    internal class LoginResult : ResultBase, ILoginResult
-    {
-        public LoginResult(bool cancelled, string error) : base(cancelled, error)
-        {
-        }
-    }
-
-    internal class GraphResult : ResultBase, IGraphResult
-    {
-        public GraphResult(bool cancelled, string error) : base(cancelled, error)
-        {
-        }
-    }
-
-    internal class AppRequestResult : ResultBase, IAppRequestResult
-    {
-        public AppRequestResult(bool cancelled, string error) : base(cancelled, error)
-        {
-        }
+        public bool Cancelled { get; private set; }
+        public string Error { get; private set; }
+        public string RawResult { get; } = "";
+        public IDictionary<string, object> ResultDictionary { get; } = new Dictionary<string, object>();
     }
 
     public sealed class FB
     {
-        private const string NotLoggedInError = "not logged in (no Facebook service here)";
+        private const string NotLoggedIn = "not logged in";
 
         private FB()
         {
@@ -112,7 +80,7 @@ namespace Facebook.Unity
         {
             Debug.Log("[Facebook] login with read permissions: cancelled");
             if (callback != null)
-                callback(new LoginResult(true, null));
+                callback(new Result(true, null));
         }
 
         public static void LogOut()
@@ -121,17 +89,15 @@ namespace Facebook.Unity
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
         {
-            Debug.Log("[Facebook] API " + method + " " + query + ": " + NotLoggedInError);
             if (callback != null)
-                callback(new GraphResult(false, NotLoggedInError));
+                callback(new Result(false, NotLoggedIn));
         }
 
         public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null,
             int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
         {
-            Debug.Log("[Facebook] AppRequest: " + NotLoggedInError);
             if (callback != null)
-                callback(new AppRequestResult(false, NotLoggedInError));
+                callback(new Result(false, NotLoggedIn));
         }
     }
 }

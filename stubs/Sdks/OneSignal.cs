@@ -18,12 +18,9 @@ public class OneSignal
     public class UnityBuilder
     {
         internal string appID;
-        internal string googleProjectNumber;
-        private Dictionary<string, bool> iOSSettings;
 
         public UnityBuilder Settings(Dictionary<string, bool> settings)
         {
-            iOSSettings = settings;
             return this;
         }
 
@@ -80,19 +77,15 @@ public class OneSignal
 
     public static OSInFocusDisplayOption inFocusDisplayType { get; set; }
 
-    private static bool requiresUserPrivacyConsent;
-
     public static UnityBuilder StartInit(string appID, string googleProjectNumber = null)
     {
         var builder = new UnityBuilder();
         builder.appID = appID;
-        builder.googleProjectNumber = googleProjectNumber;
         return builder;
     }
 
     public static void SetRequiresUserPrivacyConsent(bool required)
     {
-        requiresUserPrivacyConsent = required;
     }
 
     public static void SendTag(string tagName, string tagValue)

@@ -1,27 +1,14 @@
-// Stand-in for UnityEngine.EventSystems.AbstractEventData, BaseEventData and PointerEventData (Unity UI): the data handed to event handlers.
+// Stand-in for UnityEngine.EventSystems.BaseEventData and PointerEventData (Unity UI): the data handed to event handlers; nothing reads whether it was used.
 namespace UnityEngine.EventSystems
 {
-    public abstract class AbstractEventData
+    public class BaseEventData
     {
-        protected bool m_Used;
-
-        public virtual void Use()
-        {
-            m_Used = true;
-        }
-    }
-
-    public class BaseEventData : AbstractEventData
-    {
-        public BaseEventData(EventSystem eventSystem)
+        public void Use()
         {
         }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
-        {
-        }
     }
 }

@@ -1,21 +1,17 @@
 // Stand-in for the drag handler interfaces of UnityEngine.EventSystems (Unity UI); nothing raises drags here.
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler
-    {
-    }
-
-    public interface IBeginDragHandler : IEventSystemHandler
+    public interface IBeginDragHandler
     {
         void OnBeginDrag(PointerEventData eventData);
     }
 
-    public interface IDragHandler : IEventSystemHandler
+    public interface IDragHandler
     {
         void OnDrag(PointerEventData eventData);
     }
 
-    public interface IEndDragHandler : IEventSystemHandler
+    public interface IEndDragHandler
     {
         void OnEndDrag(PointerEventData eventData);
     }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems.EventSystem (Unity UI): holds the drag threshold; current is the scene's one, else one made on demand.
+// Stand-in for UnityEngine.EventSystems.EventSystem (Unity UI): holds the drag threshold; current is made on demand.
 namespace UnityEngine.EventSystems
 {
     public class EventSystem : UIBehaviour
@@ -11,10 +11,6 @@ namespace UnityEngine.EventSystems
         {
             get
             {
-                if (s_Current == null)
-                {
-                    s_Current = Object.FindObjectOfType<EventSystem>();
-                }
                 if (s_Current == null)
                 {
                     s_Current = new GameObject("EventSystem").AddComponent<EventSystem>();

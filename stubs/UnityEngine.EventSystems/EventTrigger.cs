@@ -24,18 +24,11 @@ namespace UnityEngine.EventSystems
             public TriggerEvent callback = new TriggerEvent();
         }
 
-        [SerializeField] private List<Entry> m_Delegates;
+        [SerializeField] private List<Entry> m_Delegates = new List<Entry>();
 
         public List<Entry> triggers
         {
-            get
-            {
-                if (m_Delegates == null)
-                {
-                    m_Delegates = new List<Entry>();
-                }
-                return m_Delegates;
-            }
+            get { return m_Delegates; }
         }
     }
 }

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class DownloadHandler : IDisposable
+    public class DownloadHandler
     {
         internal byte[] data;
 
@@ -16,17 +16,41 @@ namespace UnityEngine.Networking
         {
             get { return data == null ? "" : Encoding.UTF8.GetString(data); }
         }
-
-        public void Dispose()
-        {
-        }
     }
 
     public sealed class DownloadHandlerTexture : DownloadHandler
     {
+        // Sized from the PNG IHDR chunk or the JPEG start-of-frame segment; null when the bytes are neither.
         public static Texture2D GetContent(UnityWebRequest www)
         {
-            return new Texture2D(1, 1, TextureFormat.RGB24, false);
+            byte[] b = www.downloadHandler.data ?? Array.Empty<byte>();
+            if (b.Length >= 24 && b[0] == 0x89 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G')
+            {
+                return new Texture2D(Number(b, 16, 4), Number(b, 20, 4), TextureFormat.RGB24, false);
+            }
+            if (b.Length >= 2 && b[0] == 0xFF && b[1] == 0xD8)
+            {
+                // Segments: FF, marker, big-endian length; a SOF one then holds precision, height, width.
+                for (int i = 2; i + 8 < b.Length && b[i] == 0xFF; i += 2 + Number(b, i + 2, 2))
+                {
+                    byte marker = b[i + 1];
+                    if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
+                    {
+                        return new Texture2D(Number(b, i + 7, 2), Number(b, i + 5, 2), TextureFormat.RGB24, false);
+                    }
+                }
+            }
+            return null;
+        }
+
+        private static int Number(byte[] bytes, int start, int count)
+        {
+            int value = 0;
+            for (int i = start; i < start + count; i++)
+            {
+                value = value << 8 | bytes[i];
+            }
+            return value;
         }
     }
 
@@ -54,12 +78,12 @@ namespace UnityEngine.Networking
             this.form = form;
         }
 
-        public string url { get; set; }
+        public string url { get; }
 
         // Seconds; 0 waits for ever.
         public int timeout { get; set; }
 
-        public DownloadHandler downloadHandler { get; set; }
+        public DownloadHandler downloadHandler { get; }
 
         public string error { get; private set; }
 

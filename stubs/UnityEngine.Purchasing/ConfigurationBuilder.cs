@@ -9,33 +9,24 @@ namespace UnityEngine.Purchasing
 
     public class StandardPurchasingModule : IPurchasingModule
     {
-        private static StandardPurchasingModule instance;
-
         public static StandardPurchasingModule Instance()
         {
-            if (instance == null)
-                instance = new StandardPurchasingModule();
-            return instance;
+            return new StandardPurchasingModule();
         }
     }
 
     public class ConfigurationBuilder
     {
-        private ConfigurationBuilder()
-        {
-            products = new HashSet<ProductDefinition>();
-        }
+        internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
 
-        public HashSet<ProductDefinition> products { get; private set; }
-
-        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+        public static ConfigurationBuilder Instance(IPurchasingModule module)
         {
             return new ConfigurationBuilder();
         }
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new ProductDefinition(id, type));
+            products.Add(new ProductDefinition(id));
             return this;
         }
     }

@@ -5,59 +5,43 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable,
-        NonConsumable,
-        Subscription
+        Consumable
     }
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, string storeSpecificId, ProductType type)
+        internal ProductDefinition(string id)
         {
             this.id = id;
-            this.storeSpecificId = storeSpecificId;
-            this.type = type;
-        }
-
-        public ProductDefinition(string id, ProductType type) : this(id, id, type)
-        {
         }
 
         public string id { get; private set; }
-        public string storeSpecificId { get; private set; }
-        public ProductType type { get; private set; }
     }
 
     public class ProductMetadata
     {
-        public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
+        public ProductMetadata(string priceString, string currencyCode, decimal localizedPrice)
         {
             localizedPriceString = priceString;
-            localizedTitle = title;
-            localizedDescription = description;
             isoCurrencyCode = currencyCode;
             this.localizedPrice = localizedPrice;
         }
 
-        public string localizedPriceString { get; internal set; }
-        public string localizedTitle { get; internal set; }
-        public string localizedDescription { get; internal set; }
-        public string isoCurrencyCode { get; internal set; }
-        public decimal localizedPrice { get; internal set; }
+        public string localizedPriceString { get; private set; }
+        public string isoCurrencyCode { get; private set; }
+        public decimal localizedPrice { get; private set; }
     }
 
     public class Product
     {
-        public Product(ProductDefinition definition, ProductMetadata metadata)
+        internal Product(ProductDefinition definition, ProductMetadata metadata)
         {
             this.definition = definition;
             this.metadata = metadata;
-            availableToPurchase = true;
         }
 
         public ProductDefinition definition { get; private set; }
-        public ProductMetadata metadata { get; internal set; }
-        public bool availableToPurchase { get; internal set; }
+        public ProductMetadata metadata { get; private set; }
         public string transactionID { get; internal set; }
         public string receipt { get; internal set; }
 
@@ -74,11 +58,6 @@ namespace UnityEngine.Purchasing
         internal ProductCollection(List<Product> products)
         {
             this.products = products;
-        }
-
-        public Product[] all
-        {
-            get { return products.ToArray(); }
         }
 
         public Product WithID(string id)

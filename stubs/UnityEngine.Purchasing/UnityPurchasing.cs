@@ -19,10 +19,7 @@ namespace UnityEngine.Purchasing
         // Only tests set this: purchases then reach ProcessPurchase with a fake Google Play receipt instead of failing.
         public static bool PaidForTests;
 
-        // How an unpaid purchase ends.
-        public static PurchaseFailureReason UnpaidReason = PurchaseFailureReason.PaymentDeclined;
-
-        // Prices by product id, set by the host or a test; other products cost 0.99 USD ("$0.99").
+        // The store listing, by product id, set by the host: a product not listed here is not on sale.
         public static Dictionary<string, ProductMetadata> Metadata = new Dictionary<string, ProductMetadata>();
 
         // Transaction ids passed to ConfirmPendingPurchase.
@@ -56,9 +53,8 @@ namespace UnityEngine.Purchasing
             foreach (var definition in builder.products)
             {
                 ProductMetadata metadata;
-                if (!Metadata.TryGetValue(definition.id, out metadata))
-                    metadata = new ProductMetadata("$0.99", definition.id, "", "USD", 0.99m);
-                products.Add(new Product(definition, metadata));
+                if (Metadata.TryGetValue(definition.id, out metadata))
+                    products.Add(new Product(definition, metadata));
             }
 
             Later(() =>
@@ -75,23 +71,15 @@ namespace UnityEngine.Purchasing
             });
         }
 
-        private static string FakeGooglePlayReceipt(Product product, string orderId, string purchaseToken)
+        // A Google Play receipt holding what the game reads of it: Payload, its json, and there the order id and purchase token.
+        private static string FakeGooglePlayReceipt(string orderId, string purchaseToken)
         {
             var purchaseData = new JObject();
             purchaseData["orderId"] = orderId;
-            purchaseData["packageName"] = "standin.package";
-            purchaseData["productId"] = product.definition.storeSpecificId;
-            purchaseData["purchaseTime"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-            purchaseData["purchaseState"] = 0;
             purchaseData["purchaseToken"] = purchaseToken;
-
             var payload = new JObject();
             payload["json"] = purchaseData.ToString(Newtonsoft.Json.Formatting.None);
-            payload["signature"] = "standin-signature";
-
             var receipt = new JObject();
-            receipt["Store"] = "GooglePlay";
-            receipt["TransactionID"] = purchaseToken;
             receipt["Payload"] = payload.ToString(Newtonsoft.Json.Formatting.None);
             return receipt.ToString(Newtonsoft.Json.Formatting.None);
         }
@@ -108,8 +96,9 @@ namespace UnityEngine.Purchasing
 
             public ProductCollection products { get; private set; }
 
-            public void InitiatePurchase(Product product, string payload)
+            public void InitiatePurchase(string productId)
             {
+                Product product = products.WithID(productId);
                 if (product == null)
                 {
                     Debug.LogError("[IAP] InitiatePurchase: unknown product");
@@ -120,33 +109,18 @@ namespace UnityEngine.Purchasing
                 {
                     if (!PaidForTests)
                     {
-                        Debug.Log("[IAP] purchase " + product.definition.id + " not paid: " + UnpaidReason);
-                        listener.OnPurchaseFailed(product, UnpaidReason);
+                        Debug.Log("[IAP] purchase " + product.definition.id + " not paid");
+                        listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                         return;
                     }
 
                     lastTransaction++;
                     var purchaseToken = "standin-token-" + lastTransaction;
                     product.transactionID = purchaseToken;
-                    product.receipt = FakeGooglePlayReceipt(product, "GPA.STANDIN-" + lastTransaction, purchaseToken);
+                    product.receipt = FakeGooglePlayReceipt("GPA.STANDIN-" + lastTransaction, purchaseToken);
                     var result = listener.ProcessPurchase(new PurchaseEventArgs(product));
                     Debug.Log("[IAP] purchase " + product.definition.id + " paid (test) " + product.transactionID + ": " + result);
                 });
-            }
-
-            public void InitiatePurchase(string productId, string payload)
-            {
-                InitiatePurchase(products.WithID(productId), payload);
-            }
-
-            public void InitiatePurchase(Product product)
-            {
-                InitiatePurchase(product, string.Empty);
-            }
-
-            public void InitiatePurchase(string productId)
-            {
-                InitiatePurchase(productId, string.Empty);
             }
 
             public void ConfirmPendingPurchase(Product product)

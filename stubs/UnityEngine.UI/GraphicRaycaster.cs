@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(Canvas))]
-    public class GraphicRaycaster : BaseRaycaster
+    public class GraphicRaycaster : UIBehaviour
     {
     }
 }

@@ -6,19 +6,13 @@ namespace UnityEngine.UI
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private float m_FillAmount = 1f;
 
-        private Sprite m_OverrideSprite;
-
         public Sprite sprite
         {
             get { return m_Sprite; }
             set { m_Sprite = value; }
         }
 
-        public Sprite overrideSprite
-        {
-            get { return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; }
-            set { m_OverrideSprite = value; }
-        }
+        public Sprite overrideSprite { get; set; }
 
         public float fillAmount
         {

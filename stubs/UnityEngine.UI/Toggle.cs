@@ -39,22 +39,17 @@ namespace UnityEngine.UI
         public bool isOn
         {
             get { return m_IsOn; }
-            set { Set(value, true); }
-        }
-
-        internal void Set(bool value, bool sendCallback)
-        {
-            if (m_IsOn == value)
+            set
             {
-                return;
-            }
-            m_IsOn = value;
-            if (value && m_Group != null)
-            {
-                m_Group.NotifyToggleOn(this);
-            }
-            if (sendCallback)
-            {
+                if (m_IsOn == value)
+                {
+                    return;
+                }
+                m_IsOn = value;
+                if (value && m_Group != null)
+                {
+                    m_Group.NotifyToggleOn(this);
+                }
                 m_OnValueChanged.Invoke(value);
             }
         }
@@ -72,11 +67,11 @@ namespace UnityEngine.UI
             }
         }
 
-        public void SetAllTogglesOff(bool sendCallback = true)
+        public void SetAllTogglesOff()
         {
             foreach (Toggle toggle in m_Toggles.ToArray())
             {
-                toggle.Set(false, sendCallback);
+                toggle.isOn = false;
             }
         }
 

@@ -35,11 +35,6 @@ namespace UnityEngine.SceneManagement
             s_Builders[sceneName] = builder;
         }
 
-        public static bool IsRegistered(string sceneName)
-        {
-            return s_Builders.ContainsKey(sceneName);
-        }
-
         // Host side: the loaded scenes in load order (DontDestroyOnLoad not included).
         public static List<Scene> GetLoadedScenes()
         {
