@@ -295,7 +295,6 @@ namespace Player
             {
                 blank = ScriptableObject.CreateInstance(type);
                 blank.name = type.Name;
-                UnityEngine.Internal.Serializer.FillDefaults(blank);
                 blanks[type] = blank;
             }
             return blank;

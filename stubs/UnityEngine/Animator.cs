@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Animator and AnimatorStateInfo (Unity engine): no controller; keeps the bools, the last trigger and the current state, whose normalized time grows by one a second.
-using System.Collections.Generic;
+// Stand-in for UnityEngine.Animator and AnimatorStateInfo (Unity engine): no controller; keeps only the current state, whose normalized time grows by one a second.
 
 namespace UnityEngine
 {
@@ -27,8 +26,6 @@ namespace UnityEngine
 
     public sealed class Animator : Behaviour
     {
-        private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        private string trigger;
         private string state;
         private float stateStartTime;
 
@@ -47,7 +44,6 @@ namespace UnityEngine
         // With no controller, a trigger leads to the state of the same name.
         public void SetTrigger(string name)
         {
-            trigger = name;
             if (state != name)
             {
                 Play(name);
@@ -56,21 +52,10 @@ namespace UnityEngine
 
         public void ResetTrigger(string name)
         {
-            if (trigger == name)
-            {
-                trigger = null;
-            }
         }
 
         public void SetBool(string name, bool value)
         {
-            bools[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            bool value;
-            return bools.TryGetValue(name, out value) && value;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public static bool hasQuit;
 
-        public static event Action quitting;
-
         public static bool isPlaying
         {
             get { return true; }
@@ -53,11 +51,6 @@ namespace UnityEngine
         {
             Lifecycle.SendQuit();
             hasQuit = true;
-            Action handlers = quitting;
-            if (handlers != null)
-            {
-                handlers();
-            }
         }
     }
 }

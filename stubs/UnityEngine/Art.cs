@@ -29,12 +29,12 @@ namespace UnityEngine
         {
         }
 
-        public virtual int width
+        public int width
         {
             get { return m_Width; }
         }
 
-        public virtual int height
+        public int height
         {
             get { return m_Height; }
         }
@@ -87,23 +87,10 @@ namespace UnityEngine
 
     public sealed class Font : Object
     {
-        private Material m_Material;
-
         internal Font()
         {
         }
 
-        public Material material
-        {
-            get
-            {
-                if (m_Material == null)
-                {
-                    m_Material = new Material();
-                    m_Material.name = name;
-                }
-                return m_Material;
-            }
-        }
+        public Material material { get; } = new Material();
     }
 }

@@ -28,11 +28,6 @@ namespace UnityEngine
     {
         public readonly float height;
 
-        public SpaceAttribute()
-        {
-            height = 8f;
-        }
-
         public SpaceAttribute(float height)
         {
             this.height = height;
@@ -103,13 +98,8 @@ namespace UnityEngine.Serialization
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true, Inherited = false)]
     public class FormerlySerializedAsAttribute : Attribute
     {
-        private readonly string m_oldName;
-
         public FormerlySerializedAsAttribute(string oldName)
         {
-            m_oldName = oldName;
         }
-
-        public string oldName { get { return m_oldName; } }
     }
 }

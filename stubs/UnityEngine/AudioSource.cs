@@ -1,11 +1,10 @@
-// Stand-in for UnityEngine.AudioSource (Unity engine): plays nothing; keeps clip, loop, volume and mute. Clips are blank, so only a looping source stays playing.
+// Stand-in for UnityEngine.AudioSource (Unity engine): plays nothing; keeps clip, loop and mute. Clips are blank, so only a looping source stays playing.
 namespace UnityEngine
 {
     public sealed class AudioSource : Behaviour
     {
         [SerializeField] private AudioClip m_Clip;
         [SerializeField] private bool m_Loop;
-        [SerializeField] private float m_Volume = 1f;
         [SerializeField] private bool m_Mute;
 
         private bool playing;
@@ -20,12 +19,6 @@ namespace UnityEngine
         {
             get { return m_Loop; }
             set { m_Loop = value; }
-        }
-
-        public float volume
-        {
-            get { return m_Volume; }
-            set { m_Volume = Mathf.Clamp(value, 0f, 1f); }
         }
 
         public bool mute

@@ -10,32 +10,18 @@ namespace UnityEngine
     {
         public static T FromJson<T>(string json)
         {
-            return (T)FromJson(json, typeof(T));
-        }
-
-        public static object FromJson(string json, Type type)
-        {
             if (string.IsNullOrEmpty(json))
             {
-                return null;
+                return default(T);
             }
-            if (typeof(Object).IsAssignableFrom(type))
+            if (typeof(Object).IsAssignableFrom(typeof(T)))
             {
-                throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
+                throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + typeof(T).Name + ".'");
             }
             JObject obj = Parse(json);
-            object target = Serializer.CreateInstance(type);
+            object target = Serializer.CreateInstance(typeof(T));
             Serializer.Populate(target, obj);
-            return target;
-        }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (string.IsNullOrEmpty(json))
-            {
-                return;
-            }
-            Serializer.Populate(objectToOverwrite, Parse(json));
+            return (T)target;
         }
 
         public static string ToJson(object obj)

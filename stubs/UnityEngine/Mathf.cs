@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
         public static readonly float Epsilon = float.Epsilon;
 
         public static float Abs(float f) { return Math.Abs(f); }
@@ -50,8 +49,6 @@ namespace UnityEngine
         }
 
         public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
-
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 
         public static float InverseLerp(float a, float b, float value)
         {

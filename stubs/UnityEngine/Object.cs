@@ -110,15 +110,7 @@ namespace UnityEngine
             {
                 return;
             }
-            GameObject go = target as GameObject;
-            if ((object)go == null && target is Component)
-            {
-                go = ((Component)target).gameObject;
-            }
-            if ((object)go == null)
-            {
-                return;
-            }
+            GameObject go = (GameObject)target;
             if (go.transform.parent != null)
             {
                 Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
@@ -145,12 +137,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
             return (T)Cloner.Clone(original, parent, true, position, rotation);
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            T[] found = FindObjectsOfType<T>();
-            return found.Length > 0 ? found[0] : null;
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object

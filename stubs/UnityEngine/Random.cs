@@ -10,11 +10,6 @@ namespace UnityEngine
             s_Random = new System.Random(seed);
         }
 
-        public static float value
-        {
-            get { return (float)s_Random.NextDouble(); }
-        }
-
         public static int Range(int minInclusive, int maxExclusive)
         {
             if (minInclusive >= maxExclusive)

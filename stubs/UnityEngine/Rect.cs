@@ -21,16 +21,6 @@ namespace UnityEngine
 
         public float xMin { get { return x; } }
         public float yMin { get { return y; } }
-        public float xMax { get { return x + width; } }
-        public float yMax { get { return y + height; } }
-        public Vector2 position { get { return new Vector2(x, y); } }
-        public Vector2 size { get { return new Vector2(width, height); } }
-        public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
-
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
     }
 
     [Serializable]
@@ -40,17 +30,5 @@ namespace UnityEngine
         public int right;
         public int top;
         public int bottom;
-
-        public RectOffset()
-        {
-        }
-
-        public RectOffset(int left, int right, int top, int bottom)
-        {
-            this.left = left;
-            this.right = right;
-            this.top = top;
-            this.bottom = bottom;
-        }
     }
 }

@@ -74,7 +74,7 @@ namespace UnityEngine
                 return null;
             }
             string text = File.ReadAllText(file);
-            if (type.IsAssignableFrom(typeof(TextAsset)) && (type != typeof(Object) || !LooksLikeObject(text)))
+            if (type == typeof(TextAsset))
             {
                 TextAsset asset = new TextAsset(text);
                 asset.m_Name = name;
@@ -90,10 +90,10 @@ namespace UnityEngine
                 Debug.LogError("Resources.Load(\"" + path + "\"): " + e.Message);
                 return null;
             }
-            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || (type == typeof(Object) && json["components"] != null))
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 GameObject prefab = BuildPrefab(json, name);
-                if (type == typeof(GameObject) || type == typeof(Object))
+                if (type == typeof(GameObject))
                 {
                     return prefab;
                 }
@@ -104,9 +104,9 @@ namespace UnityEngine
                 }
                 return component;
             }
-            if (typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(Object))
+            if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
-                Type concrete = type == typeof(Object) ? typeof(ScriptableObject) : type;
+                Type concrete = type;
                 JToken declared = json["$type"];
                 if (declared != null)
                 {
@@ -129,20 +129,7 @@ namespace UnityEngine
                 ScriptableObject.SendCreated(instance);
                 return instance;
             }
-            if (IsArtType(type))
-            {
-                Object art = (Object)Activator.CreateInstance(type, true);
-                art.m_Name = name;
-                Serializer.Populate(art, json);
-                return art;
-            }
             return null;
-        }
-
-        private static bool LooksLikeObject(string text)
-        {
-            string trimmed = text.TrimStart();
-            return trimmed.StartsWith("{", StringComparison.Ordinal) && (trimmed.Contains("\"components\"") || trimmed.Contains("\"$type\""));
         }
 
         private static bool IsArtType(Type type)
@@ -170,24 +157,11 @@ namespace UnityEngine
             return null;
         }
 
-        // A prefab asset: outside every scene, no Awake/OnEnable; Instantiate clones it.
+        // A prefab asset: outside every scene, no Awake; Instantiate clones it.
         private static GameObject BuildPrefab(JObject json, string defaultName)
         {
-            Lifecycle.s_AssetBuild++;
-            try
-            {
-                return BuildNode(json, defaultName);
-            }
-            finally
-            {
-                Lifecycle.s_AssetBuild--;
-            }
-        }
-
-        private static GameObject BuildNode(JObject json, string defaultName)
-        {
             JToken nameToken = json["name"];
-            GameObject go = new GameObject(nameToken != null ? (string)nameToken : defaultName);
+            GameObject go = ObjectRegistry.CreateAsset(nameToken != null ? (string)nameToken : defaultName);
             JToken active = json["active"];
             if (active != null)
             {
@@ -218,7 +192,7 @@ namespace UnityEngine
             {
                 foreach (JObject childJson in children)
                 {
-                    GameObject child = BuildNode(childJson, "GameObject");
+                    GameObject child = BuildPrefab(childJson, "GameObject");
                     child.m_Transform.SetParent(go.m_Transform, false);
                 }
             }

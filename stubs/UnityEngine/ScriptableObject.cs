@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.ScriptableObject (Unity engine): a data asset; Awake/OnEnable are called on creation.
+// Stand-in for UnityEngine.ScriptableObject (Unity engine): a data asset; Awake is called on creation.
 using System;
 using UnityEngine.Internal;
 
@@ -19,7 +19,7 @@ namespace UnityEngine
             return instance;
         }
 
-        // Without Awake/OnEnable, so a loader can fill the fields first (as Unity deserializes before Awake).
+        // Without Awake, so a loader can fill the fields first (as Unity deserializes before Awake).
         internal static ScriptableObject CreateUninitialized(Type type)
         {
             return (ScriptableObject)Activator.CreateInstance(type, true);
@@ -28,7 +28,6 @@ namespace UnityEngine
         internal static void SendCreated(ScriptableObject instance)
         {
             Messages.Send(instance, Messages.Awake);
-            Messages.Send(instance, Messages.OnEnable);
         }
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
         internal static double s_UnscaledTime;
         private static float s_TimeScale = 1f;
 
-        public static float time { get { return (float)s_Time; } }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get { return (float)s_UnscaledTime; } }
         public static float unscaledDeltaTime { get; private set; }

@@ -1,4 +1,4 @@
-// Stand-in for the UnityEngine yield instructions (Unity engine): YieldInstruction, Coroutine, CustomYieldInstruction, WaitForSeconds, WaitForSecondsRealtime, WaitUntil, WaitWhile, WaitForEndOfFrame.
+// Stand-in for the UnityEngine yield instructions (Unity engine): YieldInstruction, Coroutine, CustomYieldInstruction, WaitForSeconds, WaitForSecondsRealtime, WaitUntil, WaitForEndOfFrame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -107,21 +107,6 @@ namespace UnityEngine
         public override bool keepWaiting
         {
             get { return !m_Predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return m_Predicate(); }
         }
     }
 }

@@ -15,10 +15,6 @@ namespace UnityEngine.Internal
             }
             GameObject go = original as GameObject;
             Component component = original as Component;
-            if ((object)go == null && (object)component == null)
-            {
-                return CloneAsset(original);
-            }
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject source = (object)go != null ? go : component.gameObject;
             GameObject clone;
@@ -107,22 +103,6 @@ namespace UnityEngine.Internal
                 GameObject childClone = CreateTree(child.m_GameObject, map);
                 childClone.m_Transform.m_Parent = to;
                 to.m_Children.Add(childClone.m_Transform);
-            }
-            return clone;
-        }
-
-        private static Object CloneAsset(Object original)
-        {
-            Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-            Object clone = (Object)Serializer.CreateInstance(original.GetType());
-            map[original] = clone;
-            Serializer.CopyFields(original, clone, map);
-            Serializer.FillDefaults(clone);
-            clone.m_Name = original.m_Name + "(Clone)";
-            if (clone is ScriptableObject)
-            {
-                Messages.Send(clone, Messages.Awake);
-                Messages.Send(clone, Messages.OnEnable);
             }
             return clone;
         }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's object lifecycle (Unity engine): Awake/OnEnable/Start/Update/OnDisable/OnDestroy as Unity runs them.
+// Stand-in for Unity's object lifecycle (Unity engine): Awake/Start/Update/OnDestroy as Unity runs them, and which behaviours are enabled.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -6,10 +6,10 @@ namespace UnityEngine.Internal
 {
     internal static class Lifecycle
     {
-        // > 0 while a scene builder runs or a hierarchy is being cloned: Awake/OnEnable wait.
+        // > 0 while a scene builder runs or a hierarchy is being cloned: Awake waits.
         internal static int s_Suspended;
 
-        // > 0 while Resources builds a prefab: new GameObjects are assets, outside every scene.
+        // > 0 while ObjectRegistry.CreateAsset runs: the new GameObject is an asset, outside every scene.
         internal static int s_AssetBuild;
 
         private static readonly List<Object> s_PendingDestroy = new List<Object>();
@@ -37,20 +37,15 @@ namespace UnityEngine.Internal
             {
                 return;
             }
-            if (b.m_Enabled && !b.m_EnableCalled)
+            if (b.m_Enabled)
             {
                 b.m_EnableCalled = true;
-                Messages.Send(b, Messages.OnEnable);
             }
         }
 
         private static void Deactivate(Behaviour b)
         {
-            if (b.m_EnableCalled)
-            {
-                b.m_EnableCalled = false;
-                Messages.Send(b, Messages.OnDisable);
-            }
+            b.m_EnableCalled = false;
         }
 
         private static void CollectActiveSubtree(Transform t, List<GameObject> list)
@@ -96,7 +91,7 @@ namespace UnityEngine.Internal
             }
         }
 
-        // Awake (if needed) and OnEnable for every behaviour of these objects that is now active, in order.
+        // Awake (if needed) and enabling for every behaviour of these objects that is now active, in order.
         internal static void ActivateAll(List<GameObject> objects)
         {
             foreach (GameObject g in objects)

@@ -8,17 +8,15 @@ namespace UnityEngine.Internal
     internal static class Messages
     {
         internal const int Awake = 0;
-        internal const int OnEnable = 1;
-        internal const int Start = 2;
-        internal const int Update = 3;
-        internal const int LateUpdate = 4;
-        internal const int OnDisable = 5;
-        internal const int OnDestroy = 6;
-        internal const int OnApplicationQuit = 7;
+        internal const int Start = 1;
+        internal const int Update = 2;
+        internal const int LateUpdate = 3;
+        internal const int OnDestroy = 4;
+        internal const int OnApplicationQuit = 5;
 
         private static readonly string[] s_Names =
         {
-            "Awake", "OnEnable", "Start", "Update", "LateUpdate", "OnDisable", "OnDestroy", "OnApplicationQuit"
+            "Awake", "Start", "Update", "LateUpdate", "OnDestroy", "OnApplicationQuit"
         };
 
         private static readonly Dictionary<Type, MethodInfo[]> s_Tables = new Dictionary<Type, MethodInfo[]>();

@@ -22,7 +22,7 @@ namespace UnityEngine.Internal
         }
 
         // Host side: a prefab-like asset (active, outside every scene, never awoken) that Instantiate clones.
-        // Parent asset children under it with SetParent; components added to assets get no Awake/OnEnable.
+        // Parent asset children under it with SetParent; components added to assets get no Awake.
         public static GameObject CreateAsset(string name)
         {
             Lifecycle.s_AssetBuild++;

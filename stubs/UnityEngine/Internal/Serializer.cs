@@ -194,16 +194,6 @@ namespace UnityEngine.Internal
                     return f;
                 }
             }
-            foreach (FieldInfo f in GetSerializedFields(type))
-            {
-                foreach (UnityEngine.Serialization.FormerlySerializedAsAttribute former in f.GetCustomAttributes(typeof(UnityEngine.Serialization.FormerlySerializedAsAttribute), false))
-                {
-                    if (former.oldName == key)
-                    {
-                        return f;
-                    }
-                }
-            }
             return null;
         }
 
@@ -222,16 +212,6 @@ namespace UnityEngine.Internal
                     if (field != null)
                     {
                         field.SetValue(target, ReadValue(property.Value, field.FieldType, field.GetValue(target), depth + 1));
-                        continue;
-                    }
-                    // Stand-in types may be given by their public properties (e.g. "text", "enabled").
-                    if (type.Assembly == StubsAssembly || type.IsSubclassOf(typeof(Behaviour)))
-                    {
-                        PropertyInfo p = type.GetProperty(property.Name, BindingFlags.Instance | BindingFlags.Public);
-                        if (p != null && p.CanWrite && p.GetIndexParameters().Length == 0)
-                        {
-                            p.SetValue(target, ReadValue(property.Value, p.PropertyType, null, depth + 1));
-                        }
                     }
                 }
                 catch (Exception e)

@@ -45,19 +45,9 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        public int handle
-        {
-            get { return m_Handle; }
-        }
-
         public string name
         {
             get { return data != null ? data.name : null; }
-        }
-
-        public bool isLoaded
-        {
-            get { return data != null && data.isLoaded; }
         }
 
         public bool IsValid()
@@ -79,31 +69,6 @@ namespace UnityEngine.SceneManagement
                 }
             }
             return result.ToArray();
-        }
-
-        public static bool operator ==(Scene lhs, Scene rhs)
-        {
-            return lhs.m_Handle == rhs.m_Handle;
-        }
-
-        public static bool operator !=(Scene lhs, Scene rhs)
-        {
-            return lhs.m_Handle != rhs.m_Handle;
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Scene && ((Scene)other).m_Handle == m_Handle;
-        }
-
-        public override int GetHashCode()
-        {
-            return m_Handle;
-        }
-
-        public override string ToString()
-        {
-            return name;
         }
     }
 }

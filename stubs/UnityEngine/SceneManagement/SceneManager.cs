@@ -25,8 +25,6 @@ namespace UnityEngine.SceneManagement
         private static SceneData s_DontDestroyOnLoad;
         private static SceneData s_Building;
 
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-
         public static event UnityAction<Scene> sceneUnloaded;
 
         // Host side: the builder creates the scene's objects when the scene loads.
@@ -193,18 +191,6 @@ namespace UnityEngine.SceneManagement
             if (Lifecycle.s_Suspended == 0)
             {
                 Lifecycle.ActivateAll(ObjectRegistry.AllGameObjects());
-            }
-            Action<Scene, LoadSceneMode> handlers = sceneLoaded;
-            if (handlers != null)
-            {
-                try
-                {
-                    handlers(handle, mode);
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
             }
         }
 
