@@ -10,6 +10,7 @@ using Manifesto.UI.Popup;
 using TMPro;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -66,10 +67,10 @@ namespace Player
             switch (parts[0])
             {
                 case "tap":
-                    Tap(argument);
+                    Logged(() => Tap(argument));
                     break;
                 case "click":
-                    Click(argument);
+                    Logged(() => Click(argument));
                     break;
                 case "toggle":
                     string[] toggle = argument.Split(' ');
@@ -148,15 +149,37 @@ namespace Player
             return null;
         }
 
+        // A tap on the button: its onClick when it is interactable, and the object's EventTrigger either way.
         public static void Click(string name)
         {
-            Button button = ActiveComponents().OfType<Button>().FirstOrDefault(b => b.gameObject.name == name && b.interactable);
+            Button button = ActiveComponents().OfType<Button>().OrderBy(b => !b.interactable).FirstOrDefault(b => b.gameObject.name == name);
             if (button == null)
             {
                 Console.WriteLine("! no active button " + name);
                 return;
             }
-            button.onClick.Invoke();
+            if (button.interactable)
+            {
+                button.onClick.Invoke();
+            }
+            EventTrigger trigger = button.GetComponent<EventTrigger>();
+            if (trigger != null && trigger.enabled)
+            {
+                trigger.OnPointerClick(new PointerEventData());
+            }
+        }
+
+        // An exception in a handler is logged and the Player goes on, as in Unity.
+        private static void Logged(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e is TargetInvocationException ? e.InnerException : e);
+            }
         }
 
         public static void Toggle(string name, bool on)

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace Player
@@ -23,6 +24,7 @@ namespace Player
 
         private readonly List<Component> roots = new List<Component>();
         private readonly List<Component> pendingTemplates = new List<Component>();
+        private readonly List<Component> templates = new List<Component>();
         private bool wiring;
 
         // An object the scene holds at its root, shared by every field of its type.
@@ -57,6 +59,7 @@ namespace Player
         {
             GameObject go = UnityEngine.Internal.ObjectRegistry.CreateAsset(name ?? type.Name);
             Component component = go.GetComponent(type) ?? go.AddComponent(type);
+            templates.Add(component);
             if (wiring)
             {
                 WireTree(component, 1);
@@ -95,6 +98,19 @@ namespace Player
             {
                 WireTree(template, 1);
             }
+
+            // The scene's prefabs are unloaded with it, as Unity does.
+            Scene scene = roots[0].gameObject.scene;
+            UnityAction<Scene> unloaded = null;
+            unloaded = s =>
+            {
+                if (s.Equals(scene))
+                {
+                    SceneManager.sceneUnloaded -= unloaded;
+                    templates.ForEach(t => UnityEngine.Object.Destroy(t.gameObject));
+                }
+            };
+            SceneManager.sceneUnloaded += unloaded;
         }
 
         private void WireTree(Component top, int depth)

@@ -13,6 +13,9 @@ namespace Player
 {
     public static partial class Scenes
     {
+        private static BlackjackUISkin classicSkin;
+        private static BlackjackUISkin alternateSkin;
+
         private static void BuildGame()
         {
             var kit = new SceneKit();
@@ -116,11 +119,14 @@ namespace Player
             SceneKit.Set(tutorial, "storeButton", Button(top, "Store", controller.PurchaseChips));
             var menu = Button(top, "Menu", controller.OnMenuButton);
             SceneKit.Set(tutorial, "menuButton", menu);
+            SceneKit.Child<RouletteBadge>(top);
 
-            // Table skins: the two skin assets, and the menu button dressed by the current one.
+            // Table skins: the two skin assets, made once as the project holds them, and the menu button dressed by the current one.
             var skins = kit.Root<SkinController>();
-            SceneKit.Set(skins, "uiSkin", Skin("classic", new Vector2(0, 1)));
-            SceneKit.Set(skins, "alternateSkin", Skin("alternate", new Vector2(1, 1)));
+            classicSkin = classicSkin ?? Skin("classic", new Vector2(0, 1));
+            alternateSkin = alternateSkin ?? Skin("alternate", new Vector2(1, 1));
+            SceneKit.Set(skins, "uiSkin", classicSkin);
+            SceneKit.Set(skins, "alternateSkin", alternateSkin);
             SceneKit.Set(menu.gameObject.AddComponent<LoadSkinSprite>(), "type", BlackjackUISkin.ElementType.MenuButton);
             SceneKit.Set(menu.gameObject.AddComponent<LoadSkinPosition>(), "type", BlackjackUISkin.ElementType.MenuButton);
             Host.ShownImages.Add("Menu");

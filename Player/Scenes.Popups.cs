@@ -24,12 +24,15 @@ namespace Player
                 SceneKit.Set(confirmation, "cancelButton", Child<Button>(confirmation, "cancelButton", confirmation, "Close").gameObject);
             }
 
-            // The daily bonus: a grid of days before the highlighted last one.
+            // The daily bonus: a grid of days before the highlighted last one, each amount inside the container a collected day hides.
             var periodic = prefabs.OfType<PeriodicRewardPopup>().Single();
             var grid = SceneKit.Child<DynamicGridLayoutGroup>(periodic, "RewardsGrid");
             for (int day = 1; day < 7; day++)
             {
-                SceneKit.Child<PeriodicRewardItemView>(grid, "Day" + day);
+                var item = SceneKit.Child<PeriodicRewardItemView>(grid, "Day" + day);
+                var amount = SceneKit.Child<RectTransform>(item, "rewardValueContainer");
+                SceneKit.Set(item, "rewardValueContainer", amount.gameObject);
+                SceneKit.Set(item, "rewardValue", SceneKit.Child<TMPro.TextMeshProUGUI>(amount, "rewardValue"));
             }
             SceneKit.Set(periodic, "regularRewardsGrid", grid);
 

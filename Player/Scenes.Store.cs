@@ -47,6 +47,10 @@ namespace Player
             SceneKit.Set(video, "watchButton", Button(video, "WatchAd", video.ShowRewarded));
             SceneKit.Set(video, "content", SceneKit.Child<TextMeshProUGUI>(video, "videoReward"));
             kit.Root<LoadingView>("Loading").gameObject.SetActive(false);
+
+            // The reminder that slides in while the roulette is ready: its button scrolls down to the roulette item.
+            var reminder = kit.Root<StoreBonusReminder>("BonusReminder");
+            SceneKit.Set(reminder, "focusRouletteBonusButton", Button(reminder, "FocusRouletteBonus", store.OnClickBonusReminder));
             kit.WireAll();
         }
 

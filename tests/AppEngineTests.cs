@@ -68,34 +68,10 @@ namespace Blackjack.Tests
             AELogger logger = AELogger.GetLogger("AppEngine/U", "Tests");
             Assert.IsType<LoggerAndroid>(logger);
 
-            var output = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(output);
-            try
-            {
-                logger.Warn("value {0}", 7);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            Assert.Contains("AppEngine/U", output.ToString());
-            Assert.Contains("value 7", output.ToString());
+            string output = TestHost.Output(() => logger.Warn("value {0}", 7));
+            Assert.Contains("AppEngine/U", output);
+            Assert.Contains("value 7", output);
             Assert.Equal("Tests", logger.GetLoggingClass());
-        }
-
-        [Fact]
-        public void CheckTriggerMakesRemoteAttributesAvailable()
-        {
-            TestHost.Fresh();
-            var observer = new Observer();
-            EventDispatcher.Instance.AddObserver(AppEngineEvent.RemoteAttributesAvailable, observer);
-
-            AppEngine.Instance.ExecuteTrigger("AppEngineCheckRemoteAttributesAvailable");
-            EngineLoop.Run(0.2f);
-
-            Assert.Single(observer.Received);
-            Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "AppEngineCheckRemoteAttributesAvailable");
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using AndroidStandIns;
 using Blackjack.Game.Data;
 using Blackjack.Game.UI;
@@ -45,11 +46,19 @@ namespace Blackjack.Tests
         }
 
         [Fact]
-        public void BootSendsTriggersAppliesRemoteBetsAndLoadsTheLobby()
+        public void BootSendsTriggersAppliesRemoteConfigAndLoadsTheLobby()
         {
-            TestHost.Boot(path => File.WriteAllText(Path.Combine(path, "remote_attributes.json"), "{\"LasVegas_minbet\": \"20\"}"));
+            JArray products = JArray.Parse(Resources.Load<TextAsset>("products_definition").text);
+            products[0]["Payload"]["Chips"] = 7777;
+            string rewards = "{\"FirstTimeReward\":3333,\"PeriodicRewards\":[111,222,333,444,555,666,777],\"VideoReward\":1,\"RouletteRewards\":{\"Frequency\":4,\"Rewards\":[{\"Value\":1,\"Weight\":1}]}}";
+            var remote = new JObject { ["LasVegas_minbet"] = "20", ["AtlanticCity_minchips"] = "0", ["json_rewards"] = rewards, ["PRODUCTS_DEFINITION"] = products.ToString() };
+            TestHost.Boot(path => File.WriteAllText(Path.Combine(path, "remote_attributes.json"), remote.ToString()));
 
             Assert.True(TestHost.Loaded("Menu"));
+            Assert.Contains("Here are 3333 free chips", global::Player.Host.Show());
+            Assert.Equal(7777, Blackjack.Store.Store.Instance.GetStoreItem((string)products[0]["ID"]).Payload.Chips);
+            Assert.False(Blackjack.Configuration.GameConfig.Instance.ModesConfig.GameModes[1].Locked);
+            Assert.True(OneSignal.Tags.ContainsKey("advertising_id"));
             Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "AdvertisingEvent_LazyInitialize");
             Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "AppEngineCheckRemoteAttributesAvailable");
             Assert.Equal("Min bet 20", TestHost.Find<GameModeParameterLabel>().GetComponent<Text>().text);
@@ -65,6 +74,7 @@ namespace Blackjack.Tests
             TestHost.Boot(path => PlayerPrefs.SetString("blackjack.tutorial.seen", seen ? "seen" : ""));
 
             Assert.True(TestHost.Loaded(scene));
+            Assert.Contains("\"screen\":\"Store\"", TestHost.Params("push_notification_open"));
         }
 
         [Fact]
@@ -90,6 +100,8 @@ namespace Blackjack.Tests
             Assert.Null(TestHost.Find<PeriodicRewardPopup>());
 
             Restart(TimeSpan.FromDays(1));
+            var days = TestHost.Find<PeriodicRewardPopup>().GetComponentsInChildren<PeriodicRewardItemView>();
+            Assert.Equal(new[] { false, true }, days.Take(2).Select(d => ((Component)global::Player.SceneKit.Get(d, "rewardValue")).gameObject.activeInHierarchy));
             TestHost.Tap("PeriodicRewardPopup.CollectReward");
             TestHost.Run(5);
             Assert.Equal(750, Wallet.Instance.Balance);
@@ -164,7 +176,7 @@ namespace Blackjack.Tests
         }
 
         [Fact]
-        public void BackKeyClosesTheTopPopupThenQuitsAndButtonsNavigate()
+        public void BackKeyClosesTheTopPopupThenQuits()
         {
             TestHost.Boot();
             Assert.True(global::Player.Host.Execute("key escape"));
@@ -175,19 +187,6 @@ namespace Blackjack.Tests
             Assert.IsType<ConfirmationPopup>(TestHost.Top());
             Assert.False(global::Player.Host.Execute("tap ConfirmationPopup.OnConfirmButton"));
             Assert.True(Application.hasQuit);
-
-            BootReturning(1000);
-            TestHost.Tap("MainMenu.OnMenuButton");
-            Assert.IsType<OverallMenu>(TestHost.Top());
-            TestHost.Tap("MainMenu.OnProfileButton");
-            Assert.IsType<OverallProfile>(TestHost.Top());
-            TestHost.Tap("MainMenu.OnDailyQuestsButtonClick");
-            Assert.True(TestHost.Loaded("DailyQuests"));
-            TestHost.Tap("MainMenu.OnStoreButton");
-            Assert.True(TestHost.Loaded("Store") && !TestHost.Loaded("Menu"));
-            TestHost.Tap("StorePopup.Close");
-            TestHost.Tap("MainMenu.OnStatsButton");
-            Assert.True(TestHost.Loaded("Profile"));
         }
 
         [Fact]

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using AndroidStandIns;
 using Blackjack.Configuration;
@@ -21,6 +20,8 @@ namespace Blackjack.Tests
             string page = InAppBrowser.OpenedPages.Last();
             Assert.True(page == "file:///android_asset/rules/pt.html" || page.Contains("lang=pt"), page);
             Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "rules_screen_opened");
+            TestHost.Tap("OverallMenu.OnContactButton");
+            Assert.Matches(@"^[^?&]+\?[^?]*&appName=", InAppBrowser.OpenedPages.Last());
 
             global::Player.Host.Execute("touch");
             Assert.NotNull(TestHost.Find<Blackjack.Menu.UI.OverallMenu>());
@@ -61,21 +62,6 @@ namespace Blackjack.Tests
             Assert.Equal("daily_bonus", notification.UserInfo["tag"]);
             Assert.StartsWith("{\"daily_bonus\":", PlayerPrefs.GetString("scheduled_local_notification_ids"));
             Assert.Contains("daily_bonus", TestHost.Params("local_notification_schedule"));
-        }
-
-        [Fact]
-        public void PushNotificationTheAppIsLaunchedFromRoutesToItsScreen()
-        {
-            TestHost.Boot(dataPath =>
-            {
-                PlayerPrefs.SetString("blackjack.tutorial.seen", "seen");
-                OneSignal.SimulateNotificationOpened("n1", "Sale", "Chips", new Dictionary<string, object> { { "screen", "Store" } });
-            });
-            TestHost.Run(0.5f);
-
-            Assert.True(TestHost.Loaded("Store"));
-            Assert.Contains("\"screen\":\"Store\"", TestHost.Params("push_notification_open"));
-            Assert.Contains("PushNotification", TestHost.Params("deep_linking_open"));
         }
 
         [Fact]

@@ -60,8 +60,10 @@ namespace Blackjack.Tests
             TestHost.Tap("MainMenu.OnProfileButton");
             TestHost.Tap("OverallProfile.OnRankingButton");
 
-            RankingItemView row = TestHost.Find<RankingItemView>();
-            Assert.Equal(new[] { "#1", "Guest", "2,000" }, new[] { "rankingLabel", "nameLabel", "chipsLabel" }.Select(n => Label(row, n)));
+            var rows = Object.FindObjectsOfType<RankingItemView>();
+            Assert.Equal(new[] { "Alice", "Bruno", "Carmen", "Dmitri", "Elena", "Guest" }, rows.Select(r => Label(r, "nameLabel")));
+            RankingItemView row = rows.Last();
+            Assert.Equal(new[] { "#6", "Guest", "2,000" }, new[] { "rankingLabel", "nameLabel", "chipsLabel" }.Select(n => Label(row, n)));
             Assert.True(((Image)SceneKit.Get(row, "bgImage")).gameObject.activeSelf);
 
             TestHost.Key();

@@ -43,6 +43,31 @@ namespace Blackjack.Tests
         }
 
         [Fact]
+        public void StoreItemVideoMakesTheSpinDueAndCollectThenOpensTheWheel()
+        {
+            TestHost.Boot(path =>
+            {
+                PlayerPrefs.SetString("last_roulette_usage", DateTime.Now.AddHours(-1).ToString());
+                PlayerPrefs.SetInt("ROULETTE_BONUS_COACH_MARK", 1);
+            });
+            TestHost.Tap("MainMenu.OnStoreButton");
+            TestHost.Run(1f);
+            // The video's close asks for the next video while the app engine's events are being delivered.
+            string log = TestHost.Output(() =>
+            {
+                global::Player.Host.Click("CollectBonus");
+                TestHost.Run(1f);
+            });
+            Assert.DoesNotContain("[Exception]", log);
+            Assert.True(Wallet.Instance.Rewards.RouletteRewards.IsRouletteAvailable());
+            Assert.Contains(NativeAppEngineAPI.ExecutedTriggers.SkipWhile(t => t.Name != "sm_click_roulette_bonus_rv_skip"), t => t.Name == "CheckRewardedVideoAvailable");
+
+            global::Player.Host.Click("CollectBonus");
+            TestHost.Run(2f);
+            Assert.True(TestHost.Loaded("Roulette"));
+        }
+
+        [Fact]
         public void FirstSpinGivesSectionZeroAndCollectClosesTheWheel()
         {
             TestHost.Boot();

@@ -55,6 +55,7 @@ namespace Blackjack.Tests
             Assert.Equal(new[] { "30,000", "US$4.99", "MOST POPULAR" }, first);
             Assert.Equal(new[] { false, false, false, false, false, true }, items.Select(i => i.GetComponentsInChildren<TextMeshProUGUI>().Any(t => t.text == "BEST VALUE")));
             Assert.NotNull(TestHost.Find<RouletteStoreItemView>());
+            Assert.True(((Button)global::Player.SceneKit.Get(TestHost.Find<StoreBonusReminder>(), "focusRouletteBonusButton")).interactable);
             Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "store_screen_opened");
             Assert.Contains("\"storeScreenOpened\":1", PlayerPrefs.GetString("store_stats"));
         }

@@ -111,7 +111,7 @@ namespace Blackjack.Tests
             Assert.Equal(config.MaxBet - config.ChipsInTable[4], bet.Bet);
             Click("Clear", "Deal");
             Assert.Equal(0, bet.Bet);
-            Assert.DoesNotContain(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "resource_sink");
+            Assert.True(((Component)global::Player.SceneKit.Get(bet, "betConstraintText")).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Blink"));
 
             PlayRound();
             Assert.Contains("\"gameCount\":1,", PlayerPrefs.GetString("room_stats"));
@@ -164,7 +164,7 @@ namespace Blackjack.Tests
         }
 
         [Theory]
-        [InlineData(King, -25)]
+        [InlineData(King, 0)]
         [InlineData(Seven, 25)]
         public void InsuranceIsPaidOnlyOnDealerBlackjack(CardType hole, int delta)
         {
@@ -234,6 +234,8 @@ namespace Blackjack.Tests
             TestHost.Tap("CasinoUnlockCoachMark.OnConfirmButtonClick");
             TestHost.Run(1);
             Assert.Equal("AtlanticCity", GameConfig.Instance.SelectedMode.Name);
+            Assert.Single(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "round_end");
+            Assert.Contains("\"gameCount\":1,", PlayerPrefs.GetString("room_stats"));
             Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "match_end");
             Assert.Contains("AtlanticCity", TestHost.Params("match_start"));
             Assert.Equal("Game", SceneManager.GetActiveScene().name);
@@ -307,6 +309,8 @@ namespace Blackjack.Tests
             menu = (RectTransform)TestHost.Find<Blackjack.Game.UI.Skin.LoadSkinSprite>().transform;
             Assert.Equal("alternate_MenuButton", menu.GetComponent<UnityEngine.UI.Image>().sprite.name);
             Assert.Equal(new Vector2(1, 1), menu.anchorMax);
+            TestHost.Tap("SkinController.SwapSkin");
+            Assert.Equal("classic_MenuButton", TestHost.Find<Blackjack.Game.UI.Skin.LoadSkinSprite>().GetComponent<UnityEngine.UI.Image>().sprite.name);
         }
     }
 }

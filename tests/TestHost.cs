@@ -70,6 +70,23 @@ namespace Blackjack.Tests
             return AndroidStandIns.NativeAppEngineAPI.ExecutedTriggers.Last(t => t.Name == trigger).JsonParams;
         }
 
+        // What the action prints: the log of this stand-in.
+        public static string Output(Action action)
+        {
+            var output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
         public static void Key()
         {
             global::Player.Host.Execute("key escape");

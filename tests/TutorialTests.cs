@@ -18,8 +18,6 @@ namespace Blackjack.Tests
             TestHost.Tap("TutorialDialog.OnConfirm");
             Assert.Equal(0, AppDataTracker.Instance.LastTutorialStep);
             global::Player.Host.Execute("touch");
-            Click("Deal");
-            Assert.DoesNotContain(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "resource_sink");
             Click("Chip1");
             Assert.Equal(2, AppDataTracker.Instance.LastTutorialStep);
             Click("Deal");
@@ -38,6 +36,9 @@ namespace Blackjack.Tests
             PlayRound();
             Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "tutorial_end");
             Assert.Equal("seen", PlayerPrefs.GetString("blackjack.tutorial.seen"));
+            int played = PlayerPrefs.GetInt("QUEST_PROGRESS_2");
+            PlayRound();
+            Assert.Equal(played + 1, PlayerPrefs.GetInt("QUEST_PROGRESS_2"));
         }
 
         [Theory]

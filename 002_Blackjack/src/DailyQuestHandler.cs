@@ -37,11 +37,6 @@ public class DailyQuestHandler
 
     private DailyQuestConfigurationData dailyQuestConfigurationData;
     /// <summary>
-    /// Set by the first win this instance sees and never cleared, so it only separates that first
-    /// win from later ones.
-    /// </summary>
-    private bool hasWonFirstHand;
-    /// <summary>
     /// Decides which venue-specific quests may be chosen; see GetIgnoredQuests.
     /// </summary>
     private int highestCasinoId;
@@ -242,8 +237,6 @@ public class DailyQuestHandler
                     {
                         OnQuestProgress(QuestId.WIN_SPLIT);
                     }
-
-                    hasWonFirstHand = true;
 
                     if (roundResultQuestData.Score == 21)
                     {

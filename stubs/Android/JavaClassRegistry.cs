@@ -11,7 +11,6 @@ namespace AndroidStandIns
         private static readonly Dictionary<string, Type> classes = new Dictionary<string, Type>
         {
             { "java.lang.Object", typeof(JavaLangObject) },
-            { "android.os.Build$VERSION", typeof(BuildVersion) },
             { "com.renvarix.appengine.AppEngineAPI", typeof(NativeAppEngineAPI) },
             { "com.renvarix.appengine.eventdispatcher.EventDispatcher", typeof(NativeEventDispatcher) },
             { "com.renvarix.appengine.log.Logger", typeof(NativeLogger) },

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems.EventTrigger (Unity UI): keeps its entries; nothing raises pointer events here.
+// Stand-in for UnityEngine.EventSystems.EventTrigger (Unity UI): keeps its entries; a tap on its object (the Player's click) raises PointerClick.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -29,6 +29,17 @@ namespace UnityEngine.EventSystems
         public List<Entry> triggers
         {
             get { return m_Delegates; }
+        }
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            foreach (Entry entry in m_Delegates.ToArray())
+            {
+                if (entry.eventID == EventTriggerType.PointerClick)
+                {
+                    entry.callback.Invoke(eventData);
+                }
+            }
         }
     }
 }

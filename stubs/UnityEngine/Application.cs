@@ -11,6 +11,7 @@ namespace UnityEngine
         public delegate void AdvertisingIdentifierCallback(string advertisingId, bool trackingEnabled, string errorMsg);
 
         private static string s_PersistentDataPath = Path.Combine(AppContext.BaseDirectory, "PersistentData");
+        private static readonly string s_AdvertisingId = Guid.NewGuid().ToString();
 
         public static readonly List<string> openedUrls = new List<string>();
 
@@ -42,9 +43,17 @@ namespace UnityEngine
             openedUrls.Add(url);
         }
 
+        // The device answers on the next frame with its advertising id, tracking allowed.
         public static bool RequestAdvertisingIdentifierAsync(AdvertisingIdentifierCallback delegateMethod)
         {
-            return false;
+            Action answer = null;
+            answer = () =>
+            {
+                EngineLoop.Ticked -= answer;
+                delegateMethod(s_AdvertisingId, true, null);
+            };
+            EngineLoop.Ticked += answer;
+            return true;
         }
 
         public static void Quit()

@@ -69,7 +69,7 @@ namespace UnityEngine
         public override bool Equals(object other)
         {
             Object o = other as Object;
-            if (o == null && other != null)
+            if ((object)o == null && other != null)
             {
                 return false;
             }

@@ -309,12 +309,12 @@ namespace UnityEngine.Internal
                 g.m_Destroyed = true;
                 foreach (Component c in g.m_Components)
                 {
-                    c.m_Destroyed = true;
                     Behaviour b = c as Behaviour;
                     if (b != null)
                     {
                         ObjectRegistry.s_Behaviours.Remove(b);
                     }
+                    c.m_Destroyed = true;
                     if (c is MonoBehaviour)
                     {
                         Scheduler.StopAll((MonoBehaviour)c);

@@ -290,6 +290,7 @@ namespace Blackjack.Configuration
                     remoteConfigReader.FetchString(remoteName, val => { gameMode.SetParamValue(val, ModesConfig.GameModeParameters, parameterName); });
                 }
             }
+            ModesConfig.UpdateLockStatus();
 
             remoteConfigReader.FetchVector2("rule_blackjack_payout", (payout) => {
                 RulesConfig.BlackjackPayout = payout;

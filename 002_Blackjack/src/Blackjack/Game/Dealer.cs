@@ -785,7 +785,7 @@ namespace Blackjack.Game
 
         private void GiveInsuranceChips()
         {
-            int amount = (int)(insurance * GameConfig.Instance.RulesConfig.InsuranceMultiplier);
+            int amount = (int)(insurance * (GameConfig.Instance.RulesConfig.InsuranceMultiplier + 1));
             Debug.Log("Earning from insurance: " + amount);
             if (amount > 0)
             {
@@ -1199,6 +1199,12 @@ namespace Blackjack.Game
         #region UI
         private void StartNewRound()
         {
+            EndRound();
+            NavigationManager.ReloadGameScene();
+        }
+
+        private void EndRound()
+        {
             RoundEvent roundEvent = new RoundEvent();
             roundEvent.modeName = GameConfig.Instance.SelectedMode.NameKey;
             roundEvent.result = roundResult;
@@ -1225,8 +1231,6 @@ namespace Blackjack.Game
                 AppDataTracker.Instance.OnNewTutorialStep(-1);
                 TutorialController.SeeTutorial();
             }
-
-            NavigationManager.ReloadGameScene();
         }
 
         void StartRoundEvent()
@@ -1278,6 +1282,7 @@ namespace Blackjack.Game
 
             System.Action confirmButtonAction = () =>
             {
+                EndRound();
                 SendMatchEndEvent();
                 TrackingManager.SendMatchEvent("match_start", "game", unlockedCasino.Name, Wallet.Instance.Balance, -1f, -1, null);
                 StatisticsManager.Instance.OnMatchStart(unlockedCasino.Name);

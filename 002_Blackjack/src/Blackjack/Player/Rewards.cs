@@ -29,6 +29,7 @@ namespace Blackjack.Player {
     
     public Rewards() {
       Init();
+      GameConfig.Instance.OnConfigUpdated += Init;
     }
 
     private void Init(){

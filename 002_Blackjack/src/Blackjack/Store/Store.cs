@@ -1,6 +1,7 @@
 /*
  * The chips store. Its items come from the products definition JSON (GameConfig), a list of
- * StoreItem objects keyed by their ID, which is also the store product id. Creating the singleton
+ * StoreItem objects keyed by their ID, which is also the store product id, read again when the
+ * remote config arrives. Creating the singleton
  * starts the Unity IAP initialization; each item then takes its product and local price.
  * A purchase goes through the IAP bridge; a processed purchase stays pending (PurchaseStateManager
  * records it) while IAPValidator checks its receipt. Only a validated purchase credits the item's
@@ -68,13 +69,8 @@ namespace Blackjack.Store
 
         private Store()
         {
-            storeItems = new Dictionary<string, StoreItem>();
-
-            List<StoreItem> items = JsonConvert.DeserializeObject<List<StoreItem>>(GameConfig.Instance.GetStoreItemsJSON());
-            foreach (StoreItem item in items)
-            {
-                storeItems[item.ID] = item;
-            }
+            LoadItems();
+            GameConfig.Instance.OnConfigUpdated += LoadItems;
 
             iapBridge = new UnityIapBridge();
             validator = new IAPValidator();
@@ -90,6 +86,34 @@ namespace Blackjack.Store
             validator.onValidateDuplicatedCallback += OnValidationDuplicated;
             validator.onValidateFailedCallback += OnValidationFailed;
             validator.onValidateErrorCallback += OnValidationError;
+        }
+
+        private void LoadItems()
+        {
+            storeItems = new Dictionary<string, StoreItem>();
+
+            List<StoreItem> items = JsonConvert.DeserializeObject<List<StoreItem>>(GameConfig.Instance.GetStoreItemsJSON());
+            foreach (StoreItem item in items)
+            {
+                storeItems[item.ID] = item;
+            }
+
+            if (Ready)
+            {
+                SetProducts();
+            }
+        }
+
+        private void SetProducts()
+        {
+            foreach (StoreItem item in storeItems.Values)
+            {
+                Product product = iapBridge.GetProduct(item.ID);
+                if (product != null)
+                {
+                    item.Set(product);
+                }
+            }
         }
 
         public void Initialize()
@@ -169,14 +193,7 @@ namespace Blackjack.Store
 
         private void OnBridgeInitialized()
         {
-            foreach (StoreItem item in storeItems.Values)
-            {
-                Product product = iapBridge.GetProduct(item.ID);
-                if (product != null)
-                {
-                    item.Set(product);
-                }
-            }
+            SetProducts();
 
             isInitializing = false;
             Ready = true;

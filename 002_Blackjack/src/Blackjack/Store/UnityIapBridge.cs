@@ -24,11 +24,6 @@ namespace Blackjack.Store
         private IStoreController controller;
         private IExtensionProvider extensions;
 
-        public bool IsInitialized
-        {
-            get { return controller != null && extensions != null; }
-        }
-
         public void Initialize(IEnumerable<string> productIds)
         {
             ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());

@@ -270,6 +270,7 @@ namespace Blackjack.Game.Tutorial
 
         public static void SeeTutorial()
         {
+            isTutorialRunning = false;
             PlayerPrefs.SetString(tutorialSaveKey, "seen");
         }
 

@@ -38,7 +38,7 @@ namespace Blackjack.Player.Ranking {
 
       this.PlayerRanking.Chips = playerScore;
 
-      List<RankingItem> overallRanking = new List<RankingItem>();
+      List<RankingItem> overallRanking = FromJSONToRanking(testTextHandler.text);
       overallRanking.Add(this.PlayerRanking);
 
       overallRanking.Sort((x, y) => {
