@@ -1,11 +1,13 @@
 using System.Linq;
 using AndroidStandIns;
 using Blackjack.Configuration;
+using Blackjack.Game;
 using Blackjack.Game.Data;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 using static Blackjack.Tests.TableTests;
+using static Blackjack.Game.Data.CardType;
 
 namespace Blackjack.Tests
 {
@@ -33,10 +35,12 @@ namespace Blackjack.Tests
             Assert.Equal("win", RoundEnd().Split("\"result\":\"")[1].Split('"')[0]);
             Assert.Equal(7, AppDataTracker.Instance.LastTutorialStep);
 
+            DealingShoe.Instance.SetFirstCards(new[] { Ten, Ten, Nine, Seven }.ToList());
             PlayRound();
             Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "tutorial_end");
             Assert.Equal("seen", PlayerPrefs.GetString("blackjack.tutorial.seen"));
             int played = PlayerPrefs.GetInt("QUEST_PROGRESS_2");
+            DealingShoe.Instance.SetFirstCards(new[] { Ten, Ten, Nine, Seven }.ToList());
             PlayRound();
             Assert.Equal(played + 1, PlayerPrefs.GetInt("QUEST_PROGRESS_2"));
         }
