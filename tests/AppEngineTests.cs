@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using AndroidStandIns;
 using Renvarix.AppEngine;
@@ -40,6 +41,12 @@ namespace Blackjack.Tests
             Assert.Equal(300L, Convert.ToInt64(evt.Attributes["chips"]));
             Assert.Equal(true, evt.Attributes["ok"]);
             Assert.Empty(removed.Received);
+
+            int runs = 0;
+            DispatchQueue.Instance.ExecuteAsync(() => { runs++; throw new InvalidOperationException("queued"); });
+            EngineLoop.Step(EngineLoop.FrameTime);
+            EngineLoop.Step(EngineLoop.FrameTime);
+            Assert.Equal(1, runs);
         }
 
         [Fact]
@@ -49,11 +56,17 @@ namespace Blackjack.Tests
             File.WriteAllText(Path.Combine(dataPath, "remote_attributes.json"),
                 "{\"count\":\"12\",\"big\":\"9000000000\",\"ratio\":\"0.5\",\"flag\":\"true\",\"bad\":\"x12\"}");
             RemoteAttributes attributes = AppEngine.Instance.RemoteAttributes;
+            // A device whose locale writes decimals with a comma reads the same remote values.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            float? ratio = attributes.getFloatValue("ratio");
+            double? doubleRatio = attributes.getDoubleValue("ratio");
+            CultureInfo.CurrentCulture = culture;
 
             Assert.Equal(12, attributes.getIntValue("count"));
             Assert.Equal(9000000000L, attributes.getLongValue("big"));
-            Assert.Equal(0.5f, attributes.getFloatValue("ratio"));
-            Assert.Equal(0.5d, attributes.getDoubleValue("ratio"));
+            Assert.Equal(0.5f, ratio);
+            Assert.Equal(0.5d, doubleRatio);
             Assert.Equal(true, attributes.getBooleanValue("flag"));
             Assert.Equal("x12", attributes.getStringValue("bad"));
             Assert.Null(attributes.getIntValue("bad"));

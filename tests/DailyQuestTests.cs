@@ -123,11 +123,25 @@ namespace Blackjack.Tests
             global::Player.Host.Click("collectBonusRewardButton");
             Assert.Equal(balance + quests.Sum(q => q.Reward) + 2500, Wallet.Instance.Balance);
             Assert.Equal(1, PlayerPrefs.GetInt("HAS_ALL_QUESTS_COMPLETION_REWARD_COLLECTED"));
+            TestHost.Run(0.5f);
+            Assert.False(TestHost.Find<QuestsCompletionBonusViewHandler>().GetCollectBonusRewardButton().gameObject.activeSelf);
 
             global::Player.Host.Click("Close");
             TestHost.Run(0.5f);
             Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "tutorial_daily_missions_quit" && t.JsonParams.Contains("\"tutorial_step\":\"2\""));
             Assert.False(TestHost.Loaded("DailyQuests"));
+        }
+
+        [Fact]
+        public void BonusProgressReachingTheGoalCallsItsHandlerOnce()
+        {
+            TestHost.Boot();
+            TestHost.Tap("MainMenu.OnDailyQuestsButtonClick");
+            TestHost.Run(1f);
+            int calls = 0;
+            TestHost.Find<QuestsCompletionBonusViewHandler>().SetTotalCompletedQuests(new DailyQuestHandler(0).ActiveQuests.Length, () => calls++);
+            TestHost.Run(2f);
+            Assert.Equal(1, calls);
         }
     }
 }

@@ -126,6 +126,8 @@ namespace Blackjack.Tests
             }
 
             Assert.Equal(4, TestHost.Find<PaginatedScrollRect>().Page);
+            var indicators = TestHost.Find<PageCounter>().GetComponentsInChildren<Toggle>();
+            Assert.Equal(new[] { false, false, false, false, true }, indicators.Select(t => t.isOn).ToArray());
             Assert.Equal("Monaco_Background", ((Image)global::Player.SceneKit.Get(TestHost.Find<MainMenu>(), "gameModeBG")).sprite.name);
             var lockers = UnityEngine.Object.FindObjectsOfType<GameModeLocker>();
             Assert.Equal(new[] { false, false, true, true, true }, lockers.Select(l => l.Locked).ToArray());

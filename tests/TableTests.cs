@@ -265,6 +265,21 @@ namespace Blackjack.Tests
         }
 
         [Fact]
+        public void QuestsOpenedFromTheTableMenuLeaveTheReloadedTableActive()
+        {
+            Enter(new[] { Ten, Ten, Nine, Seven });
+            Deal();
+            Click("Stand", "Menu");
+            TestHost.Tap("OverallMenu.OnDailyMissionButton");
+            TestHost.Tap("OverallMenu.Close");
+            TestHost.Run(20);
+            Assert.True(TestHost.Loaded("DailyQuests"));
+            Assert.Contains(NativeAppEngineAPI.ExecutedTriggers, t => t.Name == "round_end");
+            Assert.Equal("Game", SceneManager.GetActiveScene().name);
+            Assert.True(NavigationManager.IsInGame());
+        }
+
+        [Fact]
         public void QuestsCompletedByARoundQueueTheirPopupsAndPayTheBonus()
         {
             string quests = LongQuests.Replace("\"Id\":2", "\"Id\":0") + "," + LongQuests.Replace("\"Id\":2", "\"Id\":1");
@@ -311,6 +326,22 @@ namespace Blackjack.Tests
             Assert.Equal(new Vector2(1, 1), menu.anchorMax);
             TestHost.Tap("SkinController.SwapSkin");
             Assert.Equal("classic_MenuButton", TestHost.Find<Blackjack.Game.UI.Skin.LoadSkinSprite>().GetComponent<UnityEngine.UI.Image>().sprite.name);
+        }
+
+        [Fact]
+        public void SkinSavesBothAnchorsAndAClearedFontReadsAsNone()
+        {
+            Enter(new CardType[0]);
+            var skins = TestHost.Find<Blackjack.Game.UI.Skin.SkinController>();
+            TestHost.Find<Blackjack.Game.UI.Skin.LoadSkinPosition>().SaveToSkin(skins);
+            var item = skins.UiSkin.GetSkinItem(Blackjack.Game.UI.Skin.BlackjackUISkin.ElementType.MenuButton);
+            Assert.Equal(new Vector2(-0.1f, 0.9f), item.AnchorMin);
+            Assert.Equal(new Vector2(0, 1), item.AnchorMax);
+
+            skins.UiSkin.SetFont(Blackjack.Game.UI.Skin.BlackjackUISkin.ElementType.MenuButton, null);
+            skins.UiSkin.SetSkinChipsFont(null);
+            Assert.Null(skins.UiSkin.GetFont(Blackjack.Game.UI.Skin.BlackjackUISkin.ElementType.MenuButton));
+            Assert.Null(skins.UiSkin.GetSkinChipsFont());
         }
     }
 }

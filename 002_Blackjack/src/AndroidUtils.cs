@@ -6,7 +6,7 @@ using UnityEngine;
 
 public static class AndroidUtils
 {
-    public const int ANDROID_SDK_LOLLIPOP = 20;
+    public const int ANDROID_SDK_LOLLIPOP = 21;
 
     public static int GetAndroidSDKVersionCode()
     {

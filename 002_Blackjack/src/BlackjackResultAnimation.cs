@@ -32,6 +32,7 @@ public class BlackjackResultAnimation : MonoBehaviour
         for (int i = 0; i < cardGraphics.Length; ++i)
         {
             cardGraphics[i].gameObject.SetActive(true);
+            cardGraphics[i].transform.localScale = Vector3.one;
             cards[i].gameObject.SetActive(false);
 
             cardGraphics[i].Card = cards[i].Card;

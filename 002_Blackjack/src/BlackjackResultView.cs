@@ -30,6 +30,7 @@ public class BlackjackResultView : MonoBehaviour
         OnClose = onClose;
         
         isOpened = true;
+        rewardedVideoButton.interactable = true;
         animation.PlayOpenAnimation(cards, OnOpenAnimationDone);
 
         rewardedVideoHandler = Instantiate(rewardedVideoHandlerPrefab);

@@ -84,9 +84,9 @@ public class CasinoUnlockCoachMark : CoachMark
 
     void SaveCoachMarkShown(int casinoIndex)
     {
-        for (int i = 0; i < casinoIndex; i++)
+        for (int i = 0; i <= casinoIndex; i++)
         {
-            PlayerPrefs.SetInt(GetCoachMarkKeyByGameMode(casinoIndex), i);
+            PlayerPrefs.SetInt(GetCoachMarkKeyByGameMode(i), i);
         }
         PlayerPrefs.Save();
     }

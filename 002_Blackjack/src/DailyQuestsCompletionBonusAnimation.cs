@@ -59,7 +59,7 @@ public class DailyQuestsCompletionBonusAnimation
         if( collectRewardButton.gameObject.activeSelf != enabled )
         {
             collectRewardButton.gameObject.SetActive(true);
-            collectRewardButton.transform.DOScale(enabled ? 1 : 0, animationDuration);
+            collectRewardButton.transform.DOScale(enabled ? 1 : 0, animationDuration).OnComplete(() => collectRewardButton.gameObject.SetActive(enabled));
         }
     }
 

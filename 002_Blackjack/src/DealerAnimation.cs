@@ -60,6 +60,7 @@ public class DealerAnimation : MonoBehaviour
 
     private void OnDealCardAnimationDone()
     {
+        Destroy(dealCardAnimations[0]);
         dealCardAnimations.Remove(dealCardAnimations[0]);
         hasAnimationPlaying = false;
 

@@ -14,6 +14,11 @@ public class DeepLinkingResolver : MonoBehaviour
         NotificationsManager.OnNotificationOpen += HandleNotificationOpen;
     }
 
+    public void OnDestroy()
+    {
+        NotificationsManager.OnNotificationOpen -= HandleNotificationOpen;
+    }
+
     public void Start()
     {
         Branch.initSession((buo, linkProps, error) =>
@@ -38,10 +43,11 @@ public class DeepLinkingResolver : MonoBehaviour
                 {
                     string source = "branch";
 
-                    string id = metadata["~id"];
-                    string title = metadata["~campaign"];
+                    string id, title, firstSession;
+                    metadata.TryGetValue("~id", out id);
+                    metadata.TryGetValue("~campaign", out title);
                     string screen = metadata[DEEP_LINK_SCREEN_KEY];
-                    bool is_first_session = bool.Parse(metadata["+is_first_session"]);
+                    bool is_first_session = metadata.TryGetValue("+is_first_session", out firstSession) && bool.Parse(firstSession);
                     HandleDeepLinking(source, id, title, screen, is_first_session);
                 }
             }

@@ -38,6 +38,7 @@ public class MatchStatsPreview : MonoBehaviour
 		RenderTexture.active = null;
 
 		var bytes = screenShot.EncodeToPNG();
+		Destroy(screenShot);
 		return bytes;
 	}
 

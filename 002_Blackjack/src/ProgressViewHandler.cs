@@ -50,6 +50,7 @@ public class ProgressViewHandler : MonoBehaviour
     public void AnimateProgress(int currentProgress, DG.Tweening.TweenCallback onAllQuestsComplete)
     {
         this.currentProgress = currentProgress;
+        bool allCompleteCalled = false;
         for (int i = 0; i < currentProgress; i++)
         {
             // The callback reads the field this.currentProgress when the animation ends, not the
@@ -57,8 +58,9 @@ public class ProgressViewHandler : MonoBehaviour
             // onAllQuestsComplete runs.
             progressStepViewHandler[i].AnimateEnable(true, () =>
             {
-                if (this.currentProgress == goal)
+                if (this.currentProgress == goal && !allCompleteCalled)
                 {
+                    allCompleteCalled = true;
                     onAllQuestsComplete();
                 }
             });

@@ -45,7 +45,7 @@ public class RoundStatsManager
         int currenBalance = Wallet.Instance.Balance;
         RoundStats.roundStartBalance = currenBalance + bet;
         RoundStats.roundStartTime = Time.unscaledTime;
-        RoundStats.roundBet += bet;
+        RoundStats.roundBet = bet;
         RoundStats.totalBet += bet;
         RoundStats.numberOfbets++;
     }

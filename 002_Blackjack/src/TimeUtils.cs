@@ -25,9 +25,9 @@ public class TimeUtils {
 
     public static TimeSpan StringToTime(string timeAsString)
     {
-        // Counts only leading colons, so 05:30 gets 0: prepended and parses as 5 minutes 30
-        // seconds, while 0:12:05:30 reads as 12 hours 5 minutes 30 seconds.
-        if (timeAsString.TakeWhile((c) => c == ':').Count() < 2)
+        // Counts the colons, so 05:30 gets 0: prepended and parses as 5 minutes 30 seconds,
+        // while 12:05:30 reads as 12 hours and 1:12:05:30 as 1 day 12 hours 5 minutes 30 seconds.
+        if (timeAsString.Count((c) => c == ':') < 2)
         {
             timeAsString = "0:" + timeAsString;
         }
@@ -35,7 +35,7 @@ public class TimeUtils {
         if (!TimeSpan.TryParse(timeAsString, out result))
         {
             // Unparseable text yields zero rather than throwing; a null string throws earlier, in
-            // TakeWhile.
+            // Count.
             result = TimeSpan.Zero;
         }
         return result;

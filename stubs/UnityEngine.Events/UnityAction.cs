@@ -1,7 +1,9 @@
-// Stand-in for UnityEngine.Events.UnityAction and UnityAction<T0> (Unity engine): the listener delegates of UnityEvent.
+// Stand-in for UnityEngine.Events.UnityAction, UnityAction<T0> and UnityAction<T0, T1> (Unity engine): the listener delegates of UnityEvent.
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
     public delegate void UnityAction<T0>(T0 arg0);
+
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 }

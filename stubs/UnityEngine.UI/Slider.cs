@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Slider (Unity UI): holds its value; a new value fires onValueChanged.
+// Stand-in for UnityEngine.UI.Slider (Unity UI): holds its value; a new value fires onValueChanged (not when set without notify).
 using System;
 using UnityEngine.Events;
 
@@ -32,6 +32,11 @@ namespace UnityEngine.UI
                 m_Value = value;
                 m_OnValueChanged.Invoke(value);
             }
+        }
+
+        public void SetValueWithoutNotify(float input)
+        {
+            m_Value = input;
         }
     }
 }

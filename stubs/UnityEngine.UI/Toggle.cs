@@ -53,6 +53,11 @@ namespace UnityEngine.UI
                 m_OnValueChanged.Invoke(value);
             }
         }
+
+        public void SetIsOnWithoutNotify(bool value)
+        {
+            m_IsOn = value;
+        }
     }
 
     public class ToggleGroup : UIBehaviour
@@ -65,6 +70,11 @@ namespace UnityEngine.UI
             {
                 m_Toggles.Add(toggle);
             }
+        }
+
+        public void UnregisterToggle(Toggle toggle)
+        {
+            m_Toggles.Remove(toggle);
         }
 
         public void SetAllTogglesOff()

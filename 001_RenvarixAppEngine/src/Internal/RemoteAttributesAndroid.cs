@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Runtime.InteropServices.ComTypes;
 using UnityEngine;
 
@@ -45,7 +46,7 @@ namespace Renvarix.AppEngine.Internal
 			String strValue = remoteAttributesApi.Call<String>("getStringValue", key);
 			if(strValue == null) return null;
 			float value;
-			if(float.TryParse(strValue, out value)) return value;
+			if(float.TryParse(strValue, NumberStyles.Float, CultureInfo.InvariantCulture, out value)) return value;
 			return null;
 		}
 
@@ -55,7 +56,7 @@ namespace Renvarix.AppEngine.Internal
 			String strValue = remoteAttributesApi.Call<String>("getStringValue", key);
 			if(strValue == null) return null;
 			double value;
-			if(double.TryParse(strValue, out value)) return value;
+			if(double.TryParse(strValue, NumberStyles.Float, CultureInfo.InvariantCulture, out value)) return value;
 			return null;
 		}
 

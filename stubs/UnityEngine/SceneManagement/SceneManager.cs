@@ -26,6 +26,7 @@ namespace UnityEngine.SceneManagement
         private static SceneData s_Building;
 
         public static event UnityAction<Scene> sceneUnloaded;
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         // Host side: the builder creates the scene's objects when the scene loads.
         public static void RegisterBuilder(string sceneName, Action<Scene> builder)
@@ -61,6 +62,17 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene()
         {
             return s_Active != null ? new Scene(s_Active.handle) : default(Scene);
+        }
+
+        public static bool SetActiveScene(Scene scene)
+        {
+            SceneData data = scene.data;
+            if (data == null || !data.isLoaded)
+            {
+                return false;
+            }
+            s_Active = data;
+            return true;
         }
 
         public static void LoadScene(string sceneName)
@@ -192,6 +204,11 @@ namespace UnityEngine.SceneManagement
             {
                 Lifecycle.ActivateAll(ObjectRegistry.AllGameObjects());
             }
+            UnityAction<Scene, LoadSceneMode> loaded = sceneLoaded;
+            if (loaded != null)
+            {
+                loaded(handle, mode);
+            }
         }
 
         // A new root GameObject goes to the scene being built, else the active scene.
@@ -275,6 +292,7 @@ namespace UnityEngine.SceneManagement
             s_Active = null;
             s_DontDestroyOnLoad = null;
             s_Building = null;
+            sceneLoaded = null;
         }
     }
 }

@@ -279,6 +279,10 @@ namespace Blackjack.Configuration
 
             foreach (URLParameter param in parameters)
             {
+                if (param == URLParameter.appName && !appendAppName)
+                {
+                    continue;
+                }
                 string paramName = param.ToString();
 
                 url.AppendFormat("{0}={1}", paramName, GetParameterValue(param));

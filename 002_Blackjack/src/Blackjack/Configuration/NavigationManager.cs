@@ -1,6 +1,7 @@
 using Blackjack.Store;
 using System;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 
 namespace Blackjack.Configuration
@@ -27,6 +28,9 @@ namespace Blackjack.Configuration
             if (SceneManager.sceneCount > 1)
             {
                 SceneManager.UnloadSceneAsync(sceneName);
+                UnityAction<Scene, LoadSceneMode> activate = null;
+                activate = (scene, mode) => { SceneManager.sceneLoaded -= activate; SceneManager.SetActiveScene(scene); };
+                SceneManager.sceneLoaded += activate;
                 SceneManager.LoadScene(sceneName, LoadSceneMode.Additive);
             }
             else

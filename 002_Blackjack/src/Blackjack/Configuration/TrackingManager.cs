@@ -359,7 +359,7 @@ namespace Blackjack.Configuration {
 
             foreach (KeyValuePair<string, string> item in additionalData)
             {
-                analyticsParameters.Add(item.Key, item.Value);
+                analyticsParameters[item.Key] = item.Value;
             }
 
             SendAnalyticsEvent(eventName, analyticsParameters);
@@ -665,7 +665,7 @@ namespace Blackjack.Configuration {
         public const string KEY_LIFETIME_VALUE = "lifetime_value";
         public const string KEY_PLAYER_BETS = "player_bets";
         public const string KEY_PLAYER_AVERAGE_BET = "player_average_bet";
-        public const string KEY_PLAYER_CHIPS_WINS = "player_chips _wins";
+        public const string KEY_PLAYER_CHIPS_WINS = "player_chips_wins";
         public const string KEY_WINS = "wins";
         public const string KEY_DEFEATS = "defeats";
         public const string KEY_PURCHASES = "purchases";

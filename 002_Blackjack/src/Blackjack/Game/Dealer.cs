@@ -408,6 +408,7 @@ namespace Blackjack.Game
         ///</summary>
         private void OnStartMatchDeckShuffleAnimationFinish()
         {
+            deckShuffleAnimation.OnAnimationFinish -= OnStartMatchDeckShuffleAnimationFinish;
             InitializeGameTable();
         }
 
@@ -728,6 +729,7 @@ namespace Blackjack.Game
                 popup.SetCancelCallback(new System.Action(() =>
                 {
                     TutorialController.Instance.TutorialActionHappened(TutorialStep.TutorialAction.Split);
+                    StartRoundEvent();
                 }));
                 TutorialController.Instance.SplitPopupShown();
             }
@@ -765,7 +767,14 @@ namespace Blackjack.Game
 
                 yield return new WaitForSeconds(0.5f);
                 State = GameState.Waiting;
-                CheckSplitCondition();
+                if (ShouldAutoStopPlayerHand)
+                {
+                    Stand();
+                }
+                else
+                {
+                    CheckSplitCondition();
+                }
             }
         }
 
@@ -1009,6 +1018,7 @@ namespace Blackjack.Game
                         popup.SetCancelCallback(new System.Action(() =>
                         {
                             TutorialController.Instance.TutorialActionHappened(TutorialStep.TutorialAction.Split);
+                            StartRoundEvent();
                         }));
                         TutorialController.Instance.SplitPopupShown();
                     }

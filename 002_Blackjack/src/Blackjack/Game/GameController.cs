@@ -37,6 +37,10 @@ namespace Blackjack.Game
             SceneManager.sceneUnloaded += OnSceneUnloaded;
         }
 
+        void OnDestroy() {
+            SceneManager.sceneUnloaded -= OnSceneUnloaded;
+        }
+
         void Start() {
             StatisticsManager.Instance.OnGameSceneLoad(dealer);
         }

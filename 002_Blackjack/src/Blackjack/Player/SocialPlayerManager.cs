@@ -93,10 +93,6 @@ namespace Blackjack.Player {
 				} else {
 					Debug.Log("SocialPlayerManager: Success: ");
 					PostLoginInformationFetch ();
-
-					if (onSocialUserLoginResponse != null) {
-						onSocialUserLoginResponse ();
-					}
 				}
 			});
 		}

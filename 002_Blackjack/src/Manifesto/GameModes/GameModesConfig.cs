@@ -155,7 +155,7 @@ namespace Manifesto.GameModes
 
         public bool IsCategory()
         {
-            return connections.Count > 0;
+            return Connections.Count > 0;
         }
 
         public bool IsChildOf(GameMode parentMode)
@@ -240,7 +240,7 @@ namespace Manifesto.GameModes
 		
 		private bool CanAddChild(GameMode childMode)
 		{
-			return !IsIndirectChildOf(childMode) && childMode.Parent == null && connections.TrueForAll(x => x.GameModeTo != childMode.id);
+			return !IsIndirectChildOf(childMode) && childMode.Parent == null && Connections.TrueForAll(x => x.GameModeTo != childMode.id);
 		}
     }
 
@@ -271,7 +271,7 @@ namespace Manifesto.GameModes
         public bool Verify(List<Parameter> globalParams, GameMode gameMode)
         {
             Parameter globalParam = globalParams[leftParameterID];
-            ParameterValue localParam = gameMode.Parameters[rightParameterID];
+            ParameterValue localParam = gameMode.Parameters.Find(x => x.ParamID == rightParameterID);
 
             Parameter.ValueType paramType = globalParam.ParamType;
 
@@ -315,7 +315,23 @@ namespace Manifesto.GameModes
 
         private bool CheckEquals(Parameter.ValueType paramType, object rightParamValue, object leftParamValue)
         {
-            return (int)rightParamValue == int.Parse((string)leftParamValue);
+            switch(paramType)
+            {
+                case Parameter.ValueType.IntType:
+                    {
+                        return (int)rightParamValue == int.Parse((string)leftParamValue);
+                    }
+                case Parameter.ValueType.FloatType:
+                    {
+                        return (float)rightParamValue == Convert.ToSingle((string)leftParamValue);
+                    }
+                case Parameter.ValueType.BoolType:
+                    {
+                        return (bool)rightParamValue == Convert.ToBoolean((string)leftParamValue);
+                    }
+                default:
+                    return Equals(rightParamValue, leftParamValue);
+            }
         }
 
         private bool CheckNotEquals(Parameter.ValueType paramType, object rightParamValue, object leftParamValue)
@@ -425,7 +441,7 @@ namespace Manifesto.GameModes
         {
             foreach(var conn in mode.Connections)
             {
-                var childMode = gameModes[conn.GameModeTo];
+                var childMode = gameModes.Find(x => x.Id == conn.GameModeTo);
                 childMode.Parent = mode;
 
                 this.InitChildren(childMode);
@@ -478,7 +494,11 @@ namespace Manifesto.GameModes
                 for (int j = 0; j < unlockConditions.Count; j++)
                 {
                     UnlockCondition u = unlockConditions[j];
-                    if (u.Verify(gameModeParameters, mode))
+                    if (!u.Verify(gameModeParameters, mode))
+                    {
+                        break;
+                    }
+                    if (j == unlockConditions.Count - 1)
                     {
                         return mode;
                     }

@@ -40,6 +40,14 @@ namespace Manifesto.UI
         {
             // pages must be at least 1, because the first indicator is switched on at the end. The
             // indicators are made non-interactable, so a tap cannot change which one is lit.
+            if (pageIndicators != null)
+            {
+                foreach (Toggle indicator in pageIndicators)
+                {
+                    toggleGroup.UnregisterToggle(indicator);
+                    Destroy(indicator.gameObject);
+                }
+            }
             pageIndicators = new Toggle[pages];
             for (int i = 0; i < pages; i++)
             {
@@ -47,6 +55,7 @@ namespace Manifesto.UI
                 // Passing false keeps the clone's local layout values instead of preserving its
                 // world position under the new parent.
                 obj.transform.SetParent(transform, false);
+                obj.SetActive(true);
 
                 pageIndicators[i] = obj.GetComponent<Toggle>();
                 pageIndicators[i].group = toggleGroup;

@@ -154,7 +154,7 @@ namespace Manifesto.UI
             // Example: 5 pages are 0.25 apart, so the default 0.015 gives 0.25 * 0.015 = 0.00375.
             // A drag must move that far from the current page's position before a neighbour is
             // chosen.
-            absoluteThreshold = 1f / (pageCount - 1) * snappingThreshold;
+            absoluteThreshold = 1f / Mathf.Max(pageCount - 1, 1) * snappingThreshold;
             if(pageCounter)
             {
                 pageCounter.UpdatePageCount(pageCount);
@@ -187,7 +187,7 @@ namespace Manifesto.UI
 
         private float GetTargetPos(int page)
         {
-            return (float)page / (pageCount - 1);
+            return (float)page / Mathf.Max(pageCount - 1, 1);
         }
 
         public void NextPage()

@@ -157,6 +157,11 @@ namespace Blackjack.Game.UI
             currentTime = remainingTime;
         }
 
+        private void OnDestroy()
+        {
+            RemoveStoreCallbacks();
+        }
+
         private void OnTimesUp()
         {
             isTimedUp = true;

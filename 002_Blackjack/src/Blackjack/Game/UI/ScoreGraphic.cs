@@ -24,6 +24,7 @@ namespace Blackjack.Game.UI
         private Color bustedTextColor = Color.red;
 
         private float baseSize;
+        private Color baseColor;
 
         public int Score
         {
@@ -44,6 +45,10 @@ namespace Blackjack.Game.UI
                     else if(value > 21)
                     {
                         this.scoreText.color = this.bustedTextColor;
+                    }
+                    else
+                    {
+                        this.scoreText.color = this.baseColor;
                     }
                 }
 
@@ -68,6 +73,10 @@ namespace Blackjack.Game.UI
                     {
                         this.scoreText.color = this.goalTextColor;
                     }
+                    else
+                    {
+                        this.scoreText.color = this.baseColor;
+                    }
                 }
 
                 this.gameObject.SetActive(value > 0);
@@ -77,6 +86,7 @@ namespace Blackjack.Game.UI
         public void Awake()
         {
             this.baseSize = this.resizableBox.sizeDelta.y;
+            this.baseColor = this.scoreText.color;
             this.Score = 0;
         }
     }

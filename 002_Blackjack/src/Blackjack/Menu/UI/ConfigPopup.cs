@@ -32,9 +32,9 @@ namespace Blackjack.Menu.UI
 
         void Start()
         {
-            sfxToggle.isOn = !AudioManager.Instance.IsChannelMute(sfxChannels[0]);
-            musicToggle.isOn = !AudioManager.Instance.IsChannelMute(musicChannels[0]);
-            animationSpeedSlider.value = GameConfig.Instance.AnimationSpeed;
+            sfxToggle.SetIsOnWithoutNotify(!AudioManager.Instance.IsChannelMute(sfxChannels[0]));
+            musicToggle.SetIsOnWithoutNotify(!AudioManager.Instance.IsChannelMute(musicChannels[0]));
+            animationSpeedSlider.SetValueWithoutNotify(GameConfig.Instance.AnimationSpeed);
         }
 
         void Update()

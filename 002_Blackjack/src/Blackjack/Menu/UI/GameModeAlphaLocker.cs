@@ -10,15 +10,15 @@ namespace Blackjack.Menu.UI
 
 		protected override void SetLocked ()
 		{
-			lockableCanvas.interactable = true;
-			lockableCanvas.alpha = 1;
+			lockableCanvas.interactable = false;
+			lockableCanvas.alpha = 0.7f;
 			base.SetLocked ();
 		}
 
 		protected override void SetUnlocked ()
 		{
-			lockableCanvas.interactable = false;
-			lockableCanvas.alpha = 0.7f;
+			lockableCanvas.interactable = true;
+			lockableCanvas.alpha = 1;
 			base.SetUnlocked ();
 		}
 	}

@@ -222,7 +222,7 @@ namespace Blackjack.Menu.UI
 			Vector2 localPoint;
 			var fromPivotDerivedOffset = new Vector2(
 				(from.rect.width * from.pivot.x + from.rect.xMin) * from.localScale.x,
-				from.localScale.x * (from.rect.height * from.pivot.y + from.rect.yMin)
+				from.localScale.y * (from.rect.height * from.pivot.y + from.rect.yMin)
 			);
 
 			var s = RectTransformUtility.WorldToScreenPoint(null, from.position);

@@ -87,6 +87,7 @@ namespace Blackjack.Menu.UI {
       Store.Store.Instance.onPurchaseDuplicatedCallback -= this.OnPurchaseDuplicated;
       Store.Store.Instance.onPurchaseFailedCallback -= this.OnPurchaseFailed;
       Store.Store.Instance.onPurchaseCancelledCallback -= this.OnPurchaseCancelled;
+      this.RemoveLateStoreInitializationCallbacks();
     }
 
     private void Start() {

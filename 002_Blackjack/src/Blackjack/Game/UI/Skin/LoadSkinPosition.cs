@@ -33,7 +33,7 @@ namespace Blackjack.Game.UI.Skin
             {
                 skinItem.AnchoredPosition = trans.anchoredPosition;
                 skinItem.AnchorMin = trans.anchorMin;
-                skinItem.AnchorMin = trans.anchorMax;
+                skinItem.AnchorMax = trans.anchorMax;
             }
         }
 

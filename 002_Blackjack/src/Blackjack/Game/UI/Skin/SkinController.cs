@@ -133,7 +133,7 @@ namespace Blackjack.Game.UI.Skin
 
             int fontIndex = elements[enumInt].Font;
 
-            if(fontIndex >= fonts.Count)
+            if(fontIndex < 0 || fontIndex >= fonts.Count)
             {
                 return null;
             }
@@ -143,7 +143,7 @@ namespace Blackjack.Game.UI.Skin
 
         public Font GetSkinChipsFont()
         {
-            if(chipsFont >= fonts.Count)
+            if(chipsFont < 0 || chipsFont >= fonts.Count)
             {
                 return null;
             }
