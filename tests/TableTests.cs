@@ -339,9 +339,7 @@ namespace Blackjack.Tests
             Assert.Equal(new Vector2(0, 1), item.AnchorMax);
 
             skins.UiSkin.SetFont(Blackjack.Game.UI.Skin.BlackjackUISkin.ElementType.MenuButton, null);
-            skins.UiSkin.SetSkinChipsFont(null);
             Assert.Null(skins.UiSkin.GetFont(Blackjack.Game.UI.Skin.BlackjackUISkin.ElementType.MenuButton));
-            Assert.Null(skins.UiSkin.GetSkinChipsFont());
         }
     }
 }
