@@ -90,8 +90,8 @@ public class BlackjackResultView : MonoBehaviour
         while(Time.unscaledTime < startTime + timeOut)
         {
             float currentTime = Time.unscaledTime; 
-            float fillAmaout = (currentTime - startTime) / timeOut;           
-            timeOutImage.fillAmount = fillAmaout;
+            float fillAmount = (currentTime - startTime) / timeOut;           
+            timeOutImage.fillAmount = fillAmount;
             yield return null;
         }
 

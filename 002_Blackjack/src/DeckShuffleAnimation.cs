@@ -223,10 +223,10 @@ public class DeckShuffleAnimation : MonoBehaviour
         Transform shuffleCardTransform = shuffleCard.transform;
 
         int sortingOrder = rightHandCards.Count;
-        Vector3 sortingOrderVector2 = (Vector3.forward * sortingOrder);
-        Vector3 newPosition2 = cardShoePosition.localPosition + sortingOrderVector2;
+        Vector3 shuffleCardSortingOrderVector = (Vector3.forward * sortingOrder);
+        Vector3 shuffleCardNewPosition = cardShoePosition.localPosition + shuffleCardSortingOrderVector;
 
-        shuffleCardTransform.DOLocalMove(newPosition2, 0.5f);
+        shuffleCardTransform.DOLocalMove(shuffleCardNewPosition, 0.5f);
         var tweener = shuffleCardTransform.DORotate(cardShoePosition.eulerAngles, 0.5f);
 
         tweener.OnComplete(AddCardsToCardShoe);

@@ -18,14 +18,14 @@ public class RoundStatsManager
 
         this.dealer = dealer;
 
-        dealer.OnRoundStart = new Action<int>(OnRoundStart);
-        dealer.OnRoundEnd = new Action(OnRoundEnd);
-        dealer.OnHit = new Action(OnHit);
-        dealer.OnStand = new Action(OnStand);
-        dealer.OnDouble = new Action(OnDouble);
-        dealer.OnSplit = new Action<int>(OnSplit);
-        dealer.OnHandResult = new Action<EndingReason>(OnHandResult);
-        dealer.OnProcessBalance = new Action<int, int>(OnProcessBalance);
+        dealer.OnRoundStart = OnRoundStart;
+        dealer.OnRoundEnd = OnRoundEnd;
+        dealer.OnHit = OnHit;
+        dealer.OnStand = OnStand;
+        dealer.OnDouble = OnDouble;
+        dealer.OnSplit = OnSplit;
+        dealer.OnHandResult = OnHandResult;
+        dealer.OnProcessBalance = OnProcessBalance;
     }
 
     public RoundStats RoundStats
@@ -42,8 +42,8 @@ public class RoundStatsManager
 
     private void OnRoundStart(int bet)
     {
-        int currenBalance = Wallet.Instance.Balance;
-        RoundStats.roundStartBalance = currenBalance + bet;
+        int currentBalance = Wallet.Instance.Balance;
+        RoundStats.roundStartBalance = currentBalance + bet;
         RoundStats.roundStartTime = Time.unscaledTime;
         RoundStats.roundBet = bet;
         RoundStats.totalBet += bet;
@@ -56,9 +56,9 @@ public class RoundStatsManager
         int roundStartBalance = RoundStats.roundStartBalance;
         RoundStats.roundDeltaChips = currentBalance - roundStartBalance;
 
-        float currenRoundEndTime = Time.unscaledTime;
-        float currenRoundStartBalance = RoundStats.roundStartTime;
-        RoundStats.roundTime = currenRoundEndTime - currenRoundStartBalance;
+        float roundEndTime = Time.unscaledTime;
+        float roundStartTime = RoundStats.roundStartTime;
+        RoundStats.roundTime = roundEndTime - roundStartTime;
 
         OnRoundEndCallback?.Invoke(RoundStats);
     }

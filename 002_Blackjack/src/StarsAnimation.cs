@@ -71,8 +71,8 @@ public class StarsAnimation : MonoBehaviour
             rotationTween.SetEase(Ease.Linear);
             rotationTween.SetLoops(-1);
 
-            float currentStartFadeDelay = animationDuration - startFadeDelay;
-            StartCoroutine(DelayedFadeOut(currentStar, startFadeDelay, currentStartFadeDelay));
+            float fadeOutDuration = animationDuration - startFadeDelay;
+            StartCoroutine(DelayedFadeOut(currentStar, startFadeDelay, fadeOutDuration));
 
             starsCount++;
             lastStarEmittedTime = Time.unscaledTime;

@@ -55,9 +55,9 @@ namespace Blackjack.Game
                 // leaving 0 for the new card.
                 tweeners.Add(cardGraphicAux.transform.DOLocalMoveX(cardSpacement * (cardGraphics.Count - i), 0.2f).SetDelay(0.2f));
 
-                float constant = i - center;
+                float offsetFromCenter = i - center;
 
-                tweeners.Add(cardGraphicAux.transform.DORotate(new Vector3(0, 0, -cardAngle * constant), 0.2f).SetDelay(0.2f));
+                tweeners.Add(cardGraphicAux.transform.DORotate(new Vector3(0, 0, -cardAngle * offsetFromCenter), 0.2f).SetDelay(0.2f));
             }
 
             cardGraphics.Add(cardGraphic);
@@ -100,8 +100,8 @@ namespace Blackjack.Game
 
             foreach (CardGraphic cardGraphicAux in cardGraphics)
             {
-                // Compared by reference through object, so only that exact Card instance matches.
-                if ((object)cardGraphicAux.Card == (object)card)
+                // Compared by reference, so only that exact Card instance matches.
+                if (cardGraphicAux.Card == card)
                 {
                     cardGraphic = cardGraphicAux;
                     break;

@@ -80,9 +80,9 @@ namespace Blackjack.Game
                         suitIcon.sprite = sprSuits[(int)card.Suit];
                     }
 
-                    if ((int)card.Type >= 12) {
+                    if ((int)card.Type >= (int)CardType.Jack) {
                         Sprite[] drawings = (card.Suit == Suit.Spades || card.Suit == Suit.Clubs) ? blackDrawings : redDrawings;
-                        centerDrawing.sprite = drawings[((int)card.Type)-12];
+                        centerDrawing.sprite = drawings[((int)card.Type)-(int)CardType.Jack];
                     } else {
                         centerDrawing.sprite = sprSuitsBig[(int)card.Suit];
                     }

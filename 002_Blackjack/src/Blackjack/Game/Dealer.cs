@@ -283,8 +283,8 @@ namespace Blackjack.Game
             if (!GameConfig.Instance.AppConfig.HasRated())
             {
                 RoomStats stats = StatisticsManager.Instance.GetCurrentRoomStats();
-                int rounds = stats.winCount;
-                if (rounds == GameConfig.Instance.AppConfig.ShowRateRequestAt())
+                int wins = stats.winCount;
+                if (wins == GameConfig.Instance.AppConfig.ShowRateRequestAt())
                 {
                     TrackingManager.SendRateBoxEvent("rate_box_show", GameConfig.Instance.AppConfig.GetRatePopupShowCount());
                     RatePopup popup = popupControlBehaviour.ShowPopup<RatePopup>();
@@ -352,7 +352,7 @@ namespace Blackjack.Game
             if (GameController.shouldStartMatchShuffleDeck)
             {
                 betPanel.DealLocked = true; //do not let player to bet anything now, will UnlockDealing after mach start deck shuffle animation
-                StartCoroutine(DelayedMatchStartSuffleDeck());
+                StartCoroutine(DelayedMatchStartShuffleDeck());
             }
             else
             {
@@ -376,7 +376,7 @@ namespace Blackjack.Game
         /*
         *  Start Match Deck Shuffle
         */
-        IEnumerator DelayedMatchStartSuffleDeck()
+        IEnumerator DelayedMatchStartShuffleDeck()
         {
             yield return new WaitForSeconds(0.5f);
             GameController.shouldStartMatchShuffleDeck = false;
@@ -725,12 +725,12 @@ namespace Blackjack.Game
             if (SplitCondition)
             {
                 TitledConfirmationPopup popup = popupControlBehaviour.ShowPopup<TitledConfirmationPopup>();
-                popup.SetData("popup.split".Localize(), new System.Action(Split));
-                popup.SetCancelCallback(new System.Action(() =>
+                popup.SetData("popup.split".Localize(), Split);
+                popup.SetCancelCallback(() =>
                 {
                     TutorialController.Instance.TutorialActionHappened(TutorialStep.TutorialAction.Split);
                     StartRoundEvent();
-                }));
+                });
                 TutorialController.Instance.SplitPopupShown();
             }
         } 
@@ -913,7 +913,7 @@ namespace Blackjack.Game
             roundResult = reason;
         }
 
-        private IEnumerator ShowBlackjackResult(int reardValue)
+        private IEnumerator ShowBlackjackResult(int rewardValue)
         {
             List<CardGraphic> playerCards = new List<CardGraphic>();
             while (playerHand.Size > 0)
@@ -926,7 +926,7 @@ namespace Blackjack.Game
             BlackjackResultView blackjackResultView = Instantiate(blackjackResultViewPrefab, topCanvas);
             blackjackResultView.gameObject.SetActive(true);
 
-            blackjackResultView.Show(playerCards, reardValue, OnBlackjackResultViewClose);
+            blackjackResultView.Show(playerCards, rewardValue, OnBlackjackResultViewClose);
             while (blackjackResultView.IsOpened)
             {
                 yield return null;
@@ -978,10 +978,10 @@ namespace Blackjack.Game
 
         private void StartRound()
         {
-            StartCoroutine(StartroundCoroutine());
+            StartCoroutine(StartRoundCoroutine());
         }
 
-        private IEnumerator StartroundCoroutine()
+        private IEnumerator StartRoundCoroutine()
         {
             TutorialController.Instance.NewGameStarted();
 
@@ -1014,12 +1014,12 @@ namespace Blackjack.Game
                     if (SplitCondition)
                     {
                         TitledConfirmationPopup popup = popupControlBehaviour.ShowPopup<TitledConfirmationPopup>();
-                        popup.SetData("popup.split".Localize(), new System.Action(Split));
-                        popup.SetCancelCallback(new System.Action(() =>
+                        popup.SetData("popup.split".Localize(), Split);
+                        popup.SetCancelCallback(() =>
                         {
                             TutorialController.Instance.TutorialActionHappened(TutorialStep.TutorialAction.Split);
                             StartRoundEvent();
-                        }));
+                        });
                         TutorialController.Instance.SplitPopupShown();
                     }
                 }
@@ -1286,7 +1286,7 @@ namespace Blackjack.Game
             TrackingManager.SendMatchEvent("match_end", "game", casinoName, Wallet.Instance.Balance, matchTime, rounds, stats.matchDeltaChips.ToString());
         }
 
-        private IEnumerator ShowCasinoUnlockCoachMark(GameMode unlockedCasino, System.Action denyButonClickAction = null)
+        private IEnumerator ShowCasinoUnlockCoachMark(GameMode unlockedCasino, System.Action denyButtonClickAction = null)
         {
             yield return new WaitForEndOfFrame();
 
@@ -1309,7 +1309,7 @@ namespace Blackjack.Game
             {
                 UnlockedCasinoIndex = unlockedCasino.Id,
                 UnlockedCasinoName = unlockedCasino.DisplayName,
-                DenyButtonClickAction = denyButonClickAction,
+                DenyButtonClickAction = denyButtonClickAction,
                 ConfirmButtonClickAction = confirmButtonAction
             };
 

@@ -45,12 +45,12 @@ namespace Blackjack.Game
 
         public void Init()
         {
-            BuildShuffledmultiDeck();
+            BuildShuffledMultiDeck();
         }
 
         public void Reset()
         {
-            BuildShuffledmultiDeck();
+            BuildShuffledMultiDeck();
             OnDeckReset();
         }
 
@@ -88,15 +88,15 @@ namespace Blackjack.Game
             return multiDeck.Cards[index];
         }
 
-        void BuildShuffledmultiDeck()
+        void BuildShuffledMultiDeck()
         {
-            BuildmultiDeck();
+            BuildMultiDeck();
             multiDeck.Shuffle();
             Card shuffleCard = new Card(CardType.Shuffle, Suit.None);
             multiDeck.InsertCard(shuffleCard, GetShuffleCardStartIndex());
         }
 
-        void BuildmultiDeck()
+        void BuildMultiDeck()
         {
             numDecks = GameConfig.Instance.DeckCount;
             totalNumCards = numDecks * 52;

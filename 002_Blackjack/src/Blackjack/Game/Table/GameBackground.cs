@@ -25,8 +25,8 @@ namespace Blackjack.Game.Table {
         Image tableDescriptionRibbon;
 
         void Start() {
-            GameModeAssetDatabase asd = DataManager.Instance.Get<GameModeAssetDatabase>();
-            GameModeAssetData data = asd.GetData(GameConfig.Instance.SelectedMode.Name);
+            GameModeAssetDatabase assetDatabase = DataManager.Instance.Get<GameModeAssetDatabase>();
+            GameModeAssetData data = assetDatabase.GetData(GameConfig.Instance.SelectedMode.Name);
             bgPattern.sprite = data.TableBG;
             tableDescriptionRibbon.sprite = data.TableDescriptionRibbon;
             chipsBetSpot.color = data.ChipsBetSpotColor;

@@ -168,10 +168,10 @@ namespace Blackjack.Game.Tutorial
 
         void ShowStartupTutorialDialog()
         {
-            TutorialDialog instance = Instantiate(tutorialDialogPrefab);
-            instance.transform.SetParent(tutorialParent, false);
+            TutorialDialog dialog = Instantiate(tutorialDialogPrefab);
+            dialog.transform.SetParent(tutorialParent, false);
 
-            instance.SetupAsConfirmation("tutorial.start",
+            dialog.SetupAsConfirmation("tutorial.start",
             delegate
             {
                 dealButton.gameObject.SetActive(true);
@@ -241,14 +241,14 @@ namespace Blackjack.Game.Tutorial
             }
         }
 
-        void AddMessageToQueue(TutorialStep.TutorialEvent trigger, TutorialStep item)
+        void AddMessageToQueue(TutorialStep.TutorialEvent trigger, TutorialStep step)
         {
             if(!messageQueues.ContainsKey(trigger))
             {
                 messageQueues[trigger] = new TutorialMessageQueue();
             }
 
-            messageQueues[trigger].Messages.Add(item);
+            messageQueues[trigger].Messages.Add(step);
         }
 
         void Update()

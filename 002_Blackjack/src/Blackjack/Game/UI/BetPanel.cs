@@ -53,9 +53,8 @@ namespace Blackjack.Game.UI
             private set
             {
                 bet = value;
-                var textFormat = betTextFormat;
                 
-                betText.text = string.Format(textFormat, bet);
+                betText.text = string.Format(betTextFormat, bet);
                 UpdateBetTextColor();
                 UpdateItemsVisibility();
                 
@@ -86,9 +85,8 @@ namespace Blackjack.Game.UI
             private set
             {
                 insurance = value;
-                var textFormat = insuranceTextFormat;
                 
-                insuranceText.text = string.Format(textFormat, insurance);
+                insuranceText.text = string.Format(insuranceTextFormat, insurance);
                 insuranceLabelObject.SetActive(value > 0);
             }
         }

@@ -190,9 +190,9 @@ namespace Blackjack.Game.UI
 			// Update positions if we destroyed at least one anchor
 			if(anchorsToKill.Count > 0)
 			{
-				foreach(var j in currentChips.Values)
+				foreach(var chips in currentChips.Values)
 				{
-					foreach(var c in j)
+					foreach(var c in chips)
 					{
 						AdjustPosition(c);
 					}

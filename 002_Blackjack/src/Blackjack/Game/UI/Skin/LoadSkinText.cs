@@ -16,16 +16,16 @@ namespace Blackjack.Game.UI.Skin
 
         public override void LoadFromSkin(SkinController skinControl)
         {
-            Font check = skinControl.UiSkin.GetFont(type);
+            Font font = skinControl.UiSkin.GetFont(type);
 
-            if(check == null)
+            if(font == null)
             {
                 Debug.LogWarningFormat("No font for element {0}", type);
                 return;
             }
 
             Text text = GetComponent<Text>();
-            text.font = check;
+            text.font = font;
             UISkinItem skin = skinControl.UiSkin.GetSkinItem(type);
 
             if(skin == null)
