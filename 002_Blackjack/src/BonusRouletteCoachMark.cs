@@ -13,7 +13,7 @@ using Blackjack.Game.Tutorial;
 
 public class BonusRouletteCoachMark : CoachMark
 {
-    private const string CASINO_UNLOCK_COACH_MARK_KEY = "ROULETTE_BONUS_COACH_MARK";
+    private const string ROULETTE_BONUS_COACH_MARK_KEY = "ROULETTE_BONUS_COACH_MARK";
 
     public void ShowCoachMarkOnStoreScreen(Transform parentContainer, RectTransform featuredElement)
     {
@@ -54,12 +54,12 @@ public class BonusRouletteCoachMark : CoachMark
 
     public static bool ShouldDisplayCoachMark()
     {
-        return !PlayerPrefs.HasKey(CASINO_UNLOCK_COACH_MARK_KEY);
+        return !PlayerPrefs.HasKey(ROULETTE_BONUS_COACH_MARK_KEY);
     }
 
     void SaveCoachMarkShown()
     {
-        PlayerPrefs.SetInt(CASINO_UNLOCK_COACH_MARK_KEY, 1);
+        PlayerPrefs.SetInt(ROULETTE_BONUS_COACH_MARK_KEY, 1);
         PlayerPrefs.Save();
     }
 }

@@ -40,9 +40,9 @@ public class DailyQuestScreenEvents : MonoBehaviour
 
     private void Awake()
     {
-        var currentCasinoByPlayer = gameModesConfig.GetHighestUnlockedCasino();
+        var highestUnlockedCasino = gameModesConfig.GetHighestUnlockedCasino();
         // With no unlocked casino, the handler is built with id 0.
-        dailyQuestHandler = new DailyQuestHandler(currentCasinoByPlayer != null ? currentCasinoByPlayer.Id : 0);
+        dailyQuestHandler = new DailyQuestHandler(highestUnlockedCasino != null ? highestUnlockedCasino.Id : 0);
 
         dailyQuestCompletionBonusAnimation = new DailyQuestsCompletionBonusAnimation(questsCompletionBonusViewHandler);
         viewHandler.SetSkipButtonsInteractable(false);
@@ -146,11 +146,11 @@ public class DailyQuestScreenEvents : MonoBehaviour
             // closures. Capturing i directly would give every row the final index.
             int questIndex = i;
             var quest = dailyQuestHandler.ActiveQuests[questIndex];
-            var questElementEvents = new QuestDisplayData {Quest = quest}; 
-            questElementEvents.OnCollectQuestReward = () => CollectQuestReward(quest);
-            questElementEvents.CanSkipQuest = canSkipQuest;
+            var questDisplayData = new QuestDisplayData {Quest = quest}; 
+            questDisplayData.OnCollectQuestReward = () => CollectQuestReward(quest);
+            questDisplayData.CanSkipQuest = canSkipQuest;
 
-            questElementEvents.OnQuestSkip = () =>
+            questDisplayData.OnQuestSkip = () =>
             {
                 TrackingManager.SendMissionSkipClickEvent("daily_quests", quest.Id);
                 rewardedVideoHandler.ShowRewardedVideo("sm_click_daily_mission_skip",
@@ -166,7 +166,7 @@ public class DailyQuestScreenEvents : MonoBehaviour
                     });
             };
 
-            viewHandler.AddQuestListItem(questElementEvents);
+            viewHandler.AddQuestListItem(questDisplayData);
         }
 
         LoadQuestsCompletionBonus(totalQuests);

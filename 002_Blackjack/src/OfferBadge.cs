@@ -75,17 +75,17 @@ public class OfferBadge : MonoBehaviour
     {
         NavigationManager.LoadStore();
 
-        string name;
+        string eventName;
         string screen = GetScreen();
         if (storeOffer is StoreOfferStarter)
         {
-            name = "click_starter_offer_badge";
+            eventName = "click_starter_offer_badge";
         }
         else
         {
-            name = "click_special_offer_badge";
+            eventName = "click_special_offer_badge";
         }
-        TrackingManager.SendUserEvent(name, screen);
+        TrackingManager.SendUserEvent(eventName, screen);
     }
     
     private string GetScreen()

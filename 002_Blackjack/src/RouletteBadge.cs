@@ -86,13 +86,13 @@ public class RouletteBadge : MonoBehaviour {
   }
 
   public void OnClickBadge() {
-    string triggerName = GetCurrentScreen();
+    string currentScreen = GetCurrentScreen();
     if (roulette.IsRouletteResetAvailable() && hasRewardedVideoAvailable && !roulette.IsRouletteAvailable()) {
-      TrackingManager.SendUserEvent("click_roulette_bonus_badge_rv_skip", triggerName, null);
+      TrackingManager.SendUserEvent("click_roulette_bonus_badge_rv_skip", currentScreen, null);
 
       ShowTooltip();
     } else {
-      TrackingManager.SendUserEvent("click_roulette_bonus_badge", triggerName, null);
+      TrackingManager.SendUserEvent("click_roulette_bonus_badge", currentScreen, null);
 
       NavigationManager.LoadStore();
       StorePopup.AutoFocusRouletteBonus = true;
@@ -122,9 +122,9 @@ public class RouletteBadge : MonoBehaviour {
   }
 
   public void OnTooltipPlayButtonClick() {
-    string triggerName = GetCurrentScreen();
-    TrackingManager.SendUserEvent("click_roulette_bonus_rv_skip", triggerName, null);
-    rewardedVideoHandler.ShowRewardedVideo("sm_click_roulette_bonus_rv_skip", triggerName, OnAdResult, OnAdClose);
+    string currentScreen = GetCurrentScreen();
+    TrackingManager.SendUserEvent("click_roulette_bonus_rv_skip", currentScreen, null);
+    rewardedVideoHandler.ShowRewardedVideo("sm_click_roulette_bonus_rv_skip", currentScreen, OnAdResult, OnAdClose);
   }
 
   private void OnAdResult(string triggerName, bool isAdReady) {

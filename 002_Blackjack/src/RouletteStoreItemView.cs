@@ -91,8 +91,8 @@ public class RouletteStoreItemView : MonoBehaviour
         if (NavigationManager.IsOnActiveScene(gameObject))
         {
             NavigationManager.LoadRoulette();
-            string name = this.isTutorialEnabled ? "tutorial" : "store";
-            TrackingManager.SendUserEvent("click_roulette_bonus_free", name);
+            string screenName = this.isTutorialEnabled ? "tutorial" : "store";
+            TrackingManager.SendUserEvent("click_roulette_bonus_free", screenName);
         }
     }
 

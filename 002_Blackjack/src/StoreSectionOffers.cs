@@ -69,11 +69,11 @@ public class StoreSectionOffers : MonoBehaviour
     {
         // Every child except the title is destroyed, so the section is ready for the next
         // LoadOffer.
-        foreach (Transform item in transform)
+        foreach (Transform child in transform)
         {
-            if (item != title.transform)
+            if (child != title.transform)
             {
-                Destroy(item.gameObject);
+                Destroy(child.gameObject);
             }
         }
     }

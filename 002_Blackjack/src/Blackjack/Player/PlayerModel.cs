@@ -29,8 +29,7 @@ namespace Blackjack.Player {
 
     public static PlayerModel Get() {
       if(PlayerPrefs.HasKey(playerSaveKey)) {
-        PlayerModel tmpPlayer = JsonConvert.DeserializeObject<PlayerModel>(PlayerPrefs.GetString(playerSaveKey));
-        return tmpPlayer;
+        return JsonConvert.DeserializeObject<PlayerModel>(PlayerPrefs.GetString(playerSaveKey));
       }
 
       return StubPlayer();

@@ -16,11 +16,11 @@ namespace Blackjack.Menu.UI
         {
 			base.OnConfirmButton();
 
-			var sceneIndex = SceneManager.GetActiveScene().name;
+			var sceneName = SceneManager.GetActiveScene().name;
 
 			TrackingManager.SendUserEvent("click_store", "popup_no_coins", null);
 
-			if (sceneIndex == "Game")
+			if (sceneName == "Game")
 			{
 				PurchaseRequired = false;
 				Close();

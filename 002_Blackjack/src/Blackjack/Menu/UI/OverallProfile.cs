@@ -66,13 +66,13 @@ namespace Blackjack.Menu.UI
 				return;
 			}
 
-			var mousePress = false;
+			var detectedTouch = false;
 			if (Input.touchCount > 0 && Input.touches[0].phase == TouchPhase.Began)
 			{
-				mousePress = true;
+				detectedTouch = true;
 			}
 
-			if (!mousePress)
+			if (!detectedTouch)
 			{
 				return;
 			}

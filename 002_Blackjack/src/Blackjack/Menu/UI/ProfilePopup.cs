@@ -47,10 +47,10 @@ namespace Blackjack.Menu.UI
 
 		public void SetData()
 		{
-			this.LogIn();
+			this.LoadStats();
 		}
 
-		private void LogIn()
+		private void LoadStats()
 		{
 			this.dataPerTable = new List<RoomStats>();
 			this.globalStats = new RoomStats();
@@ -132,13 +132,13 @@ namespace Blackjack.Menu.UI
 
 		public void OnScrollToMode(int page)
 		{
-			var pageIndex = GetPanelByPage(page);
+			var targetPanel = GetPanelByPage(page);
 
-			if (pageIndex)
+			if (targetPanel)
 			{
 				var sourcePage = this.GetPanelByPage(this.currentPage);
 
-				pageIndex.SetScroll(sourcePage.GetScroll());
+				targetPanel.SetScroll(sourcePage.GetScroll());
 				this.currentPage = page;
 			}
 		}

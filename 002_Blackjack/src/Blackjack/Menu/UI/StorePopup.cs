@@ -57,8 +57,8 @@ namespace Blackjack.Menu.UI {
       Store.Store.Instance.onPurchaseFailedCallback += this.OnPurchaseFailed;
       Store.Store.Instance.onPurchaseCancelledCallback += this.OnPurchaseCancelled;
 
-      GameMode cassinoInput = this.gameModesConfig.GetHighestUnlockedCasino();
-      this.dailyQuestHandler = new DailyQuestHandler(cassinoInput == null ? 0 : cassinoInput.Id);
+      GameMode highestUnlocked = this.gameModesConfig.GetHighestUnlockedCasino();
+      this.dailyQuestHandler = new DailyQuestHandler(highestUnlocked == null ? 0 : highestUnlocked.Id);
       this.dailyQuestHandler.QuestCompleteListener = delegate (Quest quest) {
         DailyQuestCompletePopup popup = this.popupControlBehaviour.ShowPopup<DailyQuestCompletePopup>();
         popup.SetCurrentScreenName("store");
@@ -270,9 +270,9 @@ namespace Blackjack.Menu.UI {
 
     private IEnumerator ScrollToBottom() {
       yield return new WaitForEndOfFrame();
-      float temporaryNumber = this.contentScroll.verticalNormalizedPosition;
-      DOTween.To(() => temporaryNumber, x => temporaryNumber = x, 0, 0.5f).SetEase(Ease.OutExpo).OnUpdate(() => {
-        this.contentScroll.verticalNormalizedPosition = temporaryNumber;
+      float scrollPosition = this.contentScroll.verticalNormalizedPosition;
+      DOTween.To(() => scrollPosition, x => scrollPosition = x, 0, 0.5f).SetEase(Ease.OutExpo).OnUpdate(() => {
+        this.contentScroll.verticalNormalizedPosition = scrollPosition;
       });
     }
 

@@ -30,15 +30,15 @@ namespace Blackjack.Player.Ranking {
     }
 
     public List<RankingItem> FetchOverallRanking(int playerScore) {
-      TextAsset testTextHandler = Resources.Load<TextAsset>(dataFilePath);
+      TextAsset rankingTextAsset = Resources.Load<TextAsset>(dataFilePath);
 
-      if(!testTextHandler) {
+      if(!rankingTextAsset) {
         return null;
       }
 
       this.PlayerRanking.Chips = playerScore;
 
-      List<RankingItem> overallRanking = FromJSONToRanking(testTextHandler.text);
+      List<RankingItem> overallRanking = FromJSONToRanking(rankingTextAsset.text);
       overallRanking.Add(this.PlayerRanking);
 
       overallRanking.Sort((x, y) => {
@@ -50,8 +50,7 @@ namespace Blackjack.Player.Ranking {
     }
 
     private List<RankingItem> FromJSONToRanking(string json) {
-      List<RankingItem> rankingObj = JsonConvert.DeserializeObject<List<RankingItem>>(json);
-      return rankingObj;
+      return JsonConvert.DeserializeObject<List<RankingItem>>(json);
     }
 
     public void Clear() {
