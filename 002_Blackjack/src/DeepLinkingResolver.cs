@@ -47,8 +47,8 @@ public class DeepLinkingResolver : MonoBehaviour
                     metadata.TryGetValue("~id", out id);
                     metadata.TryGetValue("~campaign", out title);
                     string screen = metadata[DEEP_LINK_SCREEN_KEY];
-                    bool is_first_session = metadata.TryGetValue("+is_first_session", out firstSession) && bool.Parse(firstSession);
-                    HandleDeepLinking(source, id, title, screen, is_first_session);
+                    bool isFirstSession = metadata.TryGetValue("+is_first_session", out firstSession) && bool.Parse(firstSession);
+                    HandleDeepLinking(source, id, title, screen, isFirstSession);
                 }
             }
         }

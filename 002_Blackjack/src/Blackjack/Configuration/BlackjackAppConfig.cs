@@ -244,7 +244,6 @@ namespace Blackjack.Configuration
 		private string PopulateContactURL()
         {
             StringBuilder url = new StringBuilder(contactURL);
-            URLParameter[] parameters = (URLParameter[])System.Enum.GetValues(typeof(URLParameter));
             url.Append("&");
             url = AppendURLParams(url);
             return url.ToString();

@@ -157,8 +157,7 @@ namespace Blackjack.Configuration
         private void FetchParameters()
         {
             bool[] paramCheckList = new bool[gameParameters.Count];
-            var selectedMode = SelectedMode;
-            FetchParametersRecursive(paramCheckList, selectedMode);
+            FetchParametersRecursive(paramCheckList, SelectedMode);
         }
 
         private void FetchParametersRecursive(bool[] paramCheckList, GameMode mode)

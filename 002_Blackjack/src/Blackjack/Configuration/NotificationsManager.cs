@@ -22,7 +22,7 @@ namespace Blackjack.Configuration
 			var title = "notifications.daily.title".Localize();
 			var message = "notifications.daily.message".Localize();
 			var category = "daily_bonus";
-			var triggerInSeconds = 24 * 60 * 60;
+			var triggerInSeconds = LocalNotificationHandler.DAY_IN_SECONDS;
 			var notification = new LocalNotification(id, title, message, category, triggerInSeconds);
 			LocalNotificationHandler.ScheduleNotification(notification);
 

@@ -76,22 +76,22 @@ namespace Blackjack.Configuration {
         }
 
         //Round Events
-        public static void SendRoundStartEvent(string eventName, string screen, RoundEvent roundEndEvent, int playerChips, int playerBet, bool isSplit)
+        public static void SendRoundStartEvent(string eventName, string screen, RoundEvent roundEvent, int playerChips, int playerBet, bool isSplit)
         {
             Dictionary<string, string> analyticsParameters = new Dictionary<string, string>();
 
             analyticsParameters["screen"] = screen;
-            analyticsParameters["game_room"] = roundEndEvent.modeName;
+            analyticsParameters["game_room"] = roundEvent.modeName;
             analyticsParameters["player_bet"] = playerBet.ToString();
-            analyticsParameters["round_number"] = roundEndEvent.roundNumber.ToString();
-            analyticsParameters["player_cards"] = roundEndEvent.playerHand.ToString();
-            analyticsParameters["player_cards_points"] = roundEndEvent.playerHand.RawScore.ToString();
-            analyticsParameters["crupie_cards"] = roundEndEvent.dealerHand.ToString();
-            analyticsParameters["crupie_cards_points"] = roundEndEvent.dealerHand.RawScore.ToString();
+            analyticsParameters["round_number"] = roundEvent.roundNumber.ToString();
+            analyticsParameters["player_cards"] = roundEvent.playerHand.ToString();
+            analyticsParameters["player_cards_points"] = roundEvent.playerHand.RawScore.ToString();
+            analyticsParameters["crupie_cards"] = roundEvent.dealerHand.ToString();
+            analyticsParameters["crupie_cards_points"] = roundEvent.dealerHand.RawScore.ToString();
             if(isSplit)
             {
-                analyticsParameters["player_cards_split"] = roundEndEvent.splitHand.ToString();
-                analyticsParameters["player_cards_points_split"] = roundEndEvent.splitHand.RawScore.ToString();
+                analyticsParameters["player_cards_split"] = roundEvent.splitHand.ToString();
+                analyticsParameters["player_cards_points_split"] = roundEvent.splitHand.RawScore.ToString();
             }
             analyticsParameters["player_chips"] = playerChips.ToString();
             
@@ -306,7 +306,7 @@ namespace Blackjack.Configuration {
 			Dictionary<string, string> analyticsParameters = new Dictionary<string, string>();
 
 			analyticsParameters["screen"] = TrackingManager.POPUP_FIRST_TIME_REWARD;
-			analyticsParameters["item_type"] = ((object)itemType).ToString();
+			analyticsParameters["item_type"] = itemType.ToString();
 			analyticsParameters["item_quantity"] = itemQuantity.ToString();
 
 			SendAnalyticsEvent (eventName, analyticsParameters);
@@ -318,7 +318,7 @@ namespace Blackjack.Configuration {
 
 			analyticsParameters["screen"] = TrackingManager.POPUP_DAILY_REWARD;
 			analyticsParameters["item_quantity"] = itemQuantity.ToString();
-			analyticsParameters["item_type"] = ((object)itemType).ToString();
+			analyticsParameters["item_type"] = itemType.ToString();
 			analyticsParameters["consecutive_days"] = consecutiveDays.ToString();
             analyticsParameters["bonus_category"] = string.Format("day_{0}", bonusDay);
 
@@ -554,13 +554,13 @@ namespace Blackjack.Configuration {
 			SendAnalyticsEvent ("starter_offer_show", analyticsParameters);
 		}
 
-		public static void SendSpecialOfferShowEvent(string screen, string gameRoom, string starterOfferCount, string packageBundle,string itemQuantity,string itemType, string currency, string playerChips, string price)
+		public static void SendSpecialOfferShowEvent(string screen, string gameRoom, string specialOfferCount, string packageBundle,string itemQuantity,string itemType, string currency, string playerChips, string price)
 		{
 			Dictionary<string, string> analyticsParameters = new Dictionary<string, string>();
 
 			analyticsParameters["screen"] = screen;
 			analyticsParameters["game_room"] = gameRoom;
-			analyticsParameters["special_offer_count"] = starterOfferCount;
+			analyticsParameters["special_offer_count"] = specialOfferCount;
 			analyticsParameters["package_bundle"] = packageBundle;
 			analyticsParameters["item_quantity"] = itemQuantity;
 			analyticsParameters["item_type"] = itemType;
