@@ -151,7 +151,7 @@ namespace Manifesto.GameModes
         public Vector2 Position { get { return position; } set { position = value; } }
         public int Id { get { return id; } set { id = value; } }
         public List<GameModeConnection> Connections { get { if(connections == null) { connections = new List<GameModeConnection>(); } return connections; } set { connections = value; } }
-        public string NameKey { get { String NameKey = DisplayName.Split('.')[2]; return NameKey; } }
+        public string NameKey { get { return DisplayName.Split('.')[2]; } }
 
         public bool IsCategory()
         {
@@ -203,13 +203,13 @@ namespace Manifesto.GameModes
 			}
 		}
 		
-		public void AddConnection(GameMode mode2)
+		public void AddConnection(GameMode childMode)
 		{			
-			if(!CanAddChild(mode2)) return;
+			if(!CanAddChild(childMode)) return;
 			
 			GameModeConnection conn = new GameModeConnection();
 			conn.GameModeFrom = this.Id;
-			conn.GameModeTo = mode2.Id;
+			conn.GameModeTo = childMode.Id;
 			
 			Connections.Add(conn);		
 		}
@@ -275,36 +275,36 @@ namespace Manifesto.GameModes
 
             Parameter.ValueType paramType = globalParam.ParamType;
 
-            object rightParamValue = globalParam.RuntimeValue;
-            object leftParamValue = localParam.Value;
+            object leftParamValue = globalParam.RuntimeValue;
+            object rightParamValue = localParam.Value;
 
             switch(mode)
             {
                 case ConditionMode.Equals:
                     {
-                        return CheckEquals(paramType, rightParamValue, leftParamValue);
+                        return CheckEquals(paramType, leftParamValue, rightParamValue);
                     }
                 case ConditionMode.NotEquals:
                     {
-                        return CheckNotEquals(paramType, rightParamValue, leftParamValue);
+                        return CheckNotEquals(paramType, leftParamValue, rightParamValue);
                     }
                 case ConditionMode.GreaterThan:
                     {
-                        return CheckGreaterThan(paramType, rightParamValue, leftParamValue);
+                        return CheckGreaterThan(paramType, leftParamValue, rightParamValue);
                     }
                 case ConditionMode.GreaterThanOrEqual:
                     {
-                        return CheckGreaterThan(paramType, rightParamValue, leftParamValue) || 
-                            CheckEquals(paramType, rightParamValue, leftParamValue);
+                        return CheckGreaterThan(paramType, leftParamValue, rightParamValue) || 
+                            CheckEquals(paramType, leftParamValue, rightParamValue);
                     }
                 case ConditionMode.LessThan:
                     {
-                        return CheckLessThan(paramType, rightParamValue, leftParamValue);
+                        return CheckLessThan(paramType, leftParamValue, rightParamValue);
                     }
                 case ConditionMode.LessThanOrEqual:
                     {
-                        return CheckLessThan(paramType, rightParamValue, leftParamValue) ||
-                            CheckEquals(paramType, rightParamValue, leftParamValue);
+                        return CheckLessThan(paramType, leftParamValue, rightParamValue) ||
+                            CheckEquals(paramType, leftParamValue, rightParamValue);
                     }
                 default:
                     return false;
@@ -313,39 +313,39 @@ namespace Manifesto.GameModes
 
         }
 
-        private bool CheckEquals(Parameter.ValueType paramType, object rightParamValue, object leftParamValue)
+        private bool CheckEquals(Parameter.ValueType paramType, object leftParamValue, object rightParamValue)
         {
             switch(paramType)
             {
                 case Parameter.ValueType.IntType:
                     {
-                        return (int)rightParamValue == int.Parse((string)leftParamValue);
+                        return (int)leftParamValue == int.Parse((string)rightParamValue);
                     }
                 case Parameter.ValueType.FloatType:
                     {
-                        return (float)rightParamValue == Convert.ToSingle((string)leftParamValue);
+                        return (float)leftParamValue == Convert.ToSingle((string)rightParamValue);
                     }
                 case Parameter.ValueType.BoolType:
                     {
-                        return (bool)rightParamValue == Convert.ToBoolean((string)leftParamValue);
+                        return (bool)leftParamValue == Convert.ToBoolean((string)rightParamValue);
                     }
                 default:
-                    return Equals(rightParamValue, leftParamValue);
+                    return Equals(leftParamValue, rightParamValue);
             }
         }
 
-        private bool CheckNotEquals(Parameter.ValueType paramType, object rightParamValue, object leftParamValue)
+        private bool CheckNotEquals(Parameter.ValueType paramType, object leftParamValue, object rightParamValue)
         {
-            return !CheckEquals(paramType, rightParamValue, leftParamValue);
+            return !CheckEquals(paramType, leftParamValue, rightParamValue);
         }
 
-        private bool CheckGreaterThan(Parameter.ValueType paramType, object rightParamValue, object leftParamValue)
+        private bool CheckGreaterThan(Parameter.ValueType paramType, object leftParamValue, object rightParamValue)
         {
             switch(paramType)
             {
                 case Parameter.ValueType.IntType:
                     {
-                        return (int)rightParamValue > int.Parse((string)leftParamValue);
+                        return (int)leftParamValue > int.Parse((string)rightParamValue);
                     }
                 default:
                     return false;
@@ -353,13 +353,13 @@ namespace Manifesto.GameModes
             
         }
 
-        private bool CheckLessThan(Parameter.ValueType paramType, object rightParamValue, object leftParamValue)
+        private bool CheckLessThan(Parameter.ValueType paramType, object leftParamValue, object rightParamValue)
         {
             switch(paramType)
             {
                 case Parameter.ValueType.IntType:
                     {
-                        return (int)rightParamValue < int.Parse((string)leftParamValue);
+                        return (int)leftParamValue < int.Parse((string)rightParamValue);
                     }
                 default:
                     return false;
@@ -478,10 +478,10 @@ namespace Manifesto.GameModes
         {
             foreach(GameMode gm in gameModes)
             {
-                bool value = IsGameModeUnlocked(gm);
+                bool unlocked = IsGameModeUnlocked(gm);
                 string tagAttribute = string.Format("room_{0}_status", gm.NameKey);
-                OneSignal.SendTag(tagAttribute, value ? "unlocked" : "locked");
-                gm.SetLocked(!value);
+                OneSignal.SendTag(tagAttribute, unlocked ? "unlocked" : "locked");
+                gm.SetLocked(!unlocked);
             }
         }
 

@@ -51,13 +51,13 @@ namespace Manifesto.UI
             pageIndicators = new Toggle[pages];
             for (int i = 0; i < pages; i++)
             {
-                GameObject obj = (GameObject)Instantiate(pageCounterItemPrefab, Vector3.zero, Quaternion.identity);
+                GameObject indicatorObject = Instantiate(pageCounterItemPrefab, Vector3.zero, Quaternion.identity);
                 // Passing false keeps the clone's local layout values instead of preserving its
                 // world position under the new parent.
-                obj.transform.SetParent(transform, false);
-                obj.SetActive(true);
+                indicatorObject.transform.SetParent(transform, false);
+                indicatorObject.SetActive(true);
 
-                pageIndicators[i] = obj.GetComponent<Toggle>();
+                pageIndicators[i] = indicatorObject.GetComponent<Toggle>();
                 pageIndicators[i].group = toggleGroup;
                 pageIndicators[i].interactable = false;
                 toggleGroup.RegisterToggle(pageIndicators[i]);
