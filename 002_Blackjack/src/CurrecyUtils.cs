@@ -43,10 +43,9 @@ public class CurrecyUtils
     }
 
     static CurrecyUtils() {
-        List<string> list = new List<string>();
-        list.Add("USD");
-        list.Add("BRL");
-        list.Add("EUR");
-        supportedCurrencyCodes = list;
+        supportedCurrencyCodes = new List<string>();
+        supportedCurrencyCodes.Add("USD");
+        supportedCurrencyCodes.Add("BRL");
+        supportedCurrencyCodes.Add("EUR");
     }
 }

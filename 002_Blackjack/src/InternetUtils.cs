@@ -13,7 +13,7 @@ public static class InternetUtils
     {
         try
         {
-            System.Net.IPHostEntry i = System.Net.Dns.GetHostEntry("www.google.com");
+            System.Net.Dns.GetHostEntry("www.google.com");
             return true;
         }
         catch(Exception e)

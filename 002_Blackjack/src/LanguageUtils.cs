@@ -177,10 +177,6 @@ public static class LanguageUtils
     /// </summary>
     static LanguageUtils() {
         defaultLanguage = "en";
-        List<string> list = new List<string>();
-        list.Add("en");
-        list.Add("pt");
-        list.Add("es");
-        supportedLanguages = list;
+        supportedLanguages = new List<string> { "en", "pt", "es" };
     }
 }
